@@ -1,0 +1,4 @@
+/// <summary>
+/// All behaviour comes from SSTutorialController.
+/// </summary>
+public class TutorialController : SSTutorialController { }

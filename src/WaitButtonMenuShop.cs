@@ -1,0 +1,18 @@
+public class WaitButtonMenuShop : WaitState
+{
+	protected override string ObjectName()
+	{
+		return "Tab Shop";
+	}
+
+	/// <summary>
+	/// The tab advances the tutorial on press down, not on click.
+	/// </summary>
+	protected override void OnPress(bool isPressed)
+	{
+		if (isPressed)
+		{
+			NextState();
+		}
+	}
+}

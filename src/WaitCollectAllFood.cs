@@ -1,0 +1,19 @@
+using System.Collections;
+using UnityEngine;
+
+public class WaitCollectAllFood : WaitState
+{
+	protected override IEnumerator IERun()
+	{
+		GameObject bag = GameObject.Find("Container Food");
+		// Points the arrow at the food container; the object must exist by name, otherwise Find
+		// returns null.
+		SSTutorialManager.Instance.ShowArrow(bag.transform, new Vector3(224f, 76f, 0f));
+		yield return 0;
+	}
+
+	protected override string ObjectName()
+	{
+		return "Food";
+	}
+}
