@@ -118,7 +118,7 @@ public class CouponController : SSController
         {
             // The purchase check runs only after the store confirmation's OK.
             var result = SpecialTelescopeManager.Instance.SpecialTelePurchased(_data.spscope_id, _data.spscope_price);
-            if (result == DataError.None)
+            if (result == DataError.NO_ERROR)
             {
                 SpecialTelescopeManager.Instance.PurchaseCoupon(sTeleImage.mainTexture as Texture2D);
 

@@ -142,7 +142,7 @@ public class GameManager : MonoBehaviour
 	{
 		yield return new WaitForSeconds(DELAY_SPECIAL_APPEAR);
 		var newSpecial = SelfOrderLogic.CreateSpecial();
-		if(newSpecial == DataError.NONE && !SceneManager.Instance.IsSceneActiveOrInQueue(SceneName.ANIME))
+		if(newSpecial == DataError.NO_ERROR && !SceneManager.Instance.IsSceneActiveOrInQueue(SceneName.ANIME))
 		{
 			SceneManager.Instance.PopUp(SceneName.SPECIAL_PHONE);
 		}

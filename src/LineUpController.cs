@@ -80,7 +80,7 @@ public class LineUpController : SSController
     private void OnFoodTap(string id)
     {
         DataError error = SelfShopLogic.BringToSell(id, m_SlotId);
-        if (error == DataError.OK)
+        if (error == DataError.NO_ERROR)
         {
             if (onSelectFood != null)
             {

@@ -59,7 +59,7 @@ public class OrderController : SSController
         SceneManager.Instance.Close();
 
         DataError error = SelfOrderLogic.FinishOrder(m_Data.SlotId);
-        if (error == DataError.OK)
+        if (error == DataError.NO_ERROR)
         {
             PopUp.NotifyOrderSold(Global.L("ORDER_SOLD"));
         }
@@ -83,7 +83,7 @@ public class OrderController : SSController
         {
             DataError error = SelfOrderLogic.DeleteOrder(m_Data.SlotId);
 
-            if (error == DataError.OK)
+            if (error == DataError.NO_ERROR)
             {
                 
             }

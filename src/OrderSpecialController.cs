@@ -87,7 +87,7 @@ public class OrderSpecialController : SSController
         SceneManager.Instance.Close(false);
 
         var error = SelfOrderLogic.FinishSpecial();
-        if (error == DataError.None)
+        if (error == DataError.NO_ERROR)
         {
             PopUp.NotifyOrderSold(Global.L("ORDER_SOLD"));
         }

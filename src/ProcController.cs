@@ -186,7 +186,7 @@ public class ProcController : SSController {
 		// Foods already on screen are removed from the copy so only new entries from ListFood get
 		// spawned.
 		foreach(ProcFood food in m_Foods) {
-			listFood.RemoveValue(food.FoodId);
+			listFood.RemoveValue(food.FoodId, 1);
 		}
 		foreach(KeyValuePair<string, int> keyValue in listFood) {
 			string foodId = keyValue.Key;

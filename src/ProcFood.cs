@@ -22,7 +22,7 @@ public class ProcFood : MonoBehaviour {
 	/// </summary>
 	private void OnTap() {
 		DataError error = SelfProcLogic.TakeFood(m_FoodId);
-		if(error!=DataError.NONE) {
+		if(error!=DataError.NO_ERROR) {
 			Debug.Log(error.ToString());
 			return;
 		}

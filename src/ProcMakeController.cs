@@ -72,7 +72,7 @@ public class ProcMakeController : SSController {
 		int gem = 0 ;
 		
 		DataError err = SelfProcLogic.GetGemToInstantMakeFood (ProcId, out remainTime, out gem);
-		if (err != DataError.NONE) {
+		if (err != DataError.NO_ERROR) {
 			PopUp.Notify (Global.L (err),"img-error");
 			return;
 		}
@@ -83,7 +83,7 @@ public class ProcMakeController : SSController {
 			// purchase fails, until the next OnFoodDone.
 			m_InstantUsed = true;
 			err = SelfProcLogic.InstantMakeFood (ProcId);
-			if (err != DataError.NONE) {
+			if (err != DataError.NO_ERROR) {
 				PopUp.ConfirmProcNoGem( Global.L( err ), () => {
 					SceneManager.Instance.PopUp("GemStore");
 				});
@@ -101,7 +101,7 @@ public class ProcMakeController : SSController {
 		SelfRecipe data = null ;
 		// On success the new recipe goes into the first empty slot and the instant button appears.
 		DataError error = SelfProcLogic.MakeFood (Recipe.GetById (procId),out data);
-		if(error == DataError.NONE){
+		if(error == DataError.NO_ERROR){
 			m_FoodList.MakeFood( procId , data ) ;
 			m_InstantButton.SetActive(true);
 			return true;
@@ -122,7 +122,7 @@ public class ProcMakeController : SSController {
 		
 		PopUp.ConfirmProcExtend (msg,()=>{
 			DataError err = SelfProcLogic.LevelProcUp (procId);
-			if(err == DataError.NONE){
+			if(err == DataError.NO_ERROR){
 				// Reset rebuilds the slots so the new one shows.
 				Reset();
 			}else{

@@ -17,7 +17,7 @@ public class RankingManager : MonoBehaviour
 	public delegate void OnGetRankingFailDelegate();
 
 	/// <summary>ランダムのデータ取得</summary>
-	public delegate void OnGetRandomUserDelegate(Order order);
+	public delegate void OnGetRandomUserDelegate(MM.Order order);
 
 	/// <summary>ユーザー名更新時のコールバック</summary>
 	private static Action<string> _updateUsernameCallback;
@@ -113,7 +113,7 @@ public class RankingManager : MonoBehaviour
 		// no callback fires.
 		if (!Data.result.orders.Exists(o => !o.is_self))
 			return;
-		Order order = null;
+		MM.Order order = null;
 		while (order == null) {
 			// The int overload of Range excludes its upper bound, so the index stays within 0 to
 			// count-1.

@@ -700,7 +700,7 @@ public class SelfMapLogic
 	{
 		if (RankingManager.instance == null) return;
 
-		RankingManager.instance.RequestARandomUser((Order order) =>
+		RankingManager.instance.RequestARandomUser((MM.Order order) =>
 		{
 			Map.Gifts.UserName = order.name;
 			Map.Gifts.UserImage = order.icon;

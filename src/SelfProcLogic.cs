@@ -6,7 +6,7 @@ using MiniJSON;
 /// A recipe being processed. The parameterless constructor is for loading; the RecipeData one
 /// starts a new batch of 1 with that recipe's full time.
 /// </summary>
-public class SelfRecipe {
+public partial class SelfRecipe {
 	const string KEY_ID = "id";
 	const string KEY_QUANTITY = "quantity";
 	const string KEY_REMAIN_TIME = "remain_time";

@@ -3,40 +3,11 @@ using System.Collections.Generic;
 /// <summary>
 /// One queued dish; RemainTime reaching 0 means finished.
 /// </summary>
-public class SelfRecipe
+public partial class SelfRecipe
 {
-	private const string KEY_ID = "id";
-
-	private const string KEY_REMAIN_TIME = "remain_time";
-
-	public string Id;
-
-	public int RemainTime;
-
 	public SelfRecipe.OnDone onDone;
 
 	public SelfRecipe.OnUpdateTime onUpdateTime;
-
-	public void FromDict(Dictionary<string, object> dict)
-	{
-		this.Id = dict["id"].ToString();
-		this.RemainTime = dict["remain_time"].ToInt();
-	}
-
-	public Dictionary<string, object> ToDict()
-	{
-		return new Dictionary<string, object>
-		{
-			{
-				"id",
-				this.Id
-			},
-			{
-				"remain_time",
-				this.RemainTime
-			}
-		};
-	}
 
 	public bool IsDone()
 	{

@@ -201,7 +201,7 @@ public class SelfShopLogic
 		{
 			m_Shop.CarLevel++;
 			AutoAddSlotByLevel();
-			SelfNoteLogic.SetCar(isKeep: true);
+			SelfNoteLogic.SetCar(isNew: true);
 			GameManager.Instance.Save();
 			return DataError.NO_ERROR;
 		}

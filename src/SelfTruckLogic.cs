@@ -106,7 +106,7 @@ public class SelfTruckLogic
 		// AddValue's true result triggers SetMat.
 		if (m_Truck.ListMatFoundTotal.AddValue(matId, quantity))
 		{
-			SelfNoteLogic.SetMat(isKeep: true);
+			SelfNoteLogic.SetMat(isNew: true);
 		}
 		if (SelfMapLogic.IsNekoMaxLevel())
 		{
@@ -147,7 +147,7 @@ public class SelfTruckLogic
 		m_Truck.ListFoodMadeNeko.AddValue(foodId, quantity);
 		if (m_Truck.ListFoodMadeTotal.AddValue(foodId, quantity))
 		{
-			SelfNoteLogic.SetFood(isKeep: true);
+			SelfNoteLogic.SetFood(isNew: true);
 		}
 		if (SelfProcLogic.IsNekoMaxLevel())
 		{

@@ -384,7 +384,7 @@ public class SettingController : SSController
         var data = Recommend.GetDataById(item.Id);
         DataError ret = SelfSettingLogic.GetBonus(item.Id);
 
-        if (ret == DataError.NONE)
+        if (ret == DataError.NO_ERROR)
         {
             SetRecommendList();  // おすすめリストを更新 -> おすすめボーナス取得のボタン削除
             StartCoroutine(WaitAndCall(() => { PopUp.NotifyGetGem(Global.L("you got gems", data.Gem)); }, 1.0f));

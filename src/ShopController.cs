@@ -356,7 +356,7 @@ public class ShopController : SSController {
 		// The gem cost is passed negated as a spend; on any error nothing is sold.
 		DataError result = SelfCommonLogic.UpdateGem( (-1)*sellAllCost);
 		
-		if(result != DataError.None) {
+		if(result != DataError.NO_ERROR) {
 
 			PopUp.ConfirmProcNoGem(Global.L(result), () => {SceneManager.Instance.PopUp("GemStore", null, null, null);});
 

@@ -237,7 +237,7 @@ public class ShopTable : MonoBehaviour
 	{
 		DataError err = SelfShopLogic.SellNow(customer.SlotId, customer.FoodId, customer.Gold);
 		// Coins spawn only when the sale succeeds in the logic layer.
-		if (err == DataError.None) {
+		if (err == DataError.NO_ERROR) {
 			CreatesCoin(customer.Gold);
 		}
 	}
