@@ -317,7 +317,7 @@ public class PageManager : MonoBehaviour {
   protected virtual void UpdatePageIndex() { }
 
   private void StopTween(GameObject obj) {
-    TweenPosition tp = obj.GetComponent<TweenPosition>();
+    UITweenerExtend tp = obj.GetComponent<UITweenerExtend>();
     if (tp != null) {
       tp.enabled = false;
     }

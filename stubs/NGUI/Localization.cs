@@ -30,10 +30,10 @@ public class Localization
 		if (asset == null) return;
 		foreach (string raw in asset.text.Split('\n'))
 		{
-			string line = raw.Trim();
-			int i = line.IndexOf('=');
+			string line = raw.TrimEnd('\r');
+			int i = line.IndexOf(" = ");
 			if (line.StartsWith("//") || i <= 0) continue;
-			m_Dict[line.Substring(0, i).Trim()] = line.Substring(i + 1).Trim().Replace("\\n", "\n");
+			m_Dict[line.Substring(0, i).Trim()] = line.Substring(i + 3).Replace("\\n", "\n");
 		}
 	}
 }
