@@ -73,6 +73,22 @@ public class SSSceneManager : MonoBehaviour
 		}
 	}
 
+	/// <summary>
+	/// The open scenes, top first: the popups, the menu, the sub screen, the screen.
+	/// </summary>
+	public List<SSController> OpenScenes
+	{
+		get
+		{
+			List<SSController> scenes = new List<SSController>();
+			for (int i = m_PopUps.Count - 1; i >= 0; i--) scenes.Add(m_PopUps[i].Ctrl);
+			if (m_Menu != null && m_Menu.gameObject.activeSelf) scenes.Add(m_Menu);
+			if (m_SubScreen != null) scenes.Add(m_SubScreen.Ctrl);
+			if (m_Screen != null) scenes.Add(m_Screen.Ctrl);
+			return scenes;
+		}
+	}
+
 #endregion
 
 #region Methods

@@ -418,7 +418,7 @@ namespace UnityEngine
 						f.SetValue(target, required.Contains(ft) ? owner.GetComponent(ft) : Placeholder(ft, owner, f.Name, depth));
 					else if (et != null)
 					{
-						var list = (IList)(ft.IsArray ? Array.CreateInstance(et, typeof(Object).IsAssignableFrom(et) ? 3 : 0) : Activator.CreateInstance(ft));
+						var list = (IList)(ft.IsArray ? Array.CreateInstance(et, et.IsValueType || typeof(Object).IsAssignableFrom(et) ? 3 : 0) : Activator.CreateInstance(ft));
 						if (typeof(Object).IsAssignableFrom(et))
 							for (int i = 0; i < 3; i++)
 							{

@@ -1,0 +1,43 @@
+// Starts the game the way host/ does, in a load context of its own: the game's statics (the
+// Self*Logic data loaded in static constructors) start afresh, as in a new process.
+using System;
+using System.Collections.Generic;
+using System.IO;
+using System.Linq;
+using System.Reflection;
+using System.Runtime.Loader;
+
+public sealed class Launch : AssemblyLoadContext
+{
+	readonly Assembly m_Game;
+	readonly object m_Host;
+	readonly MethodInfo m_Do;
+
+	public Launch(string save) : base("game")
+	{
+		m_Game = LoadFromAssemblyName(new AssemblyName("Game"));
+		Type host = LoadFromAssemblyName(new AssemblyName("Host")).GetType("Host");
+		m_Do = host.GetMethod("Do");
+		m_Host = Activator.CreateInstance(host, save);
+	}
+
+	protected override Assembly Load(AssemblyName name) =>
+		name.Name is "Game" or "Host" or "LitJSON" ? LoadFromAssemblyPath(Path.Combine(AppContext.BaseDirectory, name.Name + ".dll")) : null;
+
+	public string Do(params string[] commands) => string.Concat(commands.Select(c => (string)m_Do.Invoke(m_Host, new object[] { c })));
+
+	public dynamic Get(string type, string property) => m_Game.GetType(type).GetProperty(property).GetValue(null);
+
+	public object Call(string type, string method, params object[] args) => m_Game.GetType(type).GetMethod(method).Invoke(null, args);
+
+	public List<string> Errors => (List<string>)m_Game.GetType("UnityEngine.Frame").GetField("Errors").GetValue(null);
+
+	// A new save folder; played: a player who has finished the tutorial and seen the story.
+	public static string NewSave(bool played = false)
+	{
+		string save = Path.Combine(Path.GetTempPath(), "game-tests", Guid.NewGuid().ToString("N"));
+		Directory.CreateDirectory(save);
+		if (played) File.WriteAllText(Path.Combine(save, "PlayerPrefs.json"), "{\"played_tutorial\":{\"int\":1},\"is_first_play\":{\"int\":0}}");
+		return save;
+	}
+}
