@@ -61,6 +61,7 @@ public static class Scenes
 
 	public static void Register()
 	{
+		SceneTable.onPlaceholderComponent = Relay;
 		SceneTable.Register(First, root =>
 		{
 			foreach (Type type in FirstScene) Child(root, type.Name).AddComponent(type);
@@ -91,6 +92,20 @@ public static class Scenes
 				foreach (string field in new[] { "m_Button" + x, "btn" + x, char.ToLower(x[0]) + x.Substring(1) }) Set(root.GetComponent(controller), field, button, typeof(GameObject));
 			}
 		if (Extras.TryGetValue(root.name, out Action<GameObject> extra)) extra(root);
+	}
+
+	// A prefab item answers taps as its prefab file sets it up: a component with a click handler
+	// (OnTap, On...Tap, On...Click, OnCustomerTouch) gets a collider and a relay of the click to it.
+	static void Relay(Component c)
+	{
+		for (Type t = c.GetType(); t != null && t != typeof(MonoBehaviour); t = t.BaseType)
+			foreach (MethodInfo m in t.GetMethods(Declared))
+				if (m.Name != "OnClick" && m.GetParameters().Length == 0 && Regex.IsMatch(m.Name, "^On\\w*(Tap|Click)$|^OnCustomerTouch$"))
+				{
+					c.gameObject.AddComponent<BoxCollider>();
+					c.gameObject.AddComponent<UIButtonMessage>().functionName = m.Name;
+					return;
+				}
 	}
 
 	static GameObject Child(GameObject parent, string name)

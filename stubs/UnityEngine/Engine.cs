@@ -20,6 +20,8 @@ namespace UnityEngine
 	{
 		internal static readonly Dictionary<string, Action<GameObject>> s_Builders = new Dictionary<string, Action<GameObject>>();
 		public static void Register(string name, Action<GameObject> build) => s_Builders[name] = build;
+		// Called for each component that a placeholder object (a prefab stand-in or its copy) gains.
+		public static Action<Component> onPlaceholderComponent;
 	}
 
 	public class YieldInstruction { }
@@ -225,6 +227,7 @@ namespace UnityEngine
 			go.m_Components.Add(c);
 			if (c is MonoBehaviour b) s_Behaviours.Add(b);
 			if (fillDepth >= 0) Fill(c, go, fillDepth);
+			if (go.m_Placeholder) SceneTable.onPlaceholderComponent?.Invoke(c);
 			if (c is MonoBehaviour mb && go.activeInHierarchy)
 			{
 				mb.m_Awoken = true;
