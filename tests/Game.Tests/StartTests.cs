@@ -151,7 +151,7 @@ public class StartTests
 		Assert.Equal(0, game.Get("SelfOrderLogic", "Orders").ListOrder.Count);
 		string screen = Start(game);
 		Assert.Equal(2, game.Get("SelfOrderLogic", "Orders").ListOrder.Count);
-		Assert.Equal(2, screen.Split("m_OrderPrefab(Clone)").Length - 1);
+		Assert.Equal(2, screen.Split('\n').Single(l => l.Contains("buttons:") && l.Contains("ShopSlot1")).Split("m_OrderPrefab(Clone)").Length - 1);
 		Assert.Empty(game.Errors);
 	}
 }
