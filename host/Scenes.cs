@@ -42,8 +42,24 @@ public static class Scenes
 			Set(root.GetComponent<ProcController>(), "m_PageManager", pages);
 			Set(pages, "pagePrefab", Child(root, "Page").AddComponent<ProcPage>().gameObject);
 			Set(root.GetComponent<ProcController>(), "m_FoodContainer", Child(root, "Container Food").AddComponent<UIGridSmart>());
+			// Shown by the controller while a processor's ProcMake is open.
+			root.transform.FindChild("Button Make").gameObject.SetActive(false);
+		},
+		["ProcMake"] = root =>
+		{
+			var make = root.GetComponent<ProcMakeController>();
+			var slots = Child(root, "m_FoodList").AddComponent<ProcMakeFoodList>();
+			Set(make, "m_FoodList", slots);
+			Set(make, "m_InstantButton", root.transform.FindChild("Button Instant").gameObject);
+			Set(slots, "m_ButtonPlus", root.transform.FindChild("Button Plus").gameObject);
 		},
 		["Map"] = root => Child(root, "Bag Animation"),
+	};
+
+	// What a prefab file nests: parts that the code shows and hides as one.
+	static readonly Dictionary<Type, Action<Component>> Prefabs = new Dictionary<Type, Action<Component>>
+	{
+		[typeof(ProcMat)] = c => Get<Component>(c, "m_LabelRequire").transform.parent = Get<GameObject>(c, "m_Require").transform,
 	};
 
 	// The menu tabs, named "Tab <scene>", under the controller's m_TabMenu.
@@ -61,7 +77,11 @@ public static class Scenes
 
 	public static void Register()
 	{
-		SceneTable.onPlaceholderComponent = Relay;
+		SceneTable.onPlaceholderComponent = c =>
+		{
+			Relay(c);
+			if (Prefabs.TryGetValue(c.GetType(), out Action<Component> nest)) nest(c);
+		};
 		SceneTable.Register(First, root =>
 		{
 			foreach (Type type in FirstScene) Child(root, type.Name).AddComponent(type);
@@ -114,6 +134,8 @@ public static class Scenes
 		go.transform.parent = parent.transform;
 		return go;
 	}
+
+	static T Get<T>(object target, string field) => (T)target.GetType().GetField(field, Declared).GetValue(target);
 
 	static void Set(object target, string field, object value, Type type = null)
 	{
