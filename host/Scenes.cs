@@ -30,11 +30,30 @@ public static class Scenes
 	// Objects of a scene beyond its controller and handler buttons.
 	static readonly Dictionary<string, Action<GameObject>> Extras = new Dictionary<string, Action<GameObject>>
 	{
-		["Menu"] = root => Tabs(root, "Map", "Shop", "Proc", "Store", "Note"),
+		["Menu"] = root =>
+		{
+			Tabs(root, "Map", "Shop", "Proc", "Store", "Note");
+			Set(root.GetComponent<MenuController>(), "m_NoteNew", Badge(root, "Note New"));
+		},
 		["Note"] = root =>
 		{
 			Tabs(root, "NoteMat", "NoteFood", "NoteProc", "NoteCar", "NoteLog", "NoteAchi");
-			Set(root.GetComponent<NoteController>(), "m_New", Array.ConvertAll(new int[6], i => Child(root, "New")));
+			Set(root.GetComponent<NoteController>(), "m_New", Array.ConvertAll(new[] { "Mat", "Food", "Proc", "Car", "Log", "Achi" }, tab => Badge(root, "New " + tab)));
+		},
+		["NoteMat"] = root => Pager(root, "m_PageManager", typeof(PageManager), typeof(NoteMatPage), typeof(NoteMat)),
+		["NoteFood"] = root => Pager(root, "m_PageManager", typeof(PageManager), typeof(NoteFoodPage), typeof(NoteFood)),
+		["NoteProc"] = root => Pager(root, "m_PageManager", typeof(PageManager), typeof(NoteProcPage), typeof(NoteProc)),
+		["NoteCar"] = root => Pager(root, "m_PageManager", typeof(PageManager), typeof(NoteCarPage), typeof(NoteCar)),
+		// The three buttons in one group, and a group for each section they open.
+		["NoteAchi"] = root =>
+		{
+			var menu = root.GetComponent<NoteAchiMenuController>();
+			GameObject buttons = Child(root, "Buttons");
+			foreach (string x in new[] { "Souvenir", "Treasure", "Achievement" }) root.transform.FindChild("Button " + x).parent = buttons.transform;
+			Set(menu, "objButtonGroup", buttons);
+			Set(menu, "objAchievementGroup", Child(root, "Achievements").AddComponent<NoteAchiController>().gameObject);
+			Set(menu, "objSouvenirGroup", Pager(Child(root, "Souvenirs").AddComponent<SouvenirNekoController>().gameObject, "pageManager", typeof(PageIndexManager), typeof(SouvenirPage)));
+			Set(menu, "objOtakaraGroup", Pager(Child(root, "Treasures").AddComponent<CollectionOtakaraController>().gameObject, "pageManager", typeof(PageIndexManager), typeof(OtakaraPage)));
 		},
 		["Proc"] = root =>
 		{
@@ -57,6 +76,25 @@ public static class Scenes
 			tab.AddComponent<MenuTab>();
 		}
 		Set(root.GetComponent<SSController>(), "m_TabMenu", tabs);
+	}
+
+	// A "new" badge: a sprite that shows while its object is active.
+	static GameObject Badge(GameObject parent, string name)
+	{
+		GameObject badge = Child(parent, name);
+		badge.AddComponent<UISprite>().spriteName = "icon-new";
+		return badge;
+	}
+
+	// The pages of a list: a page manager in the owner's field, copying a page prefab that carries the
+	// page component and, if given, an item prefab that carries the item component. Returns the owner.
+	static GameObject Pager(GameObject owner, string field, Type manager, Type page, Type item = null)
+	{
+		Component pages = Child(owner, field).AddComponent(manager), content = Child(owner, "Page").AddComponent(page);
+		Set(owner.GetComponent<MonoBehaviour>(), field, pages);
+		Set(pages, "pagePrefab", content.gameObject);
+		if (item != null) Set(content, "m_ItemPrefab", Child(owner, "Item").AddComponent(item).gameObject);
+		return owner;
 	}
 
 	public static void Register()
@@ -98,12 +136,21 @@ public static class Scenes
 	// (OnTap, On...Tap, On...Click, OnCustomerTouch) gets a collider and a relay of the click to it.
 	static void Relay(Component c)
 	{
+		if (c is UIButtonMessage) return;
 		for (Type t = c.GetType(); t != null && t != typeof(MonoBehaviour); t = t.BaseType)
 			foreach (MethodInfo m in t.GetMethods(Declared))
-				if (m.Name != "OnClick" && m.GetParameters().Length == 0 && Regex.IsMatch(m.Name, "^On\\w*(Tap|Click)$|^OnCustomerTouch$"))
+				if (m.GetParameters().Length == 0 && Regex.IsMatch(m.Name, "^On\\w*(Tap|Click)$|^OnCustomerTouch$"))
 				{
-					c.gameObject.AddComponent<BoxCollider>();
-					c.gameObject.AddComponent<UIButtonMessage>().functionName = m.Name;
+					// Its own button collider field (Otakara's buttonCollider) is that collider.
+					BoxCollider box = c.gameObject.AddComponent<BoxCollider>();
+					foreach (FieldInfo f in t.GetFields(Declared))
+						if (f.FieldType == typeof(BoxCollider) && f.GetValue(c) is BoxCollider placeholder && placeholder.gameObject != c.gameObject)
+						{
+							UnityEngine.Object.Destroy(placeholder.gameObject);
+							f.SetValue(c, box);
+						}
+					// OnClick itself is NGUI's message: the collider is all it needs.
+					if (m.Name != "OnClick") c.gameObject.AddComponent<UIButtonMessage>().functionName = m.Name;
 					return;
 				}
 	}
