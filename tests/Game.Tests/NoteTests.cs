@@ -6,6 +6,13 @@ public class NoteTests
 {
 	static string Top(Launch game) => game.Do("screen").Split('\n')[0];
 
+	// The alpha of an achievement row's gift: half until its tier is reached.
+	static float GiftAlpha(Launch game, string item)
+	{
+		dynamic gift = game.Call("UnityEngine.GameObject", "Find", $"NoteAchi/Achievements/m_Container/{item}/m_SpriteGift");
+		return gift.GetComponent(((object)gift).GetType().Assembly.GetType("UISprite")).alpha;
+	}
+
 	// A returning player on the given section of NoteAchi (Achievement, Souvenir or Treasure).
 	static Launch Open(string section, params (string key, int value)[] prefs)
 	{
@@ -50,8 +57,7 @@ public class NoteTests
 	public void AReachedAchievementGivesItsGemsAndMovesToTheNextTier()
 	{
 		var game = Open("Achievement");
-		dynamic gift = game.Call("UnityEngine.GameObject", "Find", "NoteAchi/Achievements/m_Container/Item_000/m_SpriteGift");
-		Assert.Equal(1f, gift.GetComponent(((object)gift).GetType().Assembly.GetType("UISprite")).alpha);
+		Assert.Equal(1f, GiftAlpha(game, "Item_000"));
 		game.Do("tap Item_000");
 		string screen = game.Do("screen");
 		Assert.Contains("label m_Label: You got 1 Nyan Coins!", screen);
@@ -92,8 +98,7 @@ public class NoteTests
 	public void AnUnreachedTierALockedCatAndAClaimedTreasureGiveNothing()
 	{
 		var game = Open("Achievement");
-		dynamic gift = game.Call("UnityEngine.GameObject", "Find", "NoteAchi/Achievements/m_Container/Item_002/m_SpriteGift");
-		Assert.Equal(0.5f, gift.GetComponent(((object)gift).GetType().Assembly.GetType("UISprite")).alpha);
+		Assert.Equal(0.5f, GiftAlpha(game, "Item_002"));
 		game.Do("tap Item_002");
 		Assert.Equal("Menu", Top(game));
 		Assert.Contains("Item_002/m_LabelDescription: Raise Kuro to level 2\n", game.Do("screen"));
