@@ -43,7 +43,15 @@ public static class Scenes
 			Set(pages, "pagePrefab", Child(root, "Page").AddComponent<ProcPage>().gameObject);
 			Set(root.GetComponent<ProcController>(), "m_FoodContainer", Child(root, "Container Food").AddComponent<UIGridSmart>());
 		},
-		["Map"] = root => Child(root, "Bag Animation"),
+		["Map"] = root =>
+		{
+			var map = root.GetComponent<MapSceneController>();
+			Set(map, "m_MatContainer", Child(root, "Bag Animation").transform);
+			Set(map, "m_Kuro", root.transform.FindChild("Button Kuro").gameObject.AddComponent<NekoController>());
+			Set(map, "m_NekoGift", root.transform.FindChild("Button Gift").gameObject.AddComponent<NekoGiftController>());
+			Set(map, "m_MapFan", Child(root, "MapFanController").AddComponent<MapFanController>());
+			Child(root, "MapFanManager").AddComponent<MapFanManager>();
+		},
 	};
 
 	// The menu tabs, named "Tab <scene>", under the controller's m_TabMenu.
