@@ -72,7 +72,15 @@ public static class Scenes
 			Set(make, "m_InstantButton", root.transform.FindChild("Button Instant").gameObject);
 			Set(slots, "m_ButtonPlus", root.transform.FindChild("Button Plus").gameObject);
 		},
-		["Map"] = root => Child(root, "Bag Animation"),
+		["Map"] = root =>
+		{
+			var map = root.GetComponent<MapSceneController>();
+			Set(map, "m_MatContainer", Child(root, "Bag Animation").transform);
+			Set(map, "m_Kuro", root.transform.FindChild("Button Kuro").gameObject.AddComponent<NekoController>());
+			Set(map, "m_NekoGift", root.transform.FindChild("Button Gift").gameObject.AddComponent<NekoGiftController>());
+			Set(map, "m_MapFan", Child(root, "MapFanController").AddComponent<MapFanController>());
+			Child(root, "MapFanManager").AddComponent<MapFanManager>();
+		},
 	};
 
 	// What a prefab file nests: parts that the code shows and hides as one.
