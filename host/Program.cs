@@ -14,17 +14,19 @@ using UnityEngine;
 public class Host
 {
 	const float FrameTime = 1 / 30f, MaxDeltaTime = 1 / 3f;
-	const string Help = "commands: screen | tap <object or handler> [arg] | wait <seconds> | location <lat> <lon> | pause | resume | quit\n";
+	const string Help = "commands: screen | tap <object or handler> [arg] | press <gui button> | wait <seconds> | location <lat> <lon> | pause | resume | quit\n";
 	readonly Stopwatch m_Clock = Stopwatch.StartNew();
 	double m_Last;
 	bool m_Paused;
+	readonly string[] m_With;
 
 	public bool HasQuit { get; private set; }
 
-	public Host(string saveFolder)
+	// with: names of scripts of src/ to add to the first scene (--with), as a developer drops debug scripts there.
+	public Host(string saveFolder, params string[] with)
 	{
 		Application.persistentDataPath = saveFolder;
-		Scenes.Register();
+		Scenes.Register(Array.ConvertAll(m_With = with, name => typeof(SSController).Assembly.GetType(name) is Type t && t.IsSubclassOf(typeof(MonoBehaviour)) ? t : throw new ArgumentException($"no script {name} in src/")));
 		Application.LoadLevelAdditive(Scenes.First);
 		Step();
 	}
@@ -60,6 +62,11 @@ public class Host
 			case null: return "";
 			case "screen": return Screen();
 			case "tap": return Tap(rest);
+			case "press":
+				if (!GUI.drawn.Contains(rest)) return $"no gui button {rest}\n";
+				GUI.QueuePress(rest);
+				Step(); // the press acts in this frame's OnGUI; the next frame draws what it changed
+				return $"pressed {rest}\n";
 			case "wait":
 				double until = m_Clock.Elapsed.TotalSeconds + Number(rest);
 				while (m_Clock.Elapsed.TotalSeconds < until) { Thread.Sleep((int)(FrameTime * 1000)); Step(); }
@@ -76,7 +83,7 @@ public class Host
 
 	static float Number(string text) => float.Parse(text, CultureInfo.InvariantCulture);
 
-	static string Screen()
+	string Screen()
 	{
 		var text = new StringBuilder();
 		foreach (SSController scene in SSSceneManager.Instance.OpenScenes)
@@ -93,6 +100,11 @@ public class Host
 			var buttons = scene.GetComponentsInChildren<Collider>().Select(c => c.enabled ? c.name : c.name + " (off)").ToList();
 			if (buttons.Count > 0) text.AppendLine("  buttons: " + string.Join(", ", buttons));
 		}
+		if (m_With.Length == 0) return text.ToString();
+		// The first scene with the scripts added to it: their IMGUI buttons, and the objects made outside the scenes.
+		text.AppendLine(Scenes.First);
+		text.AppendLine("  gui buttons: " + string.Join(", ", GUI.drawn));
+		text.AppendLine("  objects: " + string.Join(", ", Frame.Roots.Where(g => g.name != Scenes.First && !g.GetComponentsInChildren<SSController>().Any(c => c.gameObject == g)).Select(g => g.name)));
 		return text.ToString();
 	}
 
@@ -143,7 +155,8 @@ public class Host
 	public static void Main(string[] args)
 	{
 		int i = Array.IndexOf(args, "--save");
-		var host = new Host(i >= 0 && i + 1 < args.Length ? args[i + 1] : "save");
+		var with = args.Where((a, j) => j > 0 && args[j - 1] == "--with").ToArray();
+		var host = new Host(i >= 0 && i + 1 < args.Length ? args[i + 1] : "save", with);
 		var lines = new BlockingCollection<string>();
 		new Thread(() => { for (string l; (l = Console.ReadLine()) != null;) lines.Add(l); lines.CompleteAdding(); }) { IsBackground = true }.Start();
 		Console.Write(Help);

@@ -59,12 +59,21 @@ public static class Scenes
 		Set(root.GetComponent<SSController>(), "m_TabMenu", tabs);
 	}
 
-	public static void Register()
+	// with: scripts a developer drops onto the first scene (--with), each on an object of its own that
+	// also holds the Animation and Renderer such scripts reach through Component.animation and .renderer.
+	public static void Register(params Type[] with)
 	{
 		SceneTable.onPlaceholderComponent = Relay;
 		SceneTable.Register(First, root =>
 		{
 			foreach (Type type in FirstScene) Child(root, type.Name).AddComponent(type);
+			foreach (Type type in with)
+			{
+				GameObject go = Child(root, type.Name);
+				go.AddComponent<Animation>();
+				go.AddComponent<Renderer>();
+				go.AddComponent(type);
+			}
 		});
 		foreach (FieldInfo f in typeof(SceneName).GetFields())
 		{

@@ -12,6 +12,7 @@ namespace UnityEngine
 		public static readonly List<string> Errors = new List<string>();
 		public static void Step(float deltaTime) => Engine.Step(deltaTime);
 		public static void Reset() => Engine.Reset();
+		public static IEnumerable<GameObject> Roots => Engine.s_Objects.Where(g => g.transform.parent == null && g.activeInHierarchy);
 		public static void Pause(bool paused) { Engine.Broadcast("OnApplicationPause", paused); if (paused) PlayerPrefs.Save(); }
 		public static void Quit() { Engine.Broadcast("OnApplicationQuit", null); PlayerPrefs.Save(); }
 	}
@@ -71,6 +72,7 @@ namespace UnityEngine
 			RunCoroutines(c => c.m_Wait is WaitForSeconds ? Time.time >= c.m_Until : c.m_Wait is Coroutine o ? o.m_Done
 				: c.m_Wait is WWW w ? w.isDone && c.m_Frame < s_Frame : !(c.m_Wait is YieldInstruction) && c.m_Frame < s_Frame);
 			Each("LateUpdate");
+			GUI.s_Drawn.Clear();
 			Each("OnGUI");
 			RunCoroutines(c => c.m_Wait is WaitForEndOfFrame);
 			while (s_Destroy.Count > 0)
@@ -99,7 +101,7 @@ namespace UnityEngine
 			s_Objects.Clear(); s_Behaviours.Clear(); s_Coroutines.Clear(); s_Invokes.Clear(); s_Destroy.Clear();
 			s_Frame = 0;
 			Time.time = Time.deltaTime = 0;
-			GUI.s_Presses.Clear();
+			GUI.s_Presses.Clear(); GUI.s_Drawn.Clear();
 			PlayerPrefs.s_LoadedFrom = null;
 			Input.location.Stop();
 			Frame.Errors.Clear();

@@ -13,12 +13,13 @@ public sealed class Launch : AssemblyLoadContext
 	readonly object m_Host;
 	readonly MethodInfo m_Do;
 
-	public Launch(string save) : base("game")
+	// with: scripts of src/ added to the first scene, as `--with` does.
+	public Launch(string save, params string[] with) : base("game")
 	{
 		m_Game = LoadFromAssemblyName(new AssemblyName("Game"));
 		Type host = LoadFromAssemblyName(new AssemblyName("Host")).GetType("Host");
 		m_Do = host.GetMethod("Do");
-		m_Host = Activator.CreateInstance(host, save);
+		m_Host = Activator.CreateInstance(host, save, with);
 	}
 
 	protected override Assembly Load(AssemblyName name) =>
