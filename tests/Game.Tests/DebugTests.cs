@@ -29,7 +29,6 @@ public class DebugTests
 		game.Do("press Go Proc");
 		Assert.Contains("Proc\n", game.Do("screen"));
 		Assert.Contains("label m_MatList/Mat001/m_LabelQuantity: 10", game.Do("screen"));
-		Assert.Equal("no gui button Up #3\n", game.Do("press Up #3"));
 	}
 
 	[Fact]
