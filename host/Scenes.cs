@@ -44,7 +44,58 @@ public static class Scenes
 			Set(root.GetComponent<ProcController>(), "m_FoodContainer", Child(root, "Container Food").AddComponent<UIGridSmart>());
 		},
 		["Map"] = root => Child(root, "Bag Animation"),
+		["Setting"] = root =>
+		{
+			// The switches under their platform's holder; Awake hides the iOS ones.
+			foreach (string os in new[] { "IOS", "Android" })
+			{
+				GameObject switchers = Child(root, "switchers" + os);
+				Set(root.GetComponent<SettingController>(), "switchers" + os, switchers);
+				foreach (string name in os == "IOS" ? new[] { "SE", "BGM", "Push" } : new[] { "SE_Android", "BGM_Android", "Push_Android", "Fb_Android", "Tw_Android" })
+				{
+					UISwitcher switcher = Child(switchers, "m_Switch" + name).AddComponent<UISwitcher>();
+					Set(switcher, "m_SpriteNameOn", "switch-on");
+					Set(switcher, "m_SpriteNameOff", "switch-off");
+					Set(root.GetComponent<SettingController>(), "m_Switch" + name, switcher);
+				}
+			}
+		},
+		["Help"] = root =>
+		{
+			var pages = Child(root, "m_PageManager").AddComponent<PageManager>();
+			Set(root.GetComponent<HelpController>(), "m_PageManager", pages);
+			HelpPage page = Prefab<HelpPage>(root, "HelpPage");
+			Set(page, "m_Textures", Array.ConvertAll(new[] { 1, 2, 3, 4, 5, 6 }, i => Resources.Load<Texture2D>("img-help-" + i)));
+			Set(pages, "pagePrefab", page.gameObject);
+			foreach (string x in new[] { "Next", "Prev" })
+			{
+				GameObject button = Child(root, "Button " + x);
+				button.AddComponent<BoxCollider>();
+				UIButtonMessage message = button.AddComponent<UIButtonMessage>();
+				message.target = pages.gameObject;
+				message.functionName = "On" + x + "ButtonClick";
+			}
+		},
+		["GemStore"] = root =>
+		{
+			BillingList list = Child(root, "m_List").AddComponent<GemStoreList>();
+			Set(root.GetComponent<GemStoreController>(), "m_List", list);
+			Set(list, "m_PrefabItem", Prefab<GemStoreItem>(root, "GemStoreItem").gameObject);
+		},
 	};
+
+	// A prefab file of the scene's own type: it lies under an inactive holder, so that only its copies
+	// show, and its click handler answers taps as a placeholder prefab's does.
+	static T Prefab<T>(GameObject root, string name) where T : Component
+	{
+		GameObject holder = Child(root, name + " prefab");
+		holder.SetActive(false);
+		T prefab = Child(holder, name).AddComponent<T>();
+		Relay(prefab);
+		UIButtonMessage message = prefab.GetComponent<UIButtonMessage>();
+		if (message != null) message.target = prefab.gameObject;
+		return prefab;
+	}
 
 	// The menu tabs, named "Tab <scene>", under the controller's m_TabMenu.
 	static void Tabs(GameObject root, params string[] scenes)

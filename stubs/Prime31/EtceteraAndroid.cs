@@ -1,5 +1,5 @@
-// Stand-in for Prime31's Etcetera plugin (EtceteraAndroid, global namespace): alerts are printed
-// to stdout; local notifications are kept in a list by id and never fire.
+// Stand-in for Prime31's Etcetera plugin (EtceteraAndroid, global namespace): alerts and the local
+// notifications scheduled or cancelled are printed to stdout; notifications are kept by id and never fire.
 using System;
 using System.Collections.Generic;
 
@@ -17,6 +17,7 @@ public static class EtceteraAndroid
 	{
 		int id = requestCode >= 0 ? requestCode : s_NextId++;
 		scheduledNotifications[id] = "in " + secondsFromNow + " s: " + title + ": " + subtitle;
+		Console.WriteLine("[Notification " + id + "] " + scheduledNotifications[id]);
 		return id;
 	}
 
@@ -28,5 +29,6 @@ public static class EtceteraAndroid
 	public static void cancelAllNotifications()
 	{
 		scheduledNotifications.Clear();
+		Console.WriteLine("[Notification] all cancelled");
 	}
 }

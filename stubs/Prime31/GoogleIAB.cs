@@ -1,8 +1,11 @@
 // Stand-in for Prime31's Google Play billing plugin (GoogleIAB, GoogleIABManager, GooglePurchase,
 // GoogleSkuInfo): a store that lists the products with a price and sells nothing, unless a test
-// sets GoogleIAB.testPurchaseSucceeds.
+// sets GoogleIAB.testPurchaseSucceeds. What the player owns and has not consumed is kept in the
+// save folder, as the store keeps it between launches; an owned product is not sold again.
 using System;
 using System.Collections.Generic;
+using System.IO;
+using UnityEngine;
 
 namespace Prime31
 {
@@ -32,7 +35,9 @@ namespace Prime31
 	public static class GoogleIAB
 	{
 		public static bool testPurchaseSucceeds;
-		static readonly List<GooglePurchase> s_Owned = new List<GooglePurchase>();
+
+		static string OwnedFile => Path.Combine(Application.persistentDataPath, "GooglePlayOwned.txt");
+		static List<string> Owned() => File.Exists(OwnedFile) ? new List<string>(File.ReadAllLines(OwnedFile)) : new List<string>();
 
 		public static void init(string publicKey)
 		{
@@ -45,34 +50,36 @@ namespace Prime31
 			for (int i = 0; i < skus.Length; i++)
 				products.Add(new GoogleSkuInfo { productId = skus[i], price = "$" + (i + 1) + ".99" });
 			if (GoogleIABManager.queryInventorySucceededEvent != null)
-				GoogleIABManager.queryInventorySucceededEvent(new List<GooglePurchase>(), products);
+				GoogleIABManager.queryInventorySucceededEvent(Owned().ConvertAll(id => new GooglePurchase { productId = id }), products);
 		}
 
 		public static void purchaseProduct(string sku)
 		{
-			if (!testPurchaseSucceeds)
+			List<string> owned = Owned();
+			int refused = owned.Contains(sku) ? 7 : testPurchaseSucceeds ? 0 : 6;
+			if (refused != 0)
 			{
 				if (GoogleIABManager.purchaseFailedEvent != null)
-					GoogleIABManager.purchaseFailedEvent("Billing stand-in: nothing can be bought here", 6);
+					GoogleIABManager.purchaseFailedEvent(refused == 7 ? "Item Already Owned" : "Billing stand-in: nothing can be bought here", refused);
 				return;
 			}
-			var purchase = new GooglePurchase { productId = sku };
-			s_Owned.Add(purchase);
-			if (GoogleIABManager.purchaseSucceededEvent != null) GoogleIABManager.purchaseSucceededEvent(purchase);
+			owned.Add(sku);
+			File.WriteAllLines(OwnedFile, owned);
+			if (GoogleIABManager.purchaseSucceededEvent != null) GoogleIABManager.purchaseSucceededEvent(new GooglePurchase { productId = sku });
 		}
 
 		public static void consumeProduct(string sku)
 		{
-			var purchase = s_Owned.Find(p => p.productId == sku);
-			if (purchase == null)
+			List<string> owned = Owned();
+			if (!owned.Remove(sku))
 			{
 				if (GoogleIABManager.consumePurchaseFailedEvent != null)
 					GoogleIABManager.consumePurchaseFailedEvent("Item not owned: " + sku);
 				return;
 			}
-			s_Owned.Remove(purchase);
+			File.WriteAllLines(OwnedFile, owned);
 			if (GoogleIABManager.consumePurchaseSucceededEvent != null)
-				GoogleIABManager.consumePurchaseSucceededEvent(purchase);
+				GoogleIABManager.consumePurchaseSucceededEvent(new GooglePurchase { productId = sku });
 		}
 	}
 }

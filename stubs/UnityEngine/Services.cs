@@ -169,6 +169,8 @@ namespace UnityEngine
 		}
 	}
 
+	// The Android bridge stands for a device on which no other app is installed: the package manager
+	// finds no launch intent for any package.
 	public class AndroidJavaObject : IDisposable
 	{
 		public AndroidJavaObject(string className) { }
