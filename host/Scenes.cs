@@ -46,6 +46,9 @@ public static class Scenes
 		["Map"] = root => Child(root, "Bag Animation"),
 		["Setting"] = root =>
 		{
+			GameObject term = Child(root, "m_TermWindow");
+			Set(root.GetComponent<SettingController>(), "m_TermWindow", term);
+			root.transform.FindChild("Button TermClose").parent = term.transform;
 			// The switches under their platform's holder; Awake hides the iOS ones.
 			foreach (string os in new[] { "IOS", "Android" })
 			{
