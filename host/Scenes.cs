@@ -46,20 +46,21 @@ public static class Scenes
 		["Map"] = root => Child(root, "Bag Animation"),
 		["Setting"] = root =>
 		{
+			var setting = root.GetComponent<SettingController>();
 			GameObject term = Child(root, "m_TermWindow");
-			Set(root.GetComponent<SettingController>(), "m_TermWindow", term);
+			Set(setting, "m_TermWindow", term);
 			root.transform.FindChild("Button TermClose").parent = term.transform;
 			// The switches under their platform's holder; Awake hides the iOS ones.
 			foreach (string os in new[] { "IOS", "Android" })
 			{
 				GameObject switchers = Child(root, "switchers" + os);
-				Set(root.GetComponent<SettingController>(), "switchers" + os, switchers);
+				Set(setting, "switchers" + os, switchers);
 				foreach (string name in os == "IOS" ? new[] { "SE", "BGM", "Push" } : new[] { "SE_Android", "BGM_Android", "Push_Android", "Fb_Android", "Tw_Android" })
 				{
 					UISwitcher switcher = Child(switchers, "m_Switch" + name).AddComponent<UISwitcher>();
 					Set(switcher, "m_SpriteNameOn", "switch-on");
 					Set(switcher, "m_SpriteNameOff", "switch-off");
-					Set(root.GetComponent<SettingController>(), "m_Switch" + name, switcher);
+					Set(setting, "m_Switch" + name, switcher);
 				}
 			}
 		},
@@ -87,8 +88,9 @@ public static class Scenes
 		},
 	};
 
-	// A prefab file of the scene's own type: it lies under an inactive holder, so that only its copies
-	// show, and its click handler answers taps as a placeholder prefab's does.
+	// A prefab carrying a subclass that a placeholder (which adds the type its caller asks for) would
+	// miss: it lies under an inactive holder, so that only its copies show, and its click handler
+	// answers taps as a placeholder's does.
 	static T Prefab<T>(GameObject root, string name) where T : Component
 	{
 		GameObject holder = Child(root, name + " prefab");
