@@ -81,6 +81,48 @@ public static class Scenes
 			Set(map, "m_MapFan", Child(root, "MapFanController").AddComponent<MapFanController>());
 			Child(root, "MapFanManager").AddComponent<MapFanManager>();
 		},
+		["Setting"] = root =>
+		{
+			var setting = root.GetComponent<SettingController>();
+			GameObject term = Child(root, "m_TermWindow");
+			Set(setting, "m_TermWindow", term);
+			root.transform.FindChild("Button TermClose").parent = term.transform;
+			// The switches under their platform's holder; Awake hides the iOS ones.
+			foreach (string os in new[] { "IOS", "Android" })
+			{
+				GameObject switchers = Child(root, "switchers" + os);
+				Set(setting, "switchers" + os, switchers);
+				foreach (string name in os == "IOS" ? new[] { "SE", "BGM", "Push" } : new[] { "SE_Android", "BGM_Android", "Push_Android", "Fb_Android", "Tw_Android" })
+				{
+					UISwitcher switcher = Child(switchers, "m_Switch" + name).AddComponent<UISwitcher>();
+					Set(switcher, "m_SpriteNameOn", "switch-on");
+					Set(switcher, "m_SpriteNameOff", "switch-off");
+					Set(setting, "m_Switch" + name, switcher);
+				}
+			}
+		},
+		["Help"] = root =>
+		{
+			var pages = Child(root, "m_PageManager").AddComponent<PageManager>();
+			Set(root.GetComponent<HelpController>(), "m_PageManager", pages);
+			HelpPage page = Prefab<HelpPage>(root, "HelpPage");
+			Set(page, "m_Textures", Array.ConvertAll(new[] { 1, 2, 3, 4, 5, 6 }, i => Resources.Load<Texture2D>("img-help-" + i)));
+			Set(pages, "pagePrefab", page.gameObject);
+			foreach (string x in new[] { "Next", "Prev" })
+			{
+				GameObject button = Child(root, "Button " + x);
+				button.AddComponent<BoxCollider>();
+				UIButtonMessage message = button.AddComponent<UIButtonMessage>();
+				message.target = pages.gameObject;
+				message.functionName = "On" + x + "ButtonClick";
+			}
+		},
+		["GemStore"] = root =>
+		{
+			BillingList list = Child(root, "m_List").AddComponent<GemStoreList>();
+			Set(root.GetComponent<GemStoreController>(), "m_List", list);
+			Set(list, "m_PrefabItem", Prefab<GemStoreItem>(root, "GemStoreItem").gameObject);
+		},
 	};
 
 	// What a prefab file nests: parts that the code shows and hides as one.
@@ -88,6 +130,20 @@ public static class Scenes
 	{
 		[typeof(ProcMat)] = c => Get<Component>(c, "m_LabelRequire").transform.parent = Get<GameObject>(c, "m_Require").transform,
 	};
+
+	// A prefab carrying a subclass that a placeholder (which adds the type its caller asks for) would
+	// miss: it lies under an inactive holder, so that only its copies show, and its click handler
+	// answers taps as a placeholder's does.
+	static T Prefab<T>(GameObject root, string name) where T : Component
+	{
+		GameObject holder = Child(root, name + " prefab");
+		holder.SetActive(false);
+		T prefab = Child(holder, name).AddComponent<T>();
+		Relay(prefab);
+		UIButtonMessage message = prefab.GetComponent<UIButtonMessage>();
+		if (message != null) message.target = prefab.gameObject;
+		return prefab;
+	}
 
 	// The menu tabs, named "Tab <scene>", under the controller's m_TabMenu.
 	static void Tabs(GameObject root, params string[] scenes)
