@@ -26,6 +26,7 @@ public class Host
 		Application.persistentDataPath = saveFolder;
 		Scenes.Register();
 		Application.LoadLevelAdditive(Scenes.First);
+		MapFanServers.Register();
 		Step();
 	}
 
@@ -58,7 +59,7 @@ public class Host
 		switch (command)
 		{
 			case null: return "";
-			case "screen": return Screen();
+			case "screen": return (SSTextInput.Dialog is string[] d ? $"TextInput (input ok [text] | input cancel)\n  title: {d[0]}\n  text: {d[1].Replace("\n", " / ")}\n" : "") + Screen();
 			case "tap": return Tap(rest);
 			case "wait":
 				double until = m_Clock.Elapsed.TotalSeconds + Number(rest);
@@ -67,6 +68,15 @@ public class Host
 			case "location":
 				Input.location.SetPosition(Number(args[0]), Number(args[1]));
 				return $"location {args[0]} {args[1]}\n";
+			case "input":
+				// The native text input dialog answers as UnitySendMessage("SSManager", ...) would.
+				if (SSTextInput.Dialog == null) return "no text input open\n";
+				bool ok = args.FirstOrDefault() == "ok";
+				if (!ok && rest != "cancel") return Help;
+				string answer = rest.Length > 2 ? rest.Substring(3) : SSTextInput.Dialog[1];
+				SSTextInput.Dialog = null;
+				GameObject.Find("SSManager").SendMessage(ok ? "OnTextInputOK" : "OnTextInputCancel", ok ? answer : "");
+				return ok ? $"posted {answer}\n" : "cancelled\n";
 			case "pause": Frame.Pause(m_Paused = true); return "paused: no frames run until resume\n";
 			case "resume": Frame.Pause(m_Paused = false); return "resumed\n";
 			case "quit": Frame.Quit(); HasQuit = true; return "quit\n";

@@ -80,6 +80,34 @@ public static class Scenes
 			Set(map, "m_NekoGift", root.transform.FindChild("Button Gift").gameObject.AddComponent<NekoGiftController>());
 			Set(map, "m_MapFan", Child(root, "MapFanController").AddComponent<MapFanController>());
 			Child(root, "MapFanManager").AddComponent<MapFanManager>();
+			// The fever gauge's ready mark; the tweet bubble, which MapShareController shares with its
+			// buttons, the Facebook and Twitter ones showing whether the share bonus is still there.
+			UISprite ready = Child(root, "Fever Ready").AddComponent<UISprite>();
+			ready.spriteName = "img-fever-ready";
+			Set(map, "m_FeverReady", ready.gameObject);
+			var share = Child(root, "Tweet").AddComponent<MapShareController>();
+			var tweet = Child(share.gameObject, "Label Tweet").AddComponent<UILabel>();
+			Set(map, "m_LabelTweet", tweet);
+			Set(share, "m_LabelTweet", tweet);
+			foreach (string x in new[] { "Fb", "Tw", "Line" })
+			{
+				GameObject button = Child(share.gameObject, "Button " + x);
+				button.AddComponent<BoxCollider>();
+				UIButtonMessage message = button.AddComponent<UIButtonMessage>();
+				message.target = share.gameObject;
+				message.functionName = "On" + x + "Click";
+				Set(map, "m_Sprite" + x, button.AddComponent<UISprite>());
+			}
+		},
+		// Each animation's prefab under an inactive holder, so that only its copies play.
+		["Anime"] = root =>
+		{
+			var anime = root.GetComponent<AnimeController>();
+			GameObject prefabs = Child(root, "Prefabs");
+			prefabs.SetActive(false);
+			Set(anime, "m_PrefabMoving", Child(prefabs, "Moving").AddComponent<Moving>().gameObject);
+			Set(anime, "m_PrefabFever", Child(prefabs, "Fever").AddComponent<Fever>().gameObject);
+			Set(anime, "m_PrefabBack", Child(prefabs, "Back").AddComponent<Back>().gameObject);
 		},
 	};
 

@@ -38,12 +38,32 @@ public class MapSceneController : SSStateController<MState>
 	[SerializeField] private UISprite m_CarSprite;
 	[SerializeField] private GameObject m_ButtonCollect;
 	[SerializeField] private GameObject m_ButtonCancel;
+	[SerializeField] private GameObject m_ButtonCheckIn;
+	[SerializeField] private GameObject m_ButtonFever;
+	[SerializeField] private GameObject m_FeverReady;
+	[SerializeField] private UILabel m_LabelCity;
+	[SerializeField] private UILabel m_LabelTweet;
+	[SerializeField] private UISprite m_TweetNeko;
+	[SerializeField] private UISprite m_SpriteFb;
+	[SerializeField] private UISprite m_SpriteTw;
 
 	[SerializeField] private NekoController m_Kuro;
 	[SerializeField] private NekoGiftController m_NekoGift;
 	[SerializeField] private MapFanController m_MapFan;
 
 	private BagStatus m_BagStatus;
+	private FeverStatus m_FeverStatus;
+	private int m_TweetIndex;
+
+	// A check-in: the place found, whether it is a drive (notMoving: it only fills the gauge) and
+	// whether it has moved the truck, so that the map is reloaded once the drive is over.
+	private SelfLoc m_NewLoc;
+	private bool m_NotMoving;
+	private bool m_Moved;
+	private float m_TimeOut;
+	// The image is loaded when the map is next set: at the first set, and after a drive or the
+	// start of a trip (the map is hidden while the Anime screen plays).
+	private bool m_LoadMap = true;
 	private List<MapMat> m_Mats = new List<MapMat>();
 	private List<MapMat> m_TookMats = new List<MapMat>();
 
@@ -88,9 +108,24 @@ public class MapSceneController : SSStateController<MState>
 			m_NekoGift.Reset();
 		}
 
-		m_FeverBar.width = (int)(SelfMapLogic.GetPercentFever() * FEVER_BAR_MAX);
-		m_LabelKm.text = SelfMapLogic.GetCurrentKm(DateTime.Now).ToString("0.0") + "km";
+		SetFever();
 		m_CarSprite.spriteName = Global.MapCarSpriteNameById(SelfShopLogic.Shop.CarLevel.ToString());
+		m_LabelCity.text = SelfMapLogic.Map.CurrentCity;
+		// A check-in left when the map was hidden has stopped with it.
+		SetCheckIn(true);
+		SetShareIcon();
+		SetTweet();
+
+		if (m_LoadMap) {
+			m_LoadMap = false;
+			if (CurrentLoc != null) {
+				m_MapFan.GetMap();
+			}
+		}
+		if (m_Moved) {
+			m_Moved = false;
+			m_MapFan.CheckSouvenir();
+		}
 
 		// A second set without a disable in between must not add the handlers twice.
 		RemoveDelegate();
@@ -115,6 +150,7 @@ public class MapSceneController : SSStateController<MState>
 		SelfMapLogic.onUpdateTime += SetTime;
 		SelfMapLogic.onUserGiftCome += OnUserGiftCome;
 		SelfTruckLogic.onNekoMapLevelUp += OnNekoMapLevelUp;
+		TweetManager.Instance.onChangeTweet += SetTweet;
 	}
 
 	private void RemoveDelegate()
@@ -124,6 +160,7 @@ public class MapSceneController : SSStateController<MState>
 		SelfMapLogic.onUpdateTime -= SetTime;
 		SelfMapLogic.onUserGiftCome -= OnUserGiftCome;
 		SelfTruckLogic.onNekoMapLevelUp -= OnNekoMapLevelUp;
+		TweetManager.Instance.onChangeTweet -= SetTweet;
 	}
 
 	/// <summary>
@@ -202,9 +239,68 @@ public class MapSceneController : SSStateController<MState>
 		}
 	}
 
+	/// <summary>
+	/// The gauge fills with the km driven; once full the fever button starts a trip, and while the
+	/// trip runs the km label counts down what is left of it.
+	/// </summary>
+	private void SetFever()
+	{
+		if (SelfMoveLogic.IsFeverNow()) {
+			m_FeverStatus = FeverStatus.FEVER_DURING;
+		} else if (SelfMapLogic.IsFeverReady()) {
+			m_FeverStatus = FeverStatus.WAIT_FEVER_TAP;
+		} else {
+			m_FeverStatus = FeverStatus.NORMAL;
+		}
+		m_FeverBar.width = (int)(SelfMapLogic.GetPercentFever() * FEVER_BAR_MAX);
+		m_LabelKm.text = SelfMapLogic.GetCurrentKm(DateTime.Now).ToString("0.0") + "km";
+
+		m_ButtonFever.SetActive(m_FeverStatus != FeverStatus.FEVER_DURING);
+		m_FeverReady.SetActive(m_FeverStatus == FeverStatus.WAIT_FEVER_TAP);
+	}
+
+	private void SetCheckIn(bool isEnabled)
+	{
+		m_ButtonCheckIn.collider.enabled = isEnabled;
+	}
+
+	/// <summary>
+	/// The bubble goes through the "Move" lines of the highest level that the visits to this city
+	/// have reached (the lowest level before that), one after another.
+	/// </summary>
+	private void SetTweet()
+	{
+		List<int> levels = MapTweet.MoveLevels;
+		int count = SelfMapLogic.GetCurrentCityCount();
+		int index = levels.FindIndex(x => x <= count);
+		List<MapTweetData> rows = MapTweet.GetDataByTagAndRequire("Move", levels[(index >= 0) ? index : levels.Count - 1]);
+		m_TweetIndex = (m_TweetIndex + 1) % rows.Count;
+		m_LabelTweet.text = rows[m_TweetIndex].Tweet;
+		m_TweetNeko.spriteName = Global.NekoTweetSpriteName(rows[m_TweetIndex].Neko);
+	}
+
 #endregion
 
 #region Event
+
+	private void Update()
+	{
+		if (m_FeverStatus == FeverStatus.FEVER_DURING) {
+			m_LabelKm.text = SelfMapLogic.GetCurrentKm(DateTime.Now).ToString("0.0") + "km";
+		}
+	}
+
+	private IEnumerator IETimeOutForLoad()
+	{
+		yield return new WaitForSeconds(m_TimeOut);
+
+		// One notice a check-in: the location service may have given its own already.
+		if (!hasShownErrorPopup) {
+			hasShownErrorPopup = true;
+			PopUp.Notify(Global.L("TIME_OUT"), "img-error");
+		}
+		SetCheckIn(true);
+	}
 
 	private void OnMaterialGet(string matId)
 	{
@@ -266,8 +362,14 @@ public class MapSceneController : SSStateController<MState>
 
 #region Static
 
+	/// <summary>
+	/// The MapFan key ships with the game as a text resource. Without one every map request is
+	/// refused (TIME_OUT).
+	/// </summary>
 	public static IEnumerator GetAccessKey()
 	{
+		TextAsset key = Resources.Load<TextAsset>("MapFanKey");
+		Key = (key != null) ? key.text.Trim() : string.Empty;
 		yield break;
 	}
 
@@ -275,20 +377,149 @@ public class MapSceneController : SSStateController<MState>
 
 #region Public
 
-	public void SetTimeOutForLoad(float seconds) { }
-	public void OnGetLocationSuccess(float lat, float lon) { }
-	public void OnGetLocationInfoSuccess(string city, string detailAddress) { }
-	public void SetMapTransparent() { }
-	public void CheckMapLoadComplete() { }
-	public void SetShareIcon() { }
-	public void AnimeSceneEnd() { }
-	public void SetPreviousMap() { }
+	/// <summary>
+	/// Asks the device where it is; the address service names the place and calls back
+	/// OnGetLocationSuccess and OnGetLocationInfoSuccess. The button stays off until then or until
+	/// the wait runs out, the missing key's notice included.
+	/// </summary>
+	public void CheckIn(bool checkByDebug, bool notMoving)
+	{
+		SetCheckIn(false);
+		hasShownErrorPopup = false;
+		m_NotMoving = notMoving;
+		SetTimeOutForLoad(7.0f);
+		m_MapFan.GetLocation(m_LabelCity, checkByDebug);
+	}
+
+	/// <summary>
+	/// Gives up on the check-in after the given seconds, with a TIME_OUT notice: the only one when
+	/// the location service is off or the address cannot be found.
+	/// </summary>
+	public void SetTimeOutForLoad(float seconds)
+	{
+		m_TimeOut = seconds;
+		StopCoroutine("IETimeOutForLoad");
+		StartCoroutine("IETimeOutForLoad");
+	}
+
+	public void OnGetLocationSuccess(float lat, float lon)
+	{
+		StopCoroutine("IETimeOutForLoad");
+		// The current place stays until the new one is named: the distance needs it.
+		m_NewLoc = new SelfLoc(lat, lon);
+	}
+
+	/// <summary>
+	/// The new place is the current city. A drive from far enough away fills the fever gauge and
+	/// plays on the Anime screen, after which the map shows the new place; the first check-in has
+	/// nowhere to come from.
+	/// </summary>
+	public void OnGetLocationInfoSuccess(string city, string detailAddress)
+	{
+		StopCoroutine("IETimeOutForLoad");
+		SetCheckIn(true);
+
+		SelfLoc prevLoc = CurrentLoc;
+		SelfMapLogic.SetCurrentCity(city, m_NewLoc);
+		SelfMapLogic.AddLocation(city + detailAddress, m_NewLoc);
+		m_LabelCity.text = city;
+
+		float km = (prevLoc != null) ? Global.ToKm(m_NewLoc - prevLoc) : 0f;
+		if (km < Default.DEFAULT_MIN_MOVING_DISTANCE) {
+			GameManager.Instance.Save();
+			if (prevLoc != null) {
+				PopUp.Notify(Global.L(LocalizeKey.NO_MOVING), "img-error");
+			}
+			m_MapFan.GetMap();
+			m_MapFan.CheckSouvenir();
+			return;
+		}
+
+		float from = SelfMapLogic.GetPercentFever();
+		float to = SelfMapLogic.AddKmToFever(km, m_NotMoving);
+		GameManager.Instance.Save();
+
+		m_Moved = true;
+		SceneManager.Instance.Screen("Anime", new AnimeData(AnimeType.MOVING, new MovingData(from, to, km)));
+	}
+
+	/// <summary>
+	/// The map is blank while its image loads.
+	/// </summary>
+	public void SetMapTransparent()
+	{
+		mapTileNear.alpha = 0f;
+	}
+
+	/// <summary>
+	/// Ends a load, loaded or not; MapFanController gives the notice of a failed one.
+	/// </summary>
+	public void CheckMapLoadComplete()
+	{
+		mapTileNear.alpha = 1f;
+	}
+
+	/// <summary>
+	/// The "2" sprites mark a network whose share still gives its bonus in this 8-hour window.
+	/// </summary>
+	public void SetShareIcon()
+	{
+		m_SpriteFb.spriteName = SchemeManager.FacebookShareBonusAvailable() ? "btn-facebook2" : "btn-facebook";
+		m_SpriteTw.spriteName = SchemeManager.TwitterShareBonusAvailable() ? "btn-twitter2" : "btn-twitter";
+	}
+
+	/// <summary>
+	/// Called as the Anime screen hides, before the map is shown again. After a drive or the start
+	/// of a trip the map needs a new image (OnSet loads it, as nothing can start while the map is
+	/// hidden); the return from a trip gets its previous one back (SetPreviousMap).
+	/// </summary>
+	public void AnimeSceneEnd()
+	{
+		if (m_Moved || SelfMoveLogic.IsFeverNow()) {
+			m_LoadMap = true;
+		}
+	}
+
+	/// <summary>
+	/// The trip is over and the truck is home: the map gets back the last image saved outside a
+	/// trip.
+	/// </summary>
+	public void SetPreviousMap()
+	{
+		SelfMoveLogic.SetMovingToNormal();
+		GameManager.Instance.Save();
+
+		Texture2D texture = SpecialTelescopeManager.LoadTexture2DFromPNG("MapMerge");
+		if (texture != null) {
+			texture.name = "MapMerge";
+			mapTileNear.mainTexture = texture;
+			mapTileNear.alpha = 1f;
+		} else if (CurrentLoc != null) {
+			m_MapFan.GetMap();
+		}
+	}
+
 	public void BuySpecialTeleSuccess() { }
 	public void TelescopeLevelUp() { }
 	public void BagLevelUp() { }
 	public void CarLevelUp() { }
-	public void StartFever() { }
-	public void CheckIn(bool a, bool b) { }
+
+	/// <summary>
+	/// With the gauge full, a trip to a country: the Anime screen plays it, the fever music plays
+	/// until it is over.
+	/// </summary>
+	public void StartFever()
+	{
+		if (!SelfMapLogic.IsFeverReady() || SelfMoveLogic.IsFeverNow()) {
+			PopUp.Notify(Global.L(DataError.FEVER_NOT_READY), "img-error");
+			return;
+		}
+		SelfMapLogic.StartFever();
+		GameManager.Instance.Save();
+
+		SceneManager.Instance.SetGlobalBgm(SelfMoveLogic.IsFeverSpecial() ? "bgmFeverSp" : "bgmFever");
+		SceneManager.Instance.Screen("Anime", new AnimeData(AnimeType.FEVER));
+	}
 
 	/// <summary>
 	/// Queues a full bag of materials; the MapManager finds them one by one.

@@ -31,15 +31,24 @@ namespace UnityEngine
 		public float longitude { get; internal set; }
 	}
 
+	// The device: until the host has given it a fix (SetPosition), a started service keeps looking
+	// for one, as a phone without a fix does.
 	public class LocationService
 	{
 		LocationInfo m_Data;
+		bool m_HasFix;
 		public bool isEnabledByUser => true;
 		public LocationServiceStatus status { get; private set; }
 		public LocationInfo lastData => m_Data;
-		public void Start() => status = LocationServiceStatus.Running;
+		public void Start() => status = m_HasFix ? LocationServiceStatus.Running : LocationServiceStatus.Initializing;
 		public void Stop() => status = LocationServiceStatus.Stopped;
-		public void SetPosition(float latitude, float longitude) { m_Data.latitude = latitude; m_Data.longitude = longitude; }
+		public void SetPosition(float latitude, float longitude)
+		{
+			m_Data.latitude = latitude;
+			m_Data.longitude = longitude;
+			m_HasFix = true;
+			if (status == LocationServiceStatus.Initializing) status = LocationServiceStatus.Running;
+		}
 	}
 
 	public static class Screen
@@ -148,7 +157,8 @@ namespace UnityEngine
 		{
 			get
 			{
-				if (m_Texture == null) { m_Texture = new Texture2D(2, 2, TextureFormat.ARGB32, false); m_Texture.LoadImage(bytes); }
+				// Named after the file it came from, as a loaded resource is.
+				if (m_Texture == null) { m_Texture = new Texture2D(2, 2, TextureFormat.ARGB32, false) { name = Path.GetFileName(url.Split('?')[0]) }; m_Texture.LoadImage(bytes); }
 				return m_Texture;
 			}
 		}
