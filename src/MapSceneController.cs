@@ -55,8 +55,8 @@ public class MapSceneController : SSStateController<MState>
 	private FeverStatus m_FeverStatus;
 	private int m_TweetIndex;
 
-	// A check-in: the place found, whether it is a drive (notMoving: it only fills the gauge) and
-	// whether it has moved the truck, so that the map is reloaded once the drive is over.
+	// A check-in: the place found, whether its km only fill the gauge (no "Moving" trip), and
+	// whether it has moved the truck, which the map shows once the drive is over.
 	private SelfLoc m_NewLoc;
 	private bool m_NotMoving;
 	private bool m_Moved;
@@ -380,7 +380,7 @@ public class MapSceneController : SSStateController<MState>
 	/// <summary>
 	/// Asks the device where it is; the address service names the place and calls back
 	/// OnGetLocationSuccess and OnGetLocationInfoSuccess. The button stays off until then or until
-	/// the wait runs out, the missing key's notice included.
+	/// the wait runs out, also after a notice that comes at once (no key).
 	/// </summary>
 	public void CheckIn(bool checkByDebug, bool notMoving)
 	{
