@@ -81,7 +81,54 @@ public static class Scenes
 			Set(map, "m_MapFan", Child(root, "MapFanController").AddComponent<MapFanController>());
 			Child(root, "MapFanManager").AddComponent<MapFanManager>();
 		},
+		// The normal and special panels slide as one; the button back to the normal panel shows on
+		// the special one. The partner coupons are on the special panel.
+		["Store"] = root =>
+		{
+			var store = root.GetComponent<StoreController>();
+			GameObject panels = Child(root, "Panels"), normal = Child(panels, "Group Normal"), special = Child(panels, "Group Special");
+			Set(store, "storeAnimationObject", panels);
+			Set(store, "objGroupNormal", normal);
+			Set(store, "objGroupSpecial", special);
+			Set(store, "dragController", Child(panels, "Drag").AddComponent<PageItem>());
+			root.transform.FindChild("Button BtnNormal").gameObject.SetActive(false);
+			// Each normal item has its own ad button, shown when it is sold out.
+			GameObject ad = root.transform.FindChild("Button ShowAd").gameObject;
+			foreach (string x in new[] { "Telescope", "Bag", "Proc", "Car" })
+			{
+				StoreItem item = Item(store, normal, x);
+				item.ButtonShowAd = (GameObject)UnityEngine.Object.Instantiate(ad);
+				item.ButtonShowAd.name = ad.name;
+				item.ButtonShowAd.transform.parent = item.transform;
+			}
+			UnityEngine.Object.Destroy(ad);
+			// The special item's buy button sits in a group that hides while a bought scope works.
+			StoreItem scope = Item(store, special, "SpecialTelescope");
+			GameObject buy = Child(scope.gameObject, "Buy");
+			scope.ButtonBuy.transform.parent = buy.transform;
+			Set(store, "btnBuySpecialTeleScope", buy);
+			Child(special, "Coupons").AddComponent<StoreCouponManager>();
+		},
+		// The buy button is what the buy handler disables; the coupon image opens the coupon's page.
+		["Coupon"] = root =>
+		{
+			var coupon = root.GetComponent<CouponController>();
+			Transform buy = root.transform.FindChild("Button BuySpecialTelescopeButton");
+			Set(coupon, "btnBuyCollider", buy.GetComponent<BoxCollider>());
+			Set(coupon, "btnBuy", buy.gameObject.AddComponent<UIButton>());
+			Set(coupon, "couponImage", root.transform.FindChild("Button CouponImage").gameObject.AddComponent<UITexture>());
+		},
 	};
+
+	// A store item (m_Bag...) holding its buy button.
+	static StoreItem Item(StoreController store, GameObject group, string x)
+	{
+		var item = Child(group, "m_" + x).AddComponent<StoreItem>();
+		Set(store, "m_" + x, item);
+		item.ButtonBuy = store.transform.FindChild("Button Buy" + x + "Button").gameObject;
+		item.ButtonBuy.transform.parent = item.transform;
+		return item;
+	}
 
 	// What a prefab file nests: parts that the code shows and hides as one.
 	static readonly Dictionary<Type, Action<Component>> Prefabs = new Dictionary<Type, Action<Component>>

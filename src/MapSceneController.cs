@@ -36,6 +36,11 @@ public class MapSceneController : SSStateController<MState>
 	[SerializeField] private UILabel m_LabelKm;
 	[SerializeField] private UISprite m_FeverBar;
 	[SerializeField] private UISprite m_CarSprite;
+	[SerializeField] private UISprite m_TelescopeSprite;
+	[SerializeField] private UISprite m_SpecialTeleSprite;
+	[SerializeField] private UITexture m_SpecialTeleImage;
+	[SerializeField] private UILabel m_LabelSpecialTele;
+	[SerializeField] private GameObject m_LevelUpEffectPrefab;
 	[SerializeField] private GameObject m_ButtonCollect;
 	[SerializeField] private GameObject m_ButtonCancel;
 
@@ -81,6 +86,7 @@ public class MapSceneController : SSStateController<MState>
 		SetTime(SelfMapLogic.TotalRemainTime());
 		SetBag();
 		SetKuro();
+		SetTelescope();
 
 		if (SelfMapLogic.Map.Gifts.RemainTime == 0) {
 			m_NekoGift.Come();
@@ -202,6 +208,48 @@ public class MapSceneController : SSStateController<MState>
 		}
 	}
 
+	/// <summary>
+	/// The telescope of its level, and a bought special telescope with its time left while it works:
+	/// the coupon's own image for a coupon scope, else the scope's sprite.
+	/// </summary>
+	private void SetTelescope()
+	{
+		m_TelescopeSprite.spriteName = Global.StoreTelescopeSpriteNameById(SelfMapLogic.Map.TelescopeLevel.ToString());
+		StopCoroutine("IESpecialTele");
+		StartCoroutine("IESpecialTele");
+	}
+
+	private IEnumerator IESpecialTele()
+	{
+		SpecialTelescopeManager manager = SpecialTelescopeManager.Instance;
+		bool coupon = manager.IsCouponPurchased();
+		if (coupon) {
+			m_SpecialTeleImage.mainTexture = SpecialTelescopeManager.CouponScopeImage;
+		} else if (manager.currentPurchasedSpecialTele != null) {
+			m_SpecialTeleSprite.spriteName = Global.SpecialTelescopeSpriteNameById(manager.currentPurchasedSpecialTele.Id);
+		}
+		while (true) {
+			bool enabled = manager.IsSpecialTeleEnabled();
+			m_SpecialTeleImage.gameObject.SetActive(enabled && coupon);
+			m_SpecialTeleSprite.gameObject.SetActive(enabled && !coupon);
+			m_LabelSpecialTele.gameObject.SetActive(enabled);
+			m_LabelSpecialTele.text = manager.SpecialTeleTimeLeft();
+			if (!enabled) {
+				yield break;
+			}
+			yield return new WaitForSeconds(1f);
+		}
+	}
+
+	// What the Store bought, one frame after the map is set.
+	private IEnumerator IELevelUp(Transform target)
+	{
+		yield return null;
+
+		SoundManager.Instance.PlaySE("se-store-buy");
+		GameManager.Instance.PlayEffect(m_LevelUpEffectPrefab, target.parent, 0.7f, target.localPosition, 0.15f);
+	}
+
 #endregion
 
 #region Event
@@ -283,10 +331,38 @@ public class MapSceneController : SSStateController<MState>
 	public void SetShareIcon() { }
 	public void AnimeSceneEnd() { }
 	public void SetPreviousMap() { }
-	public void BuySpecialTeleSuccess() { }
-	public void TelescopeLevelUp() { }
-	public void BagLevelUp() { }
-	public void CarLevelUp() { }
+
+	/// <summary>
+	/// The Store has charged and saved each purchase; the map shows what it brings. New materials
+	/// come from the new telescope's table; a collection already running keeps its bag size.
+	/// </summary>
+	public void TelescopeLevelUp()
+	{
+		SetTelescope();
+		StartCoroutine(IELevelUp(m_TelescopeSprite.transform));
+	}
+
+	public void BagLevelUp()
+	{
+		SetBag();
+		StartCoroutine(IELevelUp(m_LabelBag.transform));
+	}
+
+	public void CarLevelUp()
+	{
+		m_CarSprite.spriteName = Global.MapCarSpriteNameById(SelfShopLogic.Shop.CarLevel.ToString());
+		StartCoroutine(IELevelUp(m_CarSprite.transform));
+	}
+
+	/// <summary>
+	/// After a special telescope is bought in the Store or with a coupon.
+	/// </summary>
+	public void BuySpecialTeleSuccess()
+	{
+		SetTelescope();
+		StartCoroutine(IELevelUp(m_SpecialTeleSprite.transform));
+	}
+
 	public void StartFever() { }
 	public void CheckIn(bool a, bool b) { }
 

@@ -1,6 +1,8 @@
 // Stand-in for the Adfurikun ad plugin (AdfurikunUtility, AdfurikunBannerAd,
 // AdfurikunMovieRewardUtility): keeps the ads' state and shows none. An interstitial answers
-// AdfurikunIntersAdNotDisplayed to the caller's object on the next frame, as with no ad to show.
+// AdfurikunIntersAdNotDisplayed to the caller's object on the next frame, as with no ad to show, and
+// prints that it was asked.
+using System;
 using System.Collections;
 using System.Collections.Generic;
 using UnityEngine;
@@ -18,6 +20,7 @@ public class AdfurikunUtility : MonoBehaviour
 
 	public void showIntersAd(GameObject callbackObject, int index)
 	{
+		Console.WriteLine("[Adfurikun] interstitial " + index + ": no ad to show");
 		callbackObject.GetComponent<MonoBehaviour>().StartCoroutine(NotDisplayed(callbackObject));
 	}
 

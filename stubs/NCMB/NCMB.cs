@@ -1,9 +1,13 @@
 // Stand-in for the NIFTY Cloud mobile backend SDK (namespace NCMB): a small in-memory data store
-// (NCMBBackend, filled by tests or the host) that really evaluates the queries the game sends; push
-// notifications never arrive. The SDK's delegates are in src/NCMB/NCMBDelegates.cs.
+// (NCMBBackend) that really evaluates the queries the game sends; push notifications never arrive.
+// It starts with the records in backend.json (the partner stores' coupons and points, as the
+// operator entered them) and serves the public files those records name as blank images on the
+// WWW stand-in. The SDK's delegates are in src/NCMB/NCMBDelegates.cs.
 using System;
 using System.Collections.Generic;
+using System.IO;
 using System.Linq;
+using System.Text.Json;
 
 namespace NCMB
 {
@@ -67,8 +71,41 @@ namespace NCMB
 
 	public static class NCMBBackend
 	{
+		const string PublicFiles = "https://mb.api.cloud.nifty.com/";
 		static readonly Dictionary<string, List<NCMBObject>> s_Classes = new Dictionary<string, List<NCMBObject>>();
+		static readonly HashSet<string> s_Files = new HashSet<string>();
 		static int s_NextId;
+
+		static NCMBBackend()
+		{
+			string path = Path.Combine(AppContext.BaseDirectory, "NCMB", "backend.json");
+			if (File.Exists(path))
+				using (JsonDocument doc = JsonDocument.Parse(File.ReadAllText(path)))
+					foreach (JsonProperty c in doc.RootElement.EnumerateObject())
+						foreach (JsonElement row in c.Value.EnumerateArray())
+						{
+							var obj = new NCMBObject(c.Name);
+							foreach (JsonProperty p in row.EnumerateObject())
+								if (p.Name == "objectId") obj.ObjectId = p.Value.GetString();
+								else obj[p.Name] = Value(p.Value);
+							Add(obj);
+						}
+			UnityEngine.WWW.RegisterHost(new Uri(PublicFiles).Host, (url, form) => s_Files.Contains(url) ? new UnityEngine.Texture2D(200, 150, UnityEngine.TextureFormat.ARGB32, false).EncodeToPNG() : null);
+		}
+
+		// A value as the REST API gives it: GeoPoint objects become NCMBGeoPoint, numbers long or double.
+		static object Value(JsonElement v)
+		{
+			switch (v.ValueKind)
+			{
+				case JsonValueKind.Object: return new NCMBGeoPoint(v.GetProperty("latitude").GetDouble(), v.GetProperty("longitude").GetDouble());
+				case JsonValueKind.Number: return v.TryGetInt64(out long l) ? (object)l : v.GetDouble();
+				case JsonValueKind.String:
+					if (v.GetString().StartsWith(PublicFiles)) s_Files.Add(v.GetString());
+					return v.GetString();
+				default: return v.ValueKind == JsonValueKind.True;
+			}
+		}
 
 		public static void Add(NCMBObject obj)
 		{

@@ -148,7 +148,7 @@ namespace UnityEngine
 		{
 			get
 			{
-				if (m_Texture == null) { m_Texture = new Texture2D(2, 2, TextureFormat.ARGB32, false); m_Texture.LoadImage(bytes); }
+				if (m_Texture == null) { m_Texture = new Texture2D(2, 2, TextureFormat.ARGB32, false) { name = Path.GetFileNameWithoutExtension(url.Split('?')[0]) }; m_Texture.LoadImage(bytes); }
 				return m_Texture;
 			}
 		}
