@@ -109,7 +109,7 @@ public static class Scenes
 			Set(store, "btnBuySpecialTeleScope", buy);
 			Child(special, "Coupons").AddComponent<StoreCouponManager>();
 		},
-		// The buy button is what the buy handler disables; the coupon image opens the coupon's page.
+		// The popup turns its buy button's collider off away from the store; the coupon image is a button.
 		["Coupon"] = root =>
 		{
 			var coupon = root.GetComponent<CouponController>();
