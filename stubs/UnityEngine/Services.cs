@@ -158,7 +158,7 @@ namespace UnityEngine
 			get
 			{
 				// Named after the file it came from, as a loaded resource is.
-				if (m_Texture == null) { m_Texture = new Texture2D(2, 2, TextureFormat.ARGB32, false) { name = Path.GetFileName(url.Split('?')[0]) }; m_Texture.LoadImage(bytes); }
+				if (m_Texture == null) { m_Texture = new Texture2D(2, 2, TextureFormat.ARGB32, false) { name = Path.GetFileNameWithoutExtension(url.Split('?')[0]) }; m_Texture.LoadImage(bytes); }
 				return m_Texture;
 			}
 		}
