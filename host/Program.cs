@@ -103,9 +103,11 @@ public class Host
 		var scenes = SSSceneManager.Instance.OpenScenes;
 		foreach (SSController scene in scenes)
 		{
-			Transform target = scene.GetComponentsInChildren<Transform>().FirstOrDefault(t => t.name == name);
+			// Of several objects with that name (customers, coins), one that can be tapped.
+			var off = scene.GetComponentsInChildren<Collider>().Where(c => !c.enabled).Select(c => c.transform).ToList();
+			Transform target = scene.GetComponentsInChildren<Transform>().Where(t => t.name == name).OrderBy(off.Contains).FirstOrDefault();
 			if (target == null) continue;
-			if (scene.GetComponentsInChildren<Collider>().Any(c => c.transform == target && !c.enabled)) return $"{name} is off\n";
+			if (off.Contains(target)) return $"{name} is off\n";
 			target.gameObject.SendMessage("OnPress", true, SendMessageOptions.DontRequireReceiver);
 			target.gameObject.SendMessage("OnPress", false, SendMessageOptions.DontRequireReceiver);
 			target.gameObject.SendMessage("OnClick", SendMessageOptions.DontRequireReceiver);

@@ -44,7 +44,49 @@ public static class Scenes
 			Set(root.GetComponent<ProcController>(), "m_FoodContainer", Child(root, "Container Food").AddComponent<UIGridSmart>());
 		},
 		["Map"] = root => Child(root, "Bag Animation"),
+		["Shop"] = root =>
+		{
+			var shop = root.GetComponent<ShopController>();
+			var table = Child(root, "m_ShopTable").AddComponent<ShopTable>();
+			Set(shop, "m_ShopTable", table);
+			// Customers come in at point 0, stop at their slot (points 1 and 2 follow the car) and leave at point 3;
+			// coins rise from coin point 0 over 1 or 2 and fall between 3 and 4.
+			Set(table, "m_Points", Points(root, "Point", -300, 0, -100, 0, 100, 0, 300, 0));
+			Set(table, "m_CoinPoints", Points(root, "Coin Point", 0, 50, -60, 120, 60, 120, -90, -40, 90, -40));
+			var purchase = Child(root, "m_PurchaseScript").AddComponent<PurchaseScript>();
+			Set(purchase, "m_Table", table);
+			Set(shop, "m_PurchaseScript", purchase);
+			Set(shop, "btnInstantSell", root.transform.FindChild("Button Instant").gameObject);
+			// The ad order and the business man's tap notice, with their pictures.
+			GameObject ad = Sprite(root, "adOrder", "img-ad-order").gameObject;
+			ad.AddComponent<BoxCollider>();
+			UIButtonMessage message = ad.AddComponent<UIButtonMessage>();
+			message.target = ad;
+			message.functionName = "OnTap";
+			var adOrder = ad.AddComponent<ShopAdOrder>();
+			Set(adOrder, "m_Sprite", ad.GetComponent<UISprite>());
+			Set(shop, "adOrder", adOrder);
+			Set(shop, "tapNotify", Sprite(root, "tapNotify", "img-tap-notify").gameObject);
+		},
 	};
+
+	static UISprite Sprite(GameObject parent, string name, string sprite)
+	{
+		UISprite s = Child(parent, name).AddComponent<UISprite>();
+		s.spriteName = sprite;
+		return s;
+	}
+
+	static Transform[] Points(GameObject root, string name, params float[] xy)
+	{
+		var points = new Transform[xy.Length / 2];
+		for (int i = 0; i < points.Length; i++)
+		{
+			points[i] = Child(root, name + " " + i).transform;
+			points[i].localPosition = new Vector3(xy[2 * i], xy[2 * i + 1], 0);
+		}
+		return points;
+	}
 
 	// The menu tabs, named "Tab <scene>", under the controller's m_TabMenu.
 	static void Tabs(GameObject root, params string[] scenes)
@@ -102,8 +144,15 @@ public static class Scenes
 			foreach (MethodInfo m in t.GetMethods(Declared))
 				if (m.Name != "OnClick" && m.GetParameters().Length == 0 && Regex.IsMatch(m.Name, "^On\\w*(Tap|Click)$|^OnCustomerTouch$"))
 				{
-					c.gameObject.AddComponent<BoxCollider>();
+					BoxCollider box = c.gameObject.AddComponent<BoxCollider>();
 					c.gameObject.AddComponent<UIButtonMessage>().functionName = m.Name;
+					// The collider the component switches on and off is this one (a customer's _collider, the coin's m_Container).
+					foreach (FieldInfo f in c.GetType().GetFields(Declared))
+						if (f.FieldType == typeof(BoxCollider) || c is ShopCoin && f.Name == "m_Container")
+						{
+							if (f.GetValue(c) is Component old) UnityEngine.Object.Destroy(old.gameObject);
+							f.SetValue(c, f.FieldType == typeof(Transform) ? c.transform : box);
+						}
 					return;
 				}
 	}
