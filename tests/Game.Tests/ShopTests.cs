@@ -2,6 +2,7 @@
 // test starts the game as host/ does, types the player's commands and reads what `screen` shows.
 using System;
 using System.Linq;
+using System.Reflection;
 using Xunit;
 
 public class ShopTests
@@ -24,14 +25,26 @@ public class ShopTests
 		for (float t = 0; t < seconds; t += 0.1f) game.Call("UnityEngine.Frame", "Step", 0.1f);
 	}
 
-	// One live tick of the shop's timer: each ready portion sends a customer.
-	static void Tick(Launch game)
+	// The slot's first portion is ready and a live tick of the shop's timer sends its customer.
+	static void Customer(Launch game)
 	{
+		game.Get("SelfShopLogic", "Shop").ListFood["1"].RemainTime[0] = 0;
 		DateTime now = DateTime.Now;
 		game.Call("SelfShopLogic", "NextSeconds", now, now.AddSeconds(1));
 	}
 
-	static int Count(string screen, string button) => screen.Split('\n').Single(l => l.Contains("buttons:")  && l.Contains("ShopSlot1")).Split(", ").Count(b => b.EndsWith(button));
+	// A random source whose fractions all come out the same: at 0.01 every customer is the business man (3 in 100), at 0.99 none is.
+	class Fixed : Random
+	{
+		readonly double m_Fraction;
+		public Fixed(double fraction) { m_Fraction = fraction; }
+		public override double NextDouble() => m_Fraction;
+	}
+
+	static void Rig(Launch game, double fraction) => ((object)game.Get("SelfShopLogic", "Shop")).GetType().Assembly.GetType("UnityEngine.Random")
+		.GetField("s_Rng", BindingFlags.NonPublic | BindingFlags.Static).SetValue(null, new Fixed(fraction));
+
+	static int Count(string screen, string button) => screen.Split('\n').Single(l => l.Contains("buttons:") && l.Contains("ShopSlot1")).Split(", ").Count(b => b.EndsWith(button));
 
 	[Fact]
 	public void LineUpPutsTheTrucksFoodOnTheSlotAndAFoodNoLongerThereClosesThePopup()
@@ -59,11 +72,13 @@ public class ShopTests
 	{
 		var game = Shop();
 		game.Do("tap ShopSlot1", "tap LineUpFood1");
-		game.Get("SelfShopLogic", "Shop").ListFood["1"].RemainTime[0] = 0;
-		Tick(game);
-		Assert.Contains("m_CustomerContainer/m_CustomerPrefab(Clone)/m_Sprite: img-customer-", game.Do("screen"));
-		Frames(game, 3.7f);
+		Rig(game, 0.99);
+		Customer(game);
 		string screen = game.Do("screen");
+		Assert.Contains("m_CustomerContainer/m_CustomerPrefab(Clone)/m_Sprite: img-customer-0", screen);
+		Assert.Contains("m_CustomerPrefab(Clone) (off)", screen);
+		Frames(game, 3.7f);
+		screen = game.Do("screen");
 		Assert.Contains("label m_ShopTable/ShopSlot1/m_Quantity: 2", screen);
 		Assert.Equal(2, Count(screen, "m_CoinPrefab(Clone)"));
 		Assert.Contains("m_CoinContainer/m_CoinPrefab(Clone)/m_Sprite: cash-2", screen);
@@ -131,21 +146,13 @@ public class ShopTests
 		Assert.Empty(game.Errors);
 	}
 
-	// A stand-in random source whose fractions all come out at 1 in 100: every customer is the business man.
-	class Lucky : Random
-	{
-		public override double NextDouble() => 0.01;
-	}
-
 	[Fact]
 	public void TheBusinessManAtTheCounterSellsEverythingForAVideo()
 	{
 		var game = Shop();
 		game.Do("tap ShopSlot1", "tap LineUpFood1");
-		object shop = game.Get("SelfShopLogic", "Shop");
-		shop.GetType().Assembly.GetType("UnityEngine.Random").GetField("s_Rng", System.Reflection.BindingFlags.NonPublic | System.Reflection.BindingFlags.Static).SetValue(null, new Lucky());
-		((dynamic)shop).ListFood["1"].RemainTime[0] = 0;
-		Tick(game);
+		Rig(game, 0.01);
+		Customer(game);
 		Assert.DoesNotContain("sprite tapNotify", game.Do("screen"));
 		Frames(game, 2.2f);
 		string screen = game.Do("screen");
@@ -155,7 +162,7 @@ public class ShopTests
 		Assert.Contains("label m_Label: A businessman wants to buy all your food! Watch a short video to sell it?", game.Do("screen"));
 		game.Do("tap Button Ok");
 		Assert.Contains("label m_Label: You sold food for 60G!", game.Do("screen"));
-		Assert.Null(((dynamic)shop).ListFood["1"]);
+		Assert.Null(game.Get("SelfShopLogic", "Shop").ListFood["1"]);
 		Assert.Empty(game.Errors);
 	}
 
