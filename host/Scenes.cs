@@ -188,6 +188,30 @@ public static class Scenes
 			Set(coupon, "btnBuy", buy.gameObject.AddComponent<UIButton>());
 			Set(coupon, "couponImage", root.transform.FindChild("Button CouponImage").gameObject.AddComponent<UITexture>());
 		},
+		["Shop"] = root =>
+		{
+			var shop = root.GetComponent<ShopController>();
+			var table = Child(root, "m_ShopTable").AddComponent<ShopTable>();
+			Set(shop, "m_ShopTable", table);
+			// Customers come in at point 0, stop at their slot (points 1 and 2 follow the car) and leave at point 3;
+			// coins rise from coin point 0 over 1 or 2 and fall between 3 and 4.
+			Set(table, "m_Points", Points(root, "Point", -300, 0, -100, 0, 100, 0, 300, 0));
+			Set(table, "m_CoinPoints", Points(root, "Coin Point", 0, 50, -60, 120, 60, 120, -90, -40, 90, -40));
+			var purchase = Child(root, "m_PurchaseScript").AddComponent<PurchaseScript>();
+			Set(purchase, "m_Table", table);
+			Set(shop, "m_PurchaseScript", purchase);
+			Set(shop, "btnInstantSell", root.transform.FindChild("Button Instant").gameObject);
+			// The ad order and the business man's tap notice, with their pictures.
+			GameObject ad = Sprite(root, "adOrder", "img-ad-order").gameObject;
+			ad.AddComponent<BoxCollider>();
+			UIButtonMessage message = ad.AddComponent<UIButtonMessage>();
+			message.target = ad;
+			message.functionName = "OnTap";
+			var adOrder = ad.AddComponent<ShopAdOrder>();
+			Set(adOrder, "m_Sprite", ad.GetComponent<UISprite>());
+			Set(shop, "adOrder", adOrder);
+			Set(shop, "tapNotify", Sprite(root, "tapNotify", "img-tap-notify").gameObject);
+		},
 	};
 
 	// A store item (m_Bag...) holding its buy button.
@@ -218,6 +242,24 @@ public static class Scenes
 		UIButtonMessage message = prefab.GetComponent<UIButtonMessage>();
 		if (message != null) message.target = prefab.gameObject;
 		return prefab;
+	}
+
+	static UISprite Sprite(GameObject parent, string name, string sprite)
+	{
+		UISprite s = Child(parent, name).AddComponent<UISprite>();
+		s.spriteName = sprite;
+		return s;
+	}
+
+	static Transform[] Points(GameObject root, string name, params float[] xy)
+	{
+		var points = new Transform[xy.Length / 2];
+		for (int i = 0; i < points.Length; i++)
+		{
+			points[i] = Child(root, name + " " + i).transform;
+			points[i].localPosition = new Vector3(xy[2 * i], xy[2 * i + 1], 0);
+		}
+		return points;
 	}
 
 	// The menu tabs, named "Tab <scene>", under the controller's m_TabMenu.
@@ -309,13 +351,14 @@ public static class Scenes
 			foreach (MethodInfo m in t.GetMethods(Declared))
 				if (m.GetParameters().Length == 0 && Regex.IsMatch(m.Name, "^On\\w*(Tap|Click)$|^OnCustomerTouch$"))
 				{
-					// Its own button collider field (Otakara's buttonCollider) is that collider.
 					BoxCollider box = c.gameObject.AddComponent<BoxCollider>();
+					// The collider the component switches on and off is this one (Otakara's buttonCollider,
+					// a customer's _collider, the coin's m_Container).
 					foreach (FieldInfo f in t.GetFields(Declared))
-						if (f.FieldType == typeof(BoxCollider) && f.GetValue(c) is BoxCollider placeholder && placeholder.gameObject != c.gameObject)
+						if (f.FieldType == typeof(BoxCollider) || c is ShopCoin && f.Name == "m_Container")
 						{
-							UnityEngine.Object.Destroy(placeholder.gameObject);
-							f.SetValue(c, box);
+							if (f.GetValue(c) is Component old && old.gameObject != c.gameObject) UnityEngine.Object.Destroy(old.gameObject);
+							f.SetValue(c, f.FieldType == typeof(Transform) ? c.transform : box);
 						}
 					// OnClick itself is NGUI's message: the collider is all it needs.
 					if (m.Name != "OnClick") c.gameObject.AddComponent<UIButtonMessage>().functionName = m.Name;
