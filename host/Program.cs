@@ -14,7 +14,7 @@ using UnityEngine;
 public class Host
 {
 	const float FrameTime = 1 / 30f, MaxDeltaTime = 1 / 3f;
-	const string Help = "commands: screen | tap <object or handler> [arg] | press <gui button> | wait <seconds> | location <lat> <lon> | pause | resume | quit\n";
+	const string Help = "commands: screen | tap <object or handler> [arg] | press <gui button> | wait <seconds> | location <lat> <lon> | input <field> [text] | link <url> | social cancel|fail | pause | resume | quit\n";
 	readonly Stopwatch m_Clock = Stopwatch.StartNew();
 	double m_Last;
 	bool m_Paused;
@@ -76,6 +76,14 @@ public class Host
 				Input.location.SetPosition(Number(args[0]), Number(args[1]));
 				return $"location {args[0]} {args[1]}\n";
 			case "input":
+				// Text typed into a field of the open scenes (NGUI's UIInput).
+				if (args.Length > 0 && args[0] != "ok" && args[0] != "cancel")
+				{
+					UIInput field = SSSceneManager.Instance.OpenScenes.SelectMany(s => s.GetComponentsInChildren<UIInput>()).FirstOrDefault(i => i.name == args[0]);
+					if (field == null) return $"no input field {args[0]}\n";
+					field.value = rest.Substring(args[0].Length).Trim();
+					return $"typed into {args[0]}\n";
+				}
 				// The native text input dialog answers as UnitySendMessage("SSManager", ...) would.
 				if (SSTextInput.Dialog == null) return "no text input open\n";
 				bool ok = args.FirstOrDefault() == "ok";
@@ -84,6 +92,18 @@ public class Host
 				SSTextInput.Dialog = null;
 				GameObject.Find("SSManager").SendMessage(ok ? "OnTextInputOK" : "OnTextInputCancel", ok ? answer : "");
 				return ok ? $"posted {answer}\n" : "cancelled\n";
+			case "link":
+				// The OS opens the game from a link: the native side hands its parts to SchemeManager, then the game resumes.
+				var link = new Uri(rest);
+				foreach (var (part, value) in new[] { ("SetScheme", link.Scheme), ("SetHost", link.Host), ("SetPath", link.AbsolutePath), ("SetFragment", link.Fragment.TrimStart('#')) })
+					GameObject.Find("SchemeManager").SendMessage(part, value);
+				Frame.Pause(m_Paused = false);
+				return $"opened from {rest}\n";
+			case "social":
+				// The player's answer to the next Twitter or Facebook login (cancel), or the next post or share failing.
+				if (rest != "cancel" && rest != "fail") return Help;
+				Prime31.Dialogs.next = rest;
+				return $"the next {(rest == "cancel" ? "login is cancelled" : "post fails")}\n";
 			case "pause": Frame.Pause(m_Paused = true); return "paused: no frames run until resume\n";
 			case "resume": Frame.Pause(m_Paused = false); return "resumed\n";
 			case "quit": Frame.Quit(); HasQuit = true; return "quit\n";
@@ -107,6 +127,8 @@ public class Host
 			}
 			foreach (UniWebView v in scene.GetComponentsInChildren<UniWebView>().Where(v => v.isShowing))
 				text.AppendLine($"  web {v.name}: {v.loadedUrl}");
+			foreach (UIInput i in scene.GetComponentsInChildren<UIInput>())
+				text.AppendLine($"  input {PathOf(i.transform, scene.transform)}: {i.value}");
 			var buttons = scene.GetComponentsInChildren<Collider>().Select(c => c.enabled ? c.name : c.name + " (off)").ToList();
 			if (buttons.Count > 0) text.AppendLine("  buttons: " + string.Join(", ", buttons));
 		}

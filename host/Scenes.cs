@@ -128,6 +128,39 @@ public static class Scenes
 					Set(setting, "m_Switch" + name, switcher);
 				}
 			}
+			// The login button, turned off while a membership is signed in, and the app's share buttons.
+			GameObject login = root.transform.FindChild("Button ShowLogIn").gameObject;
+			Set(setting, "colliderButtonLogin", login.GetComponent<BoxCollider>());
+			Set(setting, "sprButtonLogin", login.AddComponent<UISprite>());
+			ShareButtons(Child(root, "Share").AddComponent<SettingShareController>());
+		},
+		// The share buttons in their group; Facebook's and Twitter's sprites show whether the bonus is still there.
+		["Share"] = root =>
+		{
+			var popup = root.GetComponent<PopupShareController>();
+			GameObject group = Child(root, "shareButtonGroup");
+			Set(popup, "shareButtonGroup", group);
+			var share = group.AddComponent<CommonShareController>();
+			Set(popup, "shareController", share);
+			ShareButtons(share, "sprFacebookButton", "sprTwitterButton");
+		},
+		// The name field, the bundled avatars (a list of copies of an item showing its picture in its
+		// "Texture"), the picker for the album and the camera, and the buttons.
+		["ProfileSetting"] = root =>
+		{
+			var profile = root.GetComponent<ProfileSettingController>();
+			root.AddComponent<ImagePicker>();
+			Set(profile, "input", Child(root, "Name").AddComponent<UIInput>());
+			ProfileSettingListItem item = Prefab<ProfileSettingListItem>(root, "Avatar");
+			Child(item.gameObject, "Texture").AddComponent<UITexture>();
+			var list = Child(root, "Avatars").AddComponent<ListController>();
+			Set(list, "m_ItemPrefab", item.gameObject);
+			Set(list, "m_Count", 3);
+			Set(profile, "listController", list);
+			Set(profile, "okButton", Button(root, "Ok", "OkButtonTap"));
+			Set(profile, "cancelButton", Button(root, "Cancel", "CloseButtonTap"));
+			Button(root, "Album", "ImagePickButtonTap");
+			Set(profile, "btnCameraShot", Button(root, "Camera", "ImageCreateButtonTap"));
 		},
 		["Help"] = root =>
 		{
@@ -171,6 +204,28 @@ public static class Scenes
 		UIButtonMessage message = prefab.GetComponent<UIButtonMessage>();
 		if (message != null) message.target = prefab.gameObject;
 		return prefab;
+	}
+
+	// A button "Button <name>" under its owner, relaying its click to the owner's handler.
+	static GameObject Button(GameObject owner, string name, string handler)
+	{
+		GameObject button = Child(owner, "Button " + name);
+		button.AddComponent<BoxCollider>();
+		UIButtonMessage message = button.AddComponent<UIButtonMessage>();
+		message.target = owner;
+		message.functionName = handler;
+		return button;
+	}
+
+	// A share controller's Facebook, Twitter and LINE buttons; the sprite fields named are the first ones' sprites.
+	static void ShareButtons(ShareController share, params string[] sprites)
+	{
+		string[] networks = { "Fb", "Tw", "Line" };
+		for (int i = 0; i < networks.Length; i++)
+		{
+			GameObject button = Button(share.gameObject, networks[i], "On" + networks[i] + "Click");
+			if (i < sprites.Length) Set(share, sprites[i], button.AddComponent<UISprite>());
+		}
 	}
 
 	// The menu tabs, named "Tab <scene>", under the controller's m_TabMenu.

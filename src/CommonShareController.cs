@@ -81,12 +81,14 @@ public class CommonShareController : ShareController
     public void SetSNSEvent()
     {
         FacebookManager.shareDialogSucceededEvent += facebookShareComplete;
+        FacebookManager.shareDialogFailedEvent += shareDialogFailed;
         TwitterManager.requestDidFinishEvent += twitterShareComplete;
     }
 
     public void UnsetSNSEvent()
     {
         FacebookManager.shareDialogSucceededEvent -= facebookShareComplete;
+        FacebookManager.shareDialogFailedEvent -= shareDialogFailed;
         TwitterManager.requestDidFinishEvent -= twitterShareComplete;
     }
 

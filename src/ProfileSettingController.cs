@@ -248,9 +248,9 @@ public class ProfileSettingController : SSController
 		// only CloseDelay closes the screen.
 		if (string.IsNullOrEmpty(www.error) && www.texture != null)
         {
-            File.WriteAllBytes(Application.persistentDataPath + "avatar.png", www.bytes);
+            File.WriteAllBytes(Application.persistentDataPath + "/avatar.png", www.bytes);
 			yield return new WaitForEndOfFrame ();
-            callBack (Application.persistentDataPath + "avatar.png");
+            callBack (Application.persistentDataPath + "/avatar.png");
 		}
 	}
 

@@ -243,12 +243,14 @@ public class SchemeManager : MonoBehaviour
     public void SetSNSEvent()
     {
         FacebookManager.shareDialogSucceededEvent += facebookShareComplete;
+        FacebookManager.shareDialogFailedEvent += shareDialogFailed;
         TwitterManager.requestDidFinishEvent += twitterShareComplete;
     }
 
     public void UnsetSNSEvent()
     {
         FacebookManager.shareDialogSucceededEvent -= facebookShareComplete;
+        FacebookManager.shareDialogFailedEvent -= shareDialogFailed;
         TwitterManager.requestDidFinishEvent -= twitterShareComplete;
     }
 

@@ -1,17 +1,27 @@
-// Stand-in for the native image picker plugin (ImagePicker): there is no photo album or camera, so
-// the picker closes as if the player cancelled and the callback is not called.
+// Stand-in for the native image picker plugin (ImagePicker): a device whose photo album holds one
+// blank picture and whose camera takes blank pictures. The picture is saved as a PNG file in the
+// app's folder (Application.persistentDataPath) and its path handed to the callback, as the plugin does.
 using System;
+using System.IO;
 using UnityEngine;
 
 public class ImagePicker : MonoBehaviour
 {
 	public void SelectPictureFromAlbum(Action<string> callback)
 	{
-		Console.WriteLine("[ImagePicker] no photo album on this device");
+		callback(Picture("album.png"));
 	}
 
 	public void CreatePictureFromCamera(Action<string> callback)
 	{
-		Console.WriteLine("[ImagePicker] no camera on this device");
+		callback(Picture("camera.png"));
+	}
+
+	static string Picture(string name)
+	{
+		string path = Path.Combine(Application.persistentDataPath, name);
+		File.WriteAllBytes(path, new Texture2D(128, 128, TextureFormat.ARGB32, false).EncodeToPNG());
+		Console.WriteLine("[ImagePicker] picture " + path);
+		return path;
 	}
 }

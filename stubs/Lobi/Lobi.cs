@@ -1,8 +1,10 @@
-// Stand-in for the Lobi SDK's sign-in and ranking service (namespace Kayac.Lobi.SDK): one player
-// account and the rankings' scores kept in memory (other players may be added with
-// LobiRankingAPIBridge.AddPlayer). Replies go back by name, like the SDK's messages:
-// GameObject.Find(goName).SendMessage(callback, json), with the JSON that MM.RankingData reads.
+// Stand-in for the Lobi SDK's sign-in and ranking service (namespace Kayac.Lobi.SDK): the game's Lobi
+// app in memory, with the player's account (signed up with a base name, its user name and icon kept),
+// a few other members, and each member's highest score in the game's ranking. Replies go back by name
+// on a later frame, like the SDK's messages: GameObject.Find(goName).SendMessage(callback, json), with
+// the JSON that MM.RankingData reads. PresentRanking prints the ranking.
 using System;
+using System.Collections;
 using System.Collections.Generic;
 using System.Linq;
 using System.Text.Json;
@@ -15,23 +17,40 @@ namespace Kayac.Lobi.SDK
 		internal class Player
 		{
 			public string uid, name = string.Empty, icon = string.Empty;
-			public readonly Dictionary<string, long> scores = new Dictionary<string, long>();
+			public long? score;
 		}
 
-		internal static readonly List<Player> players = new List<Player> { new Player { uid = "self" } };
-		internal static Player Self { get { return players[0]; } }
-		public static void SetAccountBaseName(string baseName)
+		// The player's account is the first; the other members have played already.
+		internal static readonly List<Player> players = new List<Player>
 		{
-			if (string.IsNullOrEmpty(Self.name)) Self.name = baseName;
-		}
+			new Player { uid = "self" },
+			new Player { uid = "user1", name = "Hana", score = 1200 },
+			new Player { uid = "user2", name = "Sora", score = 450 },
+			new Player { uid = "user3", name = "Ren", score = 80 },
+		};
+		internal static Player Self { get { return players[0]; } }
+		static string s_BaseName;
+
+		public static void SetAccountBaseName(string baseName) { s_BaseName = baseName; }
 
 		public static bool IsReady() { return true; }
+
+		internal static void Signup(string baseName)
+		{
+			if (string.IsNullOrEmpty(Self.name)) Self.name = baseName ?? s_BaseName ?? string.Empty;
+		}
 
 		internal static void Reply(string goName, string callback, object result)
 		{
 			var go = GameObject.Find(goName);
 			if (go == null) { Debug.LogWarning("Lobi: no object named " + goName + " for " + callback); return; }
-			go.SendMessage(callback, JsonSerializer.Serialize(result));
+			go.GetComponent<MonoBehaviour>().StartCoroutine(Deliver(go, callback, JsonSerializer.Serialize(result)));
+		}
+
+		static IEnumerator Deliver(GameObject go, string callback, string json)
+		{
+			yield return null;
+			go.SendMessage(callback, json);
 		}
 	}
 
@@ -39,8 +58,8 @@ namespace Kayac.Lobi.SDK
 	{
 		public static void SignupWithBaseName(string gameObjectName, string callbackMethodName, string baseName)
 		{
-			LobiCoreBridge.Self.name = baseName;
-			LobiCoreBridge.Reply(gameObjectName, callbackMethodName, new { status_code = 0, result = new { uid = "self", name = LobiCoreBridge.Self.name } });
+			LobiCoreBridge.Signup(baseName);
+			LobiCoreBridge.Reply(gameObjectName, callbackMethodName, new { status_code = 0, result = new { uid = LobiCoreBridge.Self.uid, name = LobiCoreBridge.Self.name } });
 		}
 
 		public static void UpdateUserName(string gameObjectName, string callbackMethodName, string userName)
@@ -49,9 +68,10 @@ namespace Kayac.Lobi.SDK
 			LobiCoreBridge.Reply(gameObjectName, callbackMethodName, new { status_code = 0, result = new { name = userName } });
 		}
 
+		// The icon is kept as the file URL of the picture the player chose.
 		public static void UpdateUserIcon(string gameObjectName, string callbackMethodName, string filePath)
 		{
-			LobiCoreBridge.Self.icon = "file://" + filePath;
+			LobiCoreBridge.Self.icon = new Uri(System.IO.Path.GetFullPath(filePath)).AbsoluteUri;
 			LobiCoreBridge.Reply(gameObjectName, callbackMethodName, new { status_code = 0, result = new { icon = LobiCoreBridge.Self.icon } });
 		}
 	}
@@ -61,27 +81,21 @@ namespace Kayac.Lobi.SDK
 		public enum RankingRange { All }
 		public enum RankingCursorOrigin { Top }
 
-		public static void AddPlayer(string rankingId, string name, string icon, long score)
+		internal static IEnumerable<LobiCoreBridge.Player> Ranked()
 		{
-			var player = new LobiCoreBridge.Player { uid = "user" + LobiCoreBridge.players.Count, name = name, icon = icon };
-			player.scores[rankingId] = score;
-			LobiCoreBridge.players.Add(player);
+			return LobiCoreBridge.players.Where(p => p.score.HasValue).OrderByDescending(p => p.score.Value);
 		}
 
 		public static void SendRanking(string gameObjectName, string callbackMethodName, string rankingId, long score)
 		{
-			long best;
-			var scores = LobiCoreBridge.Self.scores;
-			scores[rankingId] = scores.TryGetValue(rankingId, out best) ? Math.Max(best, score) : score;
-			LobiCoreBridge.Reply(gameObjectName, callbackMethodName, new { status_code = 0, result = new { score = scores[rankingId] } });
+			var self = LobiCoreBridge.Self;
+			self.score = Math.Max(self.score ?? score, score);
+			LobiCoreBridge.Reply(gameObjectName, callbackMethodName, new { status_code = 0, result = new { score = self.score.Value } });
 		}
 
 		public static void GetRanking(string gameObjectName, string callbackMethodName, string rankingId, RankingRange range, RankingCursorOrigin origin, int cursor, int limit)
 		{
-			var ranked = LobiCoreBridge.players.Where(p => p.scores.ContainsKey(rankingId))
-				.OrderByDescending(p => p.scores[rankingId])
-				.Select((p, i) => new { rank = i + 1, uid = p.uid, score = p.scores[rankingId], icon = p.icon, name = p.name, display_score = p.scores[rankingId].ToString(), is_self = p == LobiCoreBridge.Self })
-				.ToList();
+			var ranked = Ranked().Select((p, i) => new { rank = i + 1, uid = p.uid, score = p.score.Value, icon = p.icon, name = p.name, display_score = p.score.Value.ToString(), is_self = p == LobiCoreBridge.Self }).ToList();
 			LobiCoreBridge.Reply(gameObjectName, callbackMethodName, new {
 				id = rankingId,
 				status_code = 0,
@@ -101,8 +115,9 @@ namespace Kayac.Lobi.SDK
 	{
 		public static void PresentRanking()
 		{
-			foreach (var p in LobiCoreBridge.players.OrderByDescending(p => p.scores.Values.DefaultIfEmpty(0).Max()))
-				Console.WriteLine("[Lobi ranking] " + p.name + ": " + string.Join(", ", p.scores.Select(s => s.Key + " " + s.Value)));
+			int rank = 0;
+			foreach (var p in LobiRankingAPIBridge.Ranked())
+				Console.WriteLine("[Lobi ranking] " + (++rank) + ". " + p.name + ": " + p.score + (p == LobiCoreBridge.Self ? " (you)" : ""));
 		}
 	}
 }

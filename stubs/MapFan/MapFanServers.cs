@@ -1,11 +1,13 @@
 // Stand-in for the MapFan web services that MapFanController calls through WWW: the address search
 // (api-srch.mapfan.com addrname) and the map image (api-map.mapfan.com mapimage). Both refuse a
 // request without a key. The address search answers the address of the nearest place of a small
-// table; no map renderer is rebuilt, so the map image is a blank PNG of the size asked for.
+// table; no map renderer is rebuilt, so the map image is a blank PNG of the size asked for. The member
+// login (c.mapfan.com mfidlink/auth) signs in to a paid membership that nobody here holds, so it refuses.
 using System;
 using System.Collections.Generic;
 using System.Collections.Specialized;
 using System.Globalization;
+using System.Linq;
 using System.Text;
 using System.Text.Json;
 using System.Web;
@@ -29,6 +31,7 @@ public static class MapFanServers
 	{
 		WWW.RegisterHost("api-srch.mapfan.com", (url, form) => Address(Query(url)));
 		WWW.RegisterHost("api-map.mapfan.com", (url, form) => MapImage(Query(url)));
+		WWW.RegisterHost("c.mapfan.com", (url, form) => MemberAuth(form));
 	}
 
 	static NameValueCollection Query(string url) => HttpUtility.ParseQueryString(new Uri(url).Query);
@@ -60,5 +63,14 @@ public static class MapFanServers
 		float[] size = Numbers(query["size"]);
 		if (size.Length != 2 || !(size[0] >= 1 && size[1] >= 1)) return null;
 		return new Texture2D((int)size[0], (int)size[1], TextureFormat.ARGB32, false).EncodeToPNG();
+	}
+
+	// loginid and password posted: 1001 (input parameter error) when one is missing, else 5001 (the
+	// member authentication failed: there are no member accounts).
+	static byte[] MemberAuth(WWWForm form)
+	{
+		bool given = form != null && new[] { "loginid", "password" }.All(name => form.fields.Any(f => f.Key == name && !string.IsNullOrEmpty(f.Value)));
+		var answer = new Dictionary<string, object> { ["retstatus"] = given ? "5001" : "1001", ["mlsid"] = "", ["expires"] = 0, ["encuserid"] = "" };
+		return Encoding.UTF8.GetBytes(JsonSerializer.Serialize(answer));
 	}
 }

@@ -1,6 +1,8 @@
 // Stand-in for Prime31's Twitter and Facebook plugins (TwitterAndroid, TwitterManager,
-// FacebookAndroid, FacebookManager, Facebook, P31Error): not logged in until login is asked for,
-// then login succeeds; posts are printed to stdout and reported as done.
+// FacebookAndroid, FacebookManager, Facebook, P31Error): each network keeps whether it is logged in
+// until logout; posts and share dialogs are printed and reported through the managers' events. The
+// player answers the next login dialog "ok" unless Dialogs.next says "cancel", and the next post or
+// share goes through unless it says "fail" (as when the connection drops): the host's `social` command.
 using System;
 using System.Collections.Generic;
 
@@ -9,6 +11,19 @@ namespace Prime31
 	public class P31Error
 	{
 		public string message;
+	}
+
+	public static class Dialogs
+	{
+		public static string next;
+
+		// True once, when the answer queued for the next dialog is this one.
+		internal static bool Answer(string answer)
+		{
+			if (next != answer) return false;
+			next = null;
+			return true;
+		}
 	}
 
 	public static class TwitterManager
@@ -29,19 +44,28 @@ namespace Prime31
 
 		public static void showLoginDialog(bool useExternalBrowser)
 		{
+			if (Dialogs.Answer("cancel"))
+			{
+				Console.WriteLine("[Twitter] login cancelled");
+				if (TwitterManager.loginFailedEvent != null) TwitterManager.loginFailedEvent("cancelled");
+				return;
+			}
 			s_LoggedIn = true;
+			Console.WriteLine("[Twitter] logged in");
 			if (TwitterManager.loginSucceededEvent != null) TwitterManager.loginSucceededEvent("player");
 		}
 
-		public static void logout() { s_LoggedIn = false; }
+		public static void logout() { s_LoggedIn = false; Console.WriteLine("[Twitter] logged out"); }
 
 		public static void postStatusUpdate(string status) { postStatusUpdate(status, null); }
 
 		public static void postStatusUpdate(string status, byte[] image)
 		{
-			if (!s_LoggedIn)
+			string error = !s_LoggedIn ? "not logged in" : Dialogs.Answer("fail") ? "the connection was lost" : null;
+			if (error != null)
 			{
-				if (TwitterManager.requestDidFailEvent != null) TwitterManager.requestDidFailEvent("not logged in");
+				Console.WriteLine("[Twitter] post failed: " + error);
+				if (TwitterManager.requestDidFailEvent != null) TwitterManager.requestDidFailEvent(error);
 				return;
 			}
 			Console.WriteLine("[Twitter] post: " + status + (image != null ? " (image, " + image.Length + " bytes)" : ""));
@@ -54,6 +78,7 @@ namespace Prime31
 		public static Action sessionOpenedEvent;
 		public static Action<P31Error> loginFailedEvent;
 		public static Action<string> shareDialogSucceededEvent;
+		public static Action<P31Error> shareDialogFailedEvent;
 	}
 
 	public static class FacebookAndroid
@@ -67,16 +92,30 @@ namespace Prime31
 
 		public static void login()
 		{
+			if (Dialogs.Answer("cancel"))
+			{
+				Console.WriteLine("[Facebook] login cancelled");
+				if (FacebookManager.loginFailedEvent != null) FacebookManager.loginFailedEvent(new P31Error { message = "User cancelled the login" });
+				return;
+			}
 			s_Session = true;
+			Console.WriteLine("[Facebook] logged in");
 			if (FacebookManager.sessionOpenedEvent != null) FacebookManager.sessionOpenedEvent();
 		}
 
-		public static void logout() { s_Session = false; }
+		public static void logout() { s_Session = false; Console.WriteLine("[Facebook] logged out"); }
 
 		public static void showFacebookShareDialog(Dictionary<string, object> parameters)
 		{
 			var fields = new List<string>();
 			foreach (var pair in parameters) fields.Add(pair.Key + "=" + pair.Value);
+			if (!s_Session || Dialogs.Answer("fail"))
+			{
+				var error = new P31Error { message = s_Session ? "the connection was lost" : "no open session" };
+				Console.WriteLine("[Facebook] share failed: " + error.message);
+				if (FacebookManager.shareDialogFailedEvent != null) FacebookManager.shareDialogFailedEvent(error);
+				return;
+			}
 			Console.WriteLine("[Facebook] share: " + string.Join(", ", fields));
 			if (FacebookManager.shareDialogSucceededEvent != null) FacebookManager.shareDialogSucceededEvent(NextPostId());
 		}
