@@ -27,6 +27,16 @@ public sealed class Launch : AssemblyLoadContext
 
 	public string Do(params string[] commands) => string.Concat(commands.Select(c => (string)m_Do.Invoke(m_Host, new object[] { c })));
 
+	// What the stand-ins print (posts, opened URLs, alerts) while the commands run.
+	public string Printed(params string[] commands)
+	{
+		TextWriter was = Console.Out;
+		var printed = new StringWriter();
+		Console.SetOut(printed);
+		try { Do(commands); } finally { Console.SetOut(was); }
+		return printed.ToString();
+	}
+
 	public dynamic Get(string type, string property) => m_Game.GetType(type).GetProperty(property).GetValue(null);
 
 	public object Call(string type, string method, params object[] args) => m_Game.GetType(type).GetMethod(method).Invoke(null, args);

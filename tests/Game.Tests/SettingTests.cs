@@ -29,14 +29,7 @@ public class SettingTests
 		((IDictionary)((object)game.Get("GameManager", "Instance")).GetType().Assembly.GetType("EtceteraAndroid").GetField("scheduledNotifications").GetValue(null)).Values;
 
 	// What the stand-ins print (opened URLs, alerts) while the commands run.
-	static string Printed(Launch game, params string[] commands)
-	{
-		TextWriter was = Console.Out;
-		var printed = new StringWriter();
-		Console.SetOut(printed);
-		try { game.Do(commands); } finally { Console.SetOut(was); }
-		return printed.ToString();
-	}
+	static string Printed(Launch game, params string[] commands) => game.Printed(commands);
 
 	[Fact]
 	public void SoundSwitchesAreKeptAndThePushSwitchDecidesWhatAPauseSchedules()
