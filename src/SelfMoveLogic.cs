@@ -99,12 +99,15 @@ public class SelfMoveLogic {
 	}
 	
 	/// <summary>
-	/// Clears all three moved flags so that each screen's SetNormalTo* call switches its timers
-	/// again for the new trip.
+	/// Puts the timers back in normal scale while the old trip is still set, then clears all three
+	/// moved flags so that each screen's SetNormalTo* call switches its timers again for the new trip.
 	/// </summary>
 	static void Set(string type) {
 		MoveData data = Move.GetDataByType(type);
 
+		SetMapToNormal();
+		SetShopToNormal();
+		SetProcToNormal();
 		m_Moving.Type = type;
 		m_Moving.MapMoved = false;
 		m_Moving.ShopMoved = false;

@@ -133,6 +133,19 @@ public class RulesTests
 		Assert.Equal(0, SelfMapLogic.TotalRemainTime());
 	}
 
+	// A check-in during a drive starts the trip again: the timers are sped up once, not twice.
+	[Fact]
+	public void MovingAgainKeepsTheTimersInOneScale()
+	{
+		SelfMapLogic.StartCollect();
+		SelfMoveLogic.SetMoving();
+		SelfMoveLogic.SetNormalToMap();
+		int remain = SelfMapLogic.TotalRemainTime();
+		SelfMoveLogic.SetMoving();
+		SelfMoveLogic.SetNormalToMap();
+		Assert.InRange(SelfMapLogic.TotalRemainTime(), remain - 1, remain);
+	}
+
 	[Fact]
 	public void Saving()
 	{
