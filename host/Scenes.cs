@@ -401,7 +401,8 @@ public static class Scenes
 	// (OnTap, On...Tap, On...Click, OnCustomerTouch) gets a collider and a relay of the click to it.
 	static void Relay(Component c)
 	{
-		if (c is UIButtonMessage) return;
+		// A relay the game adds at run time (WaitState's, inside its class) is no part of the prefab.
+		if (c is UIButtonMessage || c.GetType().IsNested) return;
 		for (Type t = c.GetType(); t != null && t != typeof(MonoBehaviour); t = t.BaseType)
 			foreach (MethodInfo m in t.GetMethods(Declared))
 				if (m.GetParameters().Length == 0 && Regex.IsMatch(m.Name, "^On\\w*(Tap|Click)$|^OnCustomerTouch$"))

@@ -36,6 +36,18 @@ public class SSTutorialManager : MonoBehaviour
 		}
 	}
 
+	/// <summary>
+	/// The name of the objects the current step waits for; null while a guide talks or no group runs.
+	/// </summary>
+	public string Target
+	{
+		get
+		{
+			WaitState wait = m_State as WaitState;
+			return (wait != null) ? wait.Target : null;
+		}
+	}
+
 #endregion
 
 #region Methods
@@ -146,8 +158,13 @@ public class SSTutorialManager : MonoBehaviour
 		StartCoroutine(IEBegin(m_State, data));
 	}
 
+	/// <summary>
+	/// Starts on the next frame, once the tap or call that ended the last step has run its course
+	/// (a slot's press ends a step before its click opens a popup).
+	/// </summary>
 	private IEnumerator IEBegin(SSTutorialState state, SSStateData data)
 	{
+		yield return null;
 		if (data.Scene != null)
 		{
 			if (data.IsWaitSceneActive)

@@ -14,6 +14,18 @@ public abstract class WaitState : SSTutorialState
 
 #endregion
 
+#region Properties
+
+	public string Target
+	{
+		get
+		{
+			return ObjectName();
+		}
+	}
+
+#endregion
+
 #region Methods
 
 	public override void Set(GameObject host, object data = null)

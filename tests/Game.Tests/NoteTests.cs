@@ -37,12 +37,12 @@ public class NoteTests
 		Assert.Contains("m_PageManager/Page_000/m_Container/Item_001/m_LabelName: Fish\n", screen);
 		Assert.Contains("Page_000/m_Container/Item_002/m_LabelName: ???\n", screen);
 		Assert.Contains("label m_LabelCount: 1/1\n", screen);
-		foreach (string tab in new[] { "Food Grilled Fish", "Proc Grill", "Car Small Truck" })
+		foreach (string tab in new[] { "Food 2 Grilled Fish", "Proc 3 Grill", "Car 2 Small Truck" })
 		{
-			string[] words = tab.Split(' ', 2);
+			string[] words = tab.Split(' ', 3);
 			screen = game.Do("tap Tab Note" + words[0], "screen");
-			Assert.Contains($"Item_001/m_LabelName: {words[1]}\n", screen);
-			Assert.Contains("Item_002/m_LabelName: ???\n", screen);
+			Assert.Contains($"Item_001/m_LabelName: {words[2]}\n", screen);
+			Assert.Contains($"Item_00{words[1]}/m_LabelName: ???\n", screen);
 		}
 		Assert.DoesNotContain("New Food", screen);
 		Assert.Contains("sprite New Log: icon-new", screen);

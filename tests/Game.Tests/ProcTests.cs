@@ -18,7 +18,7 @@ public class ProcTests
 	{
 		var game = new Launch(save);
 		game.Call("SelfTruckLogic", "AddMat", "1", mats, false);
-		game.Do("tap Button Start", "tap Tab Proc", "tap Processor01");
+		game.Do("tap Button Start", "tap Tab Proc", "tap Processor02");
 		return game;
 	}
 
@@ -33,7 +33,7 @@ public class ProcTests
 		Assert.Contains("label m_FoodName: Grilled Fish\n", screen);
 		Assert.Contains("label m_FoodPrice: 20両\n", screen);
 		Assert.Contains("label m_FoodList/m_Food1/m_TimeLabel: 20s\n", screen);
-		Assert.Equal("  buttons: Button Close, Button Plus, m_Food1", Buttons(screen, "ProcMake"));
+		Assert.Equal("  buttons: Button Close, Button Plus, m_Food1, Food 2", Buttons(screen, "ProcMake"));
 		Assert.Contains("label m_MatList/Mat001/m_Require/m_LabelRequire: -1\n", screen);
 		dynamic require = game.Call("UnityEngine.GameObject", "Find", "m_LabelRequire");
 		Assert.Equal(1f, (float)require.GetComponent(((object)require).GetType().Assembly.GetType("UILabel")).color.r);
@@ -64,9 +64,9 @@ public class ProcTests
 		Assert.Matches("m_Food1/m_TimeLabel: 1[89]s", screen);
 		Assert.Contains("Button Instant", Buttons(screen, "ProcMake"));
 
-		screen = game.Do("tap Button Make", "screen");
+		screen = game.Do("tap Button Make", "tap Button Make", "screen");
 		Assert.Contains("label m_Label: The shop is full of food.", screen);
-		Assert.Equal(1, Recipes(game));
+		Assert.Equal(2, Recipes(game));
 		Assert.Empty(game.Errors);
 	}
 
@@ -82,7 +82,7 @@ public class ProcTests
 		Assert.Equal(2, screen.Split("sprite Container Food/Food/m_Sprite: img-food-01").Length - 1);
 		Assert.Equal(0, Recipes(game));
 
-		game.Do("tap Processor01", "tap Button Make", "quit");
+		game.Do("tap Processor02", "tap Button Make", "quit");
 		string file = Path.Combine(save, "PlayerPrefs.json");
 		JsonNode prefs = JsonNode.Parse(File.ReadAllText(file));
 		prefs["ProcManager_last_time"]["string"] = (DateTime.Parse((string)prefs["ProcManager_last_time"]["string"]) - TimeSpan.FromSeconds(30)).ToString();
@@ -127,22 +127,20 @@ public class ProcTests
 	{
 		var game = Open(Launch.NewSave(played: true), 0);
 		string screen = game.Do("tap Button Plus", "screen");
-		Assert.Contains("label m_Label: Add a cooking slot for 3 Nyan Coins?", screen);
-		screen = game.Do("tap Button Ok", "screen");
-		Assert.Contains("label m_LabelGem: 7\n", screen);
-		Assert.Contains("label m_FoodList/m_Grid/Food 2/m_TimeLabel: 20s", screen);
+		Assert.Contains("label m_Label: Add a cooking slot for 5 Nyan Coins?", screen);
 
-		game.Call("SelfCommonLogic", "UpdateGem", -5);
-		screen = game.Do("tap Button Plus", "tap Button Ok", "screen");
+		game.Call("SelfCommonLogic", "UpdateGem", -6);
+		screen = game.Do("tap Button Ok", "screen");
 		Assert.Contains("label m_Label: Not enough Nyan Coins.", screen);
 		game.Do("tap Button Ok");
 		Assert.Equal("GemStore", Scenes(game)[0]);
 
 		game.Do("tap Button Close");
-		game.Call("SelfCommonLogic", "UpdateGem", 3);
+		game.Call("SelfCommonLogic", "UpdateGem", 1);
 		game.Do("tap Button Plus", "tap Button Ok");
 		screen = game.Do("screen");
-		Assert.Contains("Food 3", screen);
+		Assert.Contains("label m_LabelGem: 0\n", screen);
+		Assert.Contains("label m_FoodList/m_Grid/Food 3/m_TimeLabel: 20s", screen);
 		Assert.DoesNotContain("Button Plus", screen);
 		screen = game.Do("tap OnPlusTap", "tap Button Ok", "screen");
 		Assert.Contains("label m_Label: Your kitchen is already at the top level.", screen);

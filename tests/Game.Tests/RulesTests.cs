@@ -54,6 +54,7 @@ public class RulesTests
 		Assert.Equal(DataError.NO_ERROR, SelfProcLogic.MakeFood(fish, out r));
 		Assert.Equal(1, SelfTruckLogic.MatQuantity("1"));
 		Assert.Equal(fish.Time, r.RemainTime);
+		Assert.Equal(DataError.NO_ERROR, SelfProcLogic.MakeFood(fish, out r));
 		Assert.Equal(DataError.FULL_FOOD, SelfProcLogic.MakeFood(fish, out r));
 
 		string done = null;
@@ -148,7 +149,7 @@ public class RulesTests
 		Load();
 		Assert.Equal(gold, SelfCommonLogic.Common.Gold);
 		Assert.Equal(2, SelfTruckLogic.MatQuantity("1"));
-		Assert.Equal(1, SelfProcLogic.Level());
+		Assert.Equal(2, SelfProcLogic.Level());
 		Assert.Equal(r.RemainTime, SelfProcLogic.GetByProcId("1").ListRecipe[0].RemainTime);
 		Assert.True(SelfOrderLogic.Orders.ListOrder.ContainsKey("1"));
 	}

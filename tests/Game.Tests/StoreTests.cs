@@ -75,7 +75,7 @@ public class StoreTests
 		game.Do("tap Button BuyProcButton", "tap Button Ok");
 		string screen = game.Do("screen");
 		Assert.Equal(new[] { "Menu", "Proc" }, Scenes(screen));
-		Assert.Contains("Processor02", screen);
+		Assert.Contains("Processor03", screen);
 		Assert.Contains("label m_Label: You already have every kitchen.", game.Do("tap Tab Store", "tap OnBuyProcButtonTap", "tap Button Ok", "screen"));
 		Assert.Empty(game.Errors);
 	}
