@@ -361,6 +361,14 @@ public static class Scenes
 		SceneTable.Register(First, root =>
 		{
 			foreach (Type type in FirstScene) Child(root, type.Name).AddComponent(type);
+			// The tutorial's guide arrow, hidden under its manager until a step points it at something.
+			Transform tutorial = root.transform.FindChild("SSTutorialManager");
+			GameObject arrow = Child(tutorial.gameObject, "GuideArrow");
+			arrow.SetActive(false);
+			var guide = arrow.AddComponent<GuideArrow>();
+			Set(guide, "anim", arrow.AddComponent<Animation>());
+			Set(guide, "sprite", Sprite(arrow, "Arrow", "img-arrow"));
+			Set(tutorial.GetComponent<SSTutorialManager>(), "m_Arrow", guide);
 			foreach (Type type in with)
 			{
 				GameObject go = Child(root, type.Name);

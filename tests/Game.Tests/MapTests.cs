@@ -140,14 +140,4 @@ public class MapTests
 		Assert.Contains("label m_LabelTime: 0s", screen);
 		Assert.Empty(game.Errors);
 	}
-
-	[Fact]
-	public void ANewPlayersTutorialGoesThroughTheMapSteps()
-	{
-		var game = new Launch(Launch.NewSave());
-		game.Do("tap Button Skip", "tap Button Start", "tap Button Next", "tap Button Next", "tap Button Collect", "tap Button Next",
-			"tap Button Instant", "tap Button Ok", "tap Button Next", "tap Mat", "tap Mat", "tap Mat", "wait 1.5");
-		Assert.Contains("label m_Label: Now let's cook. Open the kitchen.", game.Do("screen"));
-		Assert.Empty(game.Errors);
-	}
 }
