@@ -361,6 +361,14 @@ public static class Scenes
 		SceneTable.Register(First, root =>
 		{
 			foreach (Type type in FirstScene) Child(root, type.Name).AddComponent(type);
+			// The tutorial's guide arrow, hidden under its manager until a step points it at something.
+			Transform tutorial = root.transform.FindChild("SSTutorialManager");
+			GameObject arrow = Child(tutorial.gameObject, "GuideArrow");
+			arrow.SetActive(false);
+			var guide = arrow.AddComponent<GuideArrow>();
+			Set(guide, "anim", arrow.AddComponent<Animation>());
+			Set(guide, "sprite", Sprite(arrow, "Arrow", "img-arrow"));
+			Set(tutorial.GetComponent<SSTutorialManager>(), "m_Arrow", guide);
 			foreach (Type type in with)
 			{
 				GameObject go = Child(root, type.Name);
@@ -401,7 +409,8 @@ public static class Scenes
 	// (OnTap, On...Tap, On...Click, OnCustomerTouch) gets a collider and a relay of the click to it.
 	static void Relay(Component c)
 	{
-		if (c is UIButtonMessage) return;
+		// A relay the game adds at run time (WaitState's, inside its class) is no part of the prefab.
+		if (c is UIButtonMessage || c.GetType().IsNested) return;
 		for (Type t = c.GetType(); t != null && t != typeof(MonoBehaviour); t = t.BaseType)
 			foreach (MethodInfo m in t.GetMethods(Declared))
 				if (m.GetParameters().Length == 0 && Regex.IsMatch(m.Name, "^On\\w*(Tap|Click)$|^OnCustomerTouch$"))
