@@ -37,6 +37,17 @@ public sealed class Launch : AssemblyLoadContext
 		return printed.ToString();
 	}
 
+	// The open scenes that `screen` lists, top first.
+	public string[] Scenes() => Do("screen").Split('\n').Where(l => l.Length > 0 && l[0] != ' ').ToArray();
+
+	// Game time passes frame by frame (walks, tweens, delays), without waiting on the clock.
+	public void Frames(float seconds, float step = 0.1f)
+	{
+		for (float t = 0; t < seconds; t += step) Call("UnityEngine.Frame", "Step", step);
+	}
+
+	public int Gem => (int)Get("SelfCommonLogic", "Common").Gem;
+
 	public dynamic Get(string type, string property) => m_Game.GetType(type).GetProperty(property).GetValue(null);
 
 	public object Call(string type, string method, params object[] args) => m_Game.GetType(type).GetMethod(method).Invoke(null, args);

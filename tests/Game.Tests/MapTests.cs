@@ -13,8 +13,6 @@ public class MapTests
 		return game;
 	}
 
-	static string Top(Launch game) => game.Do("screen").Split('\n')[0];
-
 	static int Mats(string screen) => screen.Split('\n').Count(l => l.Contains("sprite Bag Animation/Mat/m_Sprite: img-material-01"));
 
 	[Fact]
@@ -45,7 +43,7 @@ public class MapTests
 	{
 		var game = Map();
 		string screen = game.Do("tap Button Collect", "tap Button Instant", "screen");
-		Assert.Equal("Confirm", Top(game));
+		Assert.Equal("Confirm", game.Scenes()[0]);
 		Assert.Contains("label m_Label: Use 1 Nyan Coins to finish now?", screen);
 
 		screen = game.Do("tap Button Ok", "screen");
@@ -65,12 +63,12 @@ public class MapTests
 
 		game.Call("SelfCommonLogic", "UpdateGem", -10);
 		screen = game.Do("tap Button Collect", "tap Button Instant", "tap Button Ok", "screen");
-		Assert.Equal("Confirm", Top(game));
+		Assert.Equal("Confirm", game.Scenes()[0]);
 		Assert.Contains("sprite m_Image: img-map-no-coin", screen);
 		Assert.Contains("label m_Label: Not enough Nyan Coins.", screen);
 		Assert.Equal(0, Mats(screen));
 		game.Do("tap Button Ok");
-		Assert.Equal("GemStore", Top(game));
+		Assert.Equal("GemStore", game.Scenes()[0]);
 		Assert.Empty(game.Errors);
 	}
 
@@ -88,7 +86,7 @@ public class MapTests
 		Assert.Contains("label m_LabelBag: 0/3", screen);
 		Assert.Equal(4, game.Get("SelfTruckLogic", "Truck").ListMat["1"]);
 		Assert.Equal(4, game.Call("UnityEngine.PlayerPrefs", "GetInt", "count_material1", 0));
-		Assert.Equal("NekoLevelUp", Top(game));
+		Assert.Equal("NekoLevelUp", game.Scenes()[0]);
 		Assert.Equal(2, game.Get("SelfMapLogic", "Map").NekoLevel);
 		Assert.Empty(game.Errors);
 	}
@@ -115,7 +113,7 @@ public class MapTests
 	{
 		var game = Map();
 		string screen = game.Do("tap Button Kuro", "screen");
-		Assert.Equal("NekoStatus", Top(game));
+		Assert.Equal("NekoStatus", game.Scenes()[0]);
 		Assert.Contains("label m_NekoStatus/m_NekoName: Kuro", screen);
 		Assert.Empty(game.Errors);
 	}

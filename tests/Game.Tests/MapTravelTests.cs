@@ -14,15 +14,6 @@ public class MapTravelTests
 		return game;
 	}
 
-	static string Top(Launch game) => game.Do("screen").Split('\n')[0];
-
-	// Lets the game's clock run on without waiting for it (the Anime screen's seconds, the location
-	// service's wait).
-	static void Run(Launch game, float seconds)
-	{
-		for (float t = 0; t < seconds; t += 0.25f) game.Call("UnityEngine.Frame", "Step", 0.25f);
-	}
-
 	static string Tweet(Launch game) => game.Do("screen").Split("label Tweet/Label Tweet: ")[1].Split('\n')[0];
 
 	static FieldInfo Static(Launch game, string type, string field) =>
@@ -39,14 +30,14 @@ public class MapTravelTests
 		object image = game.Get("MapSceneController", "Instance").mapTileNear.mainTexture;
 
 		screen = game.Do("location 35.658 139.70", "tap Button CheckIn", "wait 0.5", "screen");
-		Assert.Equal("Anime", Top(game));
+		Assert.Equal("Anime", game.Scenes()[0]);
 		Assert.Contains("label m_Container/Moving(Clone)/m_LabelPlus: +6.4km", screen);
 		Assert.Equal("Moving", game.Get("SelfMoveLogic", "Moving").Type);
 		Assert.True((bool)game.Call("SelfMoveLogic", "IsMovingNow"));
 
-		Run(game, 3.5f);
+		game.Frames(3.5f, 0.25f);
 		screen = game.Do("wait 0.5", "screen");
-		Assert.Equal("Share", Top(game));
+		Assert.Equal("Share", game.Scenes()[0]);
 		Assert.Contains("label m_Label: I found the Shibuya cat!", screen);
 		Assert.Equal(1, game.Call("UnityEngine.PlayerPrefs", "GetInt", "collection_neko1", 0));
 		Assert.Contains("label m_LabelCity: 東京都渋谷区", screen);
@@ -61,12 +52,12 @@ public class MapTravelTests
 		var game = Map();
 		game.Do("tap Button CheckIn");
 		Assert.Contains("Button CheckIn (off)", game.Do("screen"));
-		Run(game, 12);
+		game.Frames(12, 0.25f);
 		string screen = game.Do("screen");
 		Assert.Contains("label m_Label: The map did not answer in time. Please try again.", screen);
 		Assert.Contains("Button CheckIn,", screen);
 		game.Do("tap Button Ok");
-		Assert.Equal("Menu", Top(game));
+		Assert.Equal("Menu", game.Scenes()[0]);
 
 		FieldInfo key = Static(game, "MapSceneController", "Key");
 		string mapKey = (string)key.GetValue(null);
@@ -75,10 +66,10 @@ public class MapTravelTests
 		Assert.Contains("label m_Label: The map did not answer in time. Please try again.", screen);
 		Assert.Equal("", game.Get("SelfMapLogic", "Map").CurrentCity);
 		key.SetValue(null, mapKey);
-		Run(game, 7.5f);
+		game.Frames(7.5f, 0.25f);
 
 		game.Do("tap Button Ok", "tap Button CheckIn", "wait 0.5", "location 35.6805 139.7605", "tap Button CheckIn", "wait 0.5");
-		Assert.Equal("Notify", Top(game));
+		Assert.Equal("Notify", game.Scenes()[0]);
 		Assert.Contains("label m_Label: You have not moved far enough from your last check-in.", game.Do("screen"));
 		Assert.Equal(0.001f, game.Get("SelfMapLogic", "Map").CurrentFever);
 		Assert.Equal("Normal", game.Get("SelfMoveLogic", "Moving").Type);
@@ -95,19 +86,19 @@ public class MapTravelTests
 		game.Get("SelfMapLogic", "Map").CurrentFever = 10.001f;
 		Assert.Contains("sprite Fever Ready: img-fever-ready", game.Do("tap Tab Shop", "tap Tab Map", "screen"));
 		game.Do("tap Button Fever");
-		Assert.Equal("Anime", Top(game));
+		Assert.Equal("Anime", game.Scenes()[0]);
 		Assert.Equal("Fever", game.Get("SelfMoveLogic", "Moving").Type);
-		Run(game, 3.5f);
+		game.Frames(3.5f, 0.25f);
 		string screen = game.Do("wait 0.5", "screen");
-		Assert.Equal("Menu", Top(game));
+		Assert.Equal("Menu", game.Scenes()[0]);
 		Assert.DoesNotContain("Button Fever", screen);
 		Assert.Equal("rpg_pc", Static(game, "MapSceneController", "mapStyle").GetValue(null));
 		Assert.Equal("bgmFever", Static(game, "SoundManager", "currentBGM").GetValue(null));
 
 		game.Get("SelfMoveLogic", "Moving").FinishTime = DateTime.Now.AddSeconds(0.2);
 		game.Do("wait 0.5");
-		Assert.Equal("Anime", Top(game));
-		Run(game, 3.5f);
+		Assert.Equal("Anime", game.Scenes()[0]);
+		game.Frames(3.5f, 0.25f);
 		screen = game.Do("screen");
 		Assert.Contains("texture mapTileNear: MapMerge", screen);
 		Assert.Contains("Button Fever,", screen);
@@ -118,7 +109,7 @@ public class MapTravelTests
 		game.Get("SelfMoveLogic", "Moving").FeverCount = 2;
 		game.Get("SelfMapLogic", "Map").CurrentFever = 10.001f;
 		game.Do("tap Button Fever");
-		Run(game, 3.5f);
+		game.Frames(3.5f, 0.25f);
 		game.Do("screen");
 		Assert.Equal("FeverSpecial", game.Get("SelfMoveLogic", "Moving").Type);
 		Assert.Equal("bgmFeverSp", Static(game, "SoundManager", "currentBGM").GetValue(null));
@@ -140,7 +131,7 @@ public class MapTravelTests
 		Assert.Contains("sprite Tweet/Button Tw: btn-twitter\n", screen);
 
 		screen = game.Do("tap Button Ok", "tap Button Tw", "input ok My truck", "screen");
-		Assert.Equal("Menu", Top(game));
+		Assert.Equal("Menu", game.Scenes()[0]);
 		Assert.Contains("label m_LabelGem: 11\n", screen);
 
 		screen = game.Do("tap Button Fb", "screen");

@@ -4,8 +4,6 @@ using Xunit;
 
 public class NoteTests
 {
-	static string Top(Launch game) => game.Do("screen").Split('\n')[0];
-
 	// The alpha of an achievement row's gift: half until its tier is reached.
 	static float GiftAlpha(Launch game, string item)
 	{
@@ -75,7 +73,7 @@ public class NoteTests
 		var game = Open("Souvenir", ("collection_neko1", 1));
 		game.Do("tap CollectionNeko01");
 		string screen = game.Do("screen");
-		Assert.Equal("Share", Top(game));
+		Assert.Equal("Share", game.Scenes()[0]);
 		Assert.Contains("texture m_Image: go-0001\n  label m_Label: I found the Shibuya cat!", screen);
 		Assert.Empty(game.Errors);
 	}
@@ -100,17 +98,17 @@ public class NoteTests
 		var game = Open("Achievement");
 		Assert.Equal(0.5f, GiftAlpha(game, "Item_002"));
 		game.Do("tap Item_002");
-		Assert.Equal("Menu", Top(game));
+		Assert.Equal("Menu", game.Scenes()[0]);
 		Assert.Contains("Item_002/m_LabelDescription: Raise Kuro to level 2\n", game.Do("screen"));
 		Assert.Equal(-1, game.Get("SelfNoteLogic", "Note").ListAchievement["KuroLevel"]);
 
 		game = Open("Souvenir", ("collection_neko1", 1));
 		game.Do("tap CollectionNeko02");
-		Assert.Equal("Menu", Top(game));
+		Assert.Equal("Menu", game.Scenes()[0]);
 
 		game = Open("Treasure", ("count_food1", 3));
 		game.Do("tap CollectionOtakara1", "tap Button Ok", "tap Button Ok", "tap CollectionOtakara1");
-		Assert.Equal("Menu", Top(game));
+		Assert.Equal("Menu", game.Scenes()[0]);
 		Assert.Contains("label m_LabelGem: 12\n", game.Do("screen"));
 		Assert.Empty(game.Errors);
 	}

@@ -8,8 +8,6 @@ using Xunit;
 
 public class ProcTests
 {
-	static string[] Scenes(Launch game) => game.Do("screen").Split('\n').Where(l => l.Length > 0 && l[0] != ' ').ToArray();
-
 	static string Buttons(string screen, string scene) =>
 		screen.Split('\n').SkipWhile(l => l != scene).First(l => l.StartsWith("  buttons:"));
 
@@ -29,7 +27,7 @@ public class ProcTests
 	{
 		var game = Open(Launch.NewSave(played: true), 0);
 		string screen = game.Do("screen");
-		Assert.Equal(new[] { "Menu", "ProcMake", "Proc" }, Scenes(game));
+		Assert.Equal(new[] { "Menu", "ProcMake", "Proc" }, game.Scenes());
 		Assert.Contains("label m_FoodName: Grilled Fish\n", screen);
 		Assert.Contains("label m_FoodPrice: 20両\n", screen);
 		Assert.Contains("label m_FoodList/m_Food1/m_TimeLabel: 20s\n", screen);
@@ -40,7 +38,7 @@ public class ProcTests
 		Assert.Contains("Button Make", Buttons(screen, "Proc"));
 
 		screen = game.Do("tap Button Close", "screen");
-		Assert.Equal(new[] { "Menu", "Proc" }, Scenes(game));
+		Assert.Equal(new[] { "Menu", "Proc" }, game.Scenes());
 		Assert.DoesNotContain("m_LabelRequire", screen);
 		Assert.DoesNotContain("Button Make", screen);
 		Assert.Empty(game.Errors);
@@ -51,7 +49,7 @@ public class ProcTests
 	{
 		var game = Open(Launch.NewSave(played: true), 0);
 		string screen = game.Do("tap Button Make", "screen");
-		Assert.Equal("Notify", Scenes(game)[0]);
+		Assert.Equal("Notify", game.Scenes()[0]);
 		Assert.Contains("label m_Label: Not enough materials.", screen);
 		Assert.Equal(0, Recipes(game));
 
@@ -104,11 +102,11 @@ public class ProcTests
 
 		game.Do("tap Button Ok", "tap Button Make");
 		screen = game.Do("tap Button Instant", "screen");
-		Assert.Equal("Confirm", Scenes(game)[0]);
+		Assert.Equal("Confirm", game.Scenes()[0]);
 		Assert.Contains("label m_Label: Use 1 Nyan Coins to finish now?", screen);
 		screen = game.Do("tap Button Ok", "wait 0.6", "screen");
 		Assert.Contains("label m_LabelGem: 9\n", screen);
-		Assert.Equal(new[] { "Menu", "ProcMake", "Proc" }, Scenes(game));
+		Assert.Equal(new[] { "Menu", "ProcMake", "Proc" }, game.Scenes());
 		Assert.Equal(2, screen.Split("Container Food/Food/m_Sprite").Length - 1);
 		Assert.DoesNotContain("Button Instant", screen);
 
@@ -117,7 +115,7 @@ public class ProcTests
 		screen = game.Do("tap Button Ok", "screen");
 		Assert.Contains("label m_Label: Not enough Nyan Coins.", screen);
 		game.Do("tap Button Ok");
-		Assert.Equal("GemStore", Scenes(game)[0]);
+		Assert.Equal("GemStore", game.Scenes()[0]);
 		Assert.Equal(1, Recipes(game));
 		Assert.Empty(game.Errors);
 	}
@@ -133,7 +131,7 @@ public class ProcTests
 		screen = game.Do("tap Button Ok", "screen");
 		Assert.Contains("label m_Label: Not enough Nyan Coins.", screen);
 		game.Do("tap Button Ok");
-		Assert.Equal("GemStore", Scenes(game)[0]);
+		Assert.Equal("GemStore", game.Scenes()[0]);
 
 		game.Do("tap Button Close");
 		game.Call("SelfCommonLogic", "UpdateGem", 1);
@@ -155,19 +153,19 @@ public class ProcTests
 		game.Get("SelfProcLogic", "Procs").ListFood["1"] = 4;
 		game.Do("tap Button Start", "tap Tab Proc");
 		string screen = game.Do("tap Food", "wait 1.2", "screen");
-		Assert.Equal("Share", Scenes(game)[0]);
+		Assert.Equal("Share", game.Scenes()[0]);
 		Assert.Contains("label m_Label: A whole fish, grilled on a stick.", screen);
 		Assert.Equal(1, game.Call("UnityEngine.PlayerPrefs", "GetInt", "count_food1", 0));
 
 		screen = game.Do("tap Button Ok", "tap Food", "tap Food", "tap Food", "wait 1.2", "screen");
-		Assert.Equal(new[] { "NekoLevelUp", "Menu", "Proc" }, Scenes(game));
+		Assert.Equal(new[] { "NekoLevelUp", "Menu", "Proc" }, game.Scenes());
 		Assert.Contains("label m_LabelLevelUp: Mike leveled up!", screen);
 		Assert.DoesNotContain("Container Food/Food", screen);
 		Assert.Equal(4, game.Call("UnityEngine.PlayerPrefs", "GetInt", "count_food1", 0));
 		Assert.Equal(2, game.Get("SelfProcLogic", "Procs").NekoLevel);
 
 		screen = game.Do("tap Button Status", "screen");
-		Assert.Equal("NekoStatus", Scenes(game)[0]);
+		Assert.Equal("NekoStatus", game.Scenes()[0]);
 		Assert.Contains("label m_NekoStatus/m_NekoName: Mike", screen);
 		screen = game.Do("tap Button Ok", "tap Tab Shop", "tap ShopSlot1", "screen");
 		Assert.Contains("label m_Grid/LineUpFood1/m_LabelQuantity: 4\n", screen);
@@ -179,7 +177,7 @@ public class ProcTests
 	{
 		var game = new Launch(Launch.NewSave(played: true));
 		string screen = game.Do("tap Button Start", "tap Tab Proc", "tap Button Mike", "screen");
-		Assert.Equal(new[] { "NekoStatus", "Menu", "Proc" }, Scenes(game));
+		Assert.Equal(new[] { "NekoStatus", "Menu", "Proc" }, game.Scenes());
 		Assert.Contains("label m_NekoStatus/m_NekoName: Mike", screen);
 		Assert.Contains("m_StatusItemPrefab(Clone)/m_LabelQuantity: 0/4", screen);
 		Assert.Empty(game.Errors);

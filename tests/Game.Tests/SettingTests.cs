@@ -10,10 +10,6 @@ using Xunit;
 
 public class SettingTests
 {
-	static string Top(Launch game) => game.Do("screen").Split('\n')[0];
-
-	static int Gem(Launch game) => (int)game.Get("SelfCommonLogic", "Common").Gem;
-
 	// Setting opened from the menu over the Store screen.
 	static Launch OpenSetting(string save = null)
 	{
@@ -29,8 +25,6 @@ public class SettingTests
 		((IDictionary)((object)game.Get("GameManager", "Instance")).GetType().Assembly.GetType("EtceteraAndroid").GetField("scheduledNotifications").GetValue(null)).Values;
 
 	// What the stand-ins print (opened URLs, alerts) while the commands run.
-	static string Printed(Launch game, params string[] commands) => game.Printed(commands);
-
 	[Fact]
 	public void SoundSwitchesAreKeptAndThePushSwitchDecidesWhatAPauseSchedules()
 	{
@@ -73,7 +67,7 @@ public class SettingTests
 		game.Do("tap m_PreStoryItemPrefab(Clone)02", "wait 2.5");
 		Assert.Contains("Story\n  texture m_Now: img-story-003", game.Do("screen"));
 		game.Do("tap Button Skip");
-		Assert.Equal("PreStory", Top(game));
+		Assert.Equal("PreStory", game.Scenes()[0]);
 		Assert.Empty(game.Errors);
 	}
 
@@ -86,7 +80,7 @@ public class SettingTests
 		Assert.Contains("label m_LabelCount: 2/6", game.Do("tap Button Next", "wait 0.5", "screen"));
 		Assert.Contains("label m_LabelCount: 1/6", game.Do("tap Button Prev", "wait 0.5", "screen"));
 		game.Do("tap Button Close");
-		Assert.Equal("Setting", Top(game));
+		Assert.Equal("Setting", game.Scenes()[0]);
 		Assert.Contains("web m_WebView: http://terms.example/terms_android", game.Do("tap Button Term", "screen"));
 		game.Do("tap Button TermClose");
 		string screen = game.Do("screen");
@@ -103,7 +97,7 @@ public class SettingTests
 		string screen = game.Do("screen");
 		Assert.Contains("Item_002/m_LabelName: Sample Diary", screen);
 		Assert.DoesNotContain("Sample Camera", screen);
-		Assert.Contains("OpenURL: https://example.com/puzzle-android", Printed(game, "tap Item_001"));
+		Assert.Contains("OpenURL: https://example.com/puzzle-android", game.Printed("tap Item_001"));
 		screen = game.Do("wait 1.2", "screen");
 		Assert.Contains("label m_Label: You got 3 Nyan Coins!", screen);
 		Assert.Contains("label m_LabelGem: 13", screen);
@@ -111,10 +105,10 @@ public class SettingTests
 		game.Do("tap Button Ok");
 
 		// Taken already: nothing more, and the store page still opens.
-		Assert.Contains("OpenURL: https://example.com/puzzle-android", Printed(game, "tap Item_001"));
+		Assert.Contains("OpenURL: https://example.com/puzzle-android", game.Printed("tap Item_001"));
 		game.Do("wait 1.2");
-		Assert.Equal("Setting", Top(game));
-		Assert.Equal(13, Gem(game));
+		Assert.Equal("Setting", game.Scenes()[0]);
+		Assert.Equal(13, game.Gem);
 		Assert.Empty(game.Errors);
 		game.Do("quit");
 		Assert.True((bool)new Launch(save).Call("SelfSettingLogic", "IsGotBonus", "1"));
@@ -129,9 +123,9 @@ public class SettingTests
 		Assert.Equal(10, items.Length);
 		Assert.Contains("m_LabelGem: Nyan Coins × 10", items[0]);
 		Assert.Contains("m_LabelPrice: $5.99", items[9]);
-		Assert.Contains("[Alert] The purchase failed.\n6 [OK]", Printed(game, "tap GemStoreItem(Clone)"));
-		Assert.Equal(10, Gem(game));
-		Assert.Equal("GemStore", Top(game));
+		Assert.Contains("[Alert] The purchase failed.\n6 [OK]", game.Printed("tap GemStoreItem(Clone)"));
+		Assert.Equal(10, game.Gem);
+		Assert.Equal("GemStore", game.Scenes()[0]);
 		Assert.Empty(game.Errors);
 	}
 
@@ -178,9 +172,9 @@ public class SettingTests
 		game.Do("quit");
 
 		game = new Launch(save);
-		Assert.Equal(40, Gem(game));
+		Assert.Equal(40, game.Gem);
 		Assert.Equal("", game.Call("UnityEngine.PlayerPrefs", "GetString", "gem_030", ""));
 		game.Do("quit");
-		Assert.Equal(40, Gem(new Launch(save)));
+		Assert.Equal(40, new Launch(save).Gem);
 	}
 }

@@ -9,10 +9,6 @@ using Xunit;
 
 public class SharingTests
 {
-	static string Top(Launch game) => game.Do("screen").Split('\n')[0];
-
-	static int Gem(Launch game) => (int)game.Get("SelfCommonLogic", "Common").Gem;
-
 	// RankingManager logs each reply to a score it sends as an error.
 	static void NoErrors(Launch game) => Assert.Empty(game.Errors.Where(e => !e.StartsWith("message : ")));
 
@@ -47,14 +43,14 @@ public class SharingTests
 		Assert.Contains("label m_Label: 1にゃんコバンゲット！！！", screen);
 		Assert.Contains("sprite shareButtonGroup/Button Fb: btn-facebook\n", screen);
 		Assert.Contains("sprite shareButtonGroup/Button Tw: btn-twitter\n", screen);
-		Assert.Equal(11, Gem(game));
+		Assert.Equal(11, game.Gem);
 
 		string printed = game.Printed("tap Button Ok", "tap Button Fb", "tap Button Line");
 		Assert.Contains("[Facebook] share: title=Cat Food Truck, description=A whole fish", printed);
 		Assert.Contains("publicFiles/img-food-01.jpg", printed);
 		Assert.Contains("OpenURL: http://line.naver.jp/R/msg/text/?A+whole+fish", printed);
-		Assert.Equal("Share", Top(game));
-		Assert.Equal(11, Gem(game));
+		Assert.Equal("Share", game.Scenes()[0]);
+		Assert.Equal(11, game.Gem);
 		NoErrors(game);
 	}
 
@@ -65,12 +61,12 @@ public class SharingTests
 		string printed = game.Printed("social cancel", "tap Button Tw", "input ok");
 		Assert.Contains("[Twitter] login cancelled", printed);
 		Assert.DoesNotContain("post", printed);
-		Assert.Equal("Share", Top(game));
+		Assert.Equal("Share", game.Scenes()[0]);
 
 		string screen = game.Do("social fail", "tap Button Fb", "screen");
 		Assert.Contains("label m_Label: Failed.the connection was lost", screen);
 		Assert.Contains("sprite shareButtonGroup/Button Fb: btn-facebook2", screen);
-		Assert.Equal(10, Gem(game));
+		Assert.Equal(10, game.Gem);
 	}
 
 	[Fact]
@@ -97,8 +93,8 @@ public class SharingTests
 		Assert.Contains("[Twitter] post: I'm running a cat food truck! #CatFoodTruck https://example.com/app/android\n", printed);
 		Assert.Contains("[Facebook] share: title=Cat Food Truck, description=I'm running a cat food truck! #CatFoodTruck https://example.com/app/android\n", printed);
 		Assert.Contains("OpenURL: http://line.naver.jp/R/msg/text/?I%27m+running+a+cat+food+truck!", printed);
-		Assert.Equal("Setting", Top(game));
-		Assert.Equal(10, Gem(game));
+		Assert.Equal("Setting", game.Scenes()[0]);
+		Assert.Equal(10, game.Gem);
 		Assert.Empty(game.Errors);
 	}
 
@@ -112,9 +108,9 @@ public class SharingTests
 		long gold = game.Get("SelfShopLogic", "Shop").TotalGold;
 		Assert.True(gold > 0);
 
-		for (int i = 0; i < 36; i++) game.Call("UnityEngine.Frame", "Step", 0.25f);
+		game.Frames(9, 0.25f);
 		Assert.DoesNotContain("(you)", game.Printed("tap Button Start", "tap Button Setting", "tap Button Ranking"));
-		for (int i = 0; i < 6; i++) game.Call("UnityEngine.Frame", "Step", 0.25f);
+		game.Frames(1.5f, 0.25f);
 		string printed = game.Printed("tap Button Ranking");
 		Assert.Contains($": {gold} (you)", printed);
 		Assert.Contains("[Lobi ranking] 1. Hana: 1200", printed);
@@ -131,14 +127,14 @@ public class SharingTests
 		Assert.DoesNotContain("Button Cancel", screen);
 
 		screen = game.Do("tap Avatar1", "input Name Tama", "tap Button Ok", "wait 0.2", "screen");
-		Assert.Equal("Setting", Top(game));
+		Assert.Equal("Setting", game.Scenes()[0]);
 		screen = game.Do("tap Button Avatar", "wait 0.2", "screen");
 		Assert.Contains("  input Name: Tama\n", screen);
 		Assert.Contains("texture avata: avatar", screen);
 		Assert.Contains("Button Cancel", screen);
 
 		game.Do("tap Button Camera", "input Name Tora", "tap Button Ok", "wait 0.2");
-		Assert.Equal("Setting", Top(game));
+		Assert.Equal("Setting", game.Scenes()[0]);
 		Assert.Contains("[Lobi ranking] 4. Tora: 0 (you)", game.Printed("tap Button Ranking"));
 		Assert.Contains("texture avata: camera", game.Do("tap Button Avatar", "wait 0.2", "screen"));
 		NoErrors(game);
@@ -151,7 +147,7 @@ public class SharingTests
 		game.Do("tap Button Avatar", "wait 0.2");
 		Assert.Contains("[Alert] Please enter a name. [ok]", game.Printed("tap Button Ok"));
 		Assert.Contains("[Alert] Please choose an avatar. [ok]", game.Printed("input Name Tama", "tap Button Ok"));
-		Assert.Equal("ProfileSetting", Top(game));
+		Assert.Equal("ProfileSetting", game.Scenes()[0]);
 		Assert.DoesNotContain("Tama", game.Printed("tap Button Ranking"));
 	}
 
@@ -164,10 +160,10 @@ public class SharingTests
 		screen = game.Do("tap Button Ok", "input inputPassword", "tap Button LogIn", "screen");
 		Assert.Contains("/ 1001: 入力パラメータエラー", screen);
 		screen = game.Do("tap Button Ok", "tap Button Ok", "screen");
-		Assert.Equal("Setting", Top(game));
+		Assert.Equal("Setting", game.Scenes()[0]);
 		Assert.Contains("sprite Button ShowLogIn: btn_lanvarex-01", screen);
 		Assert.Contains("Button ShowLogIn,", screen);
-		Assert.Equal(10, Gem(game));
+		Assert.Equal(10, game.Gem);
 		Assert.Empty(game.Errors);
 	}
 
@@ -185,7 +181,7 @@ public class SharingTests
 		var game = Setting(save);
 		Assert.Contains("5001: MapFan Web会員認証・認証失敗", game.Do("screen"));
 		Assert.Equal("", game.Call("UnityEngine.PlayerPrefs", "GetString", "loginState", ""));
-		Assert.Equal(10, Gem(game));
+		Assert.Equal(10, game.Gem);
 		Assert.Empty(game.Errors);
 	}
 
@@ -195,10 +191,10 @@ public class SharingTests
 		var game = new Launch(Launch.NewSave(played: true));
 		game.Do("tap Button Start", "pause");
 		Assert.Contains("label m_Label: 5にゃんコバンゲット！！！", game.Do("link kochineko2://onetime/5#friendapp", "wait 0.3", "screen"));
-		Assert.Equal(15, Gem(game));
+		Assert.Equal(15, game.Gem);
 		game.Do("tap Button Ok", "link otherapp://onetime/5#friendapp", "wait 0.3");
-		Assert.Equal("Menu", Top(game));
-		Assert.Equal(15, Gem(game));
+		Assert.Equal("Menu", game.Scenes()[0]);
+		Assert.Equal(15, game.Gem);
 		NoErrors(game);
 	}
 
@@ -211,12 +207,12 @@ public class SharingTests
 		Assert.Contains("label m_Label: このボーナスは1度しかもらえませんよ。", screen);
 		screen = game.Do("tap Button Ok", "link kochineko2://everyday/50#friendapp", "wait 0.3", "tap Button Ok", "link kochineko2://everyday/50#friendapp", "wait 0.3", "screen");
 		Assert.Contains("label m_Label: このボーナスは1日1度までです。", screen);
-		Assert.Equal(35, Gem(game));
+		Assert.Equal(35, game.Gem);
 
 		game.Call("UnityEngine.PlayerPrefs", "SetString", "each8hoursfriendapp", DateTime.Now.AddHours(-8).Ticks.ToString());
 		game.Do("tap Button Ok", "link kochineko2://each8hours/2#friendapp", "wait 0.3", "tap Button Ok");
-		Assert.Equal(37, Gem(game));
+		Assert.Equal(37, game.Gem);
 		Assert.Contains("このボーナスは1日3度までです。", game.Do("link kochineko2://each8hours/2#friendapp", "wait 0.3", "screen"));
-		Assert.Equal(37, Gem(game));
+		Assert.Equal(37, game.Gem);
 	}
 }

@@ -7,8 +7,6 @@ using Xunit;
 
 public class ShopTests
 {
-	static string[] Scenes(Launch game) => game.Do("screen").Split('\n').Where(l => l.Length > 0 && l[0] != ' ').ToArray();
-
 	// A returning player with 10 Grilled Fish (food 1) and 5 Rice Puddings (food 2) in the truck, in the Shop.
 	static Launch Shop()
 	{
@@ -17,12 +15,6 @@ public class ShopTests
 		game.Call("SelfTruckLogic", "AddFood", "2", 5, false);
 		game.Do("tap Button Start");
 		return game;
-	}
-
-	// Game time passes frame by frame (walks, tweens, delays), without waiting on the clock.
-	static void Frames(Launch game, float seconds)
-	{
-		for (float t = 0; t < seconds; t += 0.1f) game.Call("UnityEngine.Frame", "Step", 0.1f);
 	}
 
 	// The slot's first portion is ready and a live tick of the shop's timer sends its customer.
@@ -55,11 +47,11 @@ public class ShopTests
 		Assert.Contains("label m_Grid/LineUpFood2/m_LabelQuantity: 5", screen);
 		game.Call("SelfTruckLogic", "RemoveFood", "2", 5);
 		game.Do("tap LineUpFood2");
-		Assert.Equal(new[] { "Menu", "Shop" }, Scenes(game));
+		Assert.Equal(new[] { "Menu", "Shop" }, game.Scenes());
 		Assert.DoesNotContain("ShopSlot1/m_Quantity", game.Do("screen"));
 
 		game.Do("tap ShopSlot1", "tap LineUpFood1");
-		Frames(game, 0.5f);
+		game.Frames(0.5f);
 		screen = game.Do("screen");
 		Assert.Contains("label m_ShopTable/ShopSlot1/m_Quantity: 3", screen);
 		Assert.Contains("ShopSlot1/m_FoodPrefab(Clone)/m_Sprite: img-food-01", screen);
@@ -77,7 +69,7 @@ public class ShopTests
 		string screen = game.Do("screen");
 		Assert.Contains("m_CustomerContainer/m_CustomerPrefab(Clone)/m_Sprite: img-customer-0", screen);
 		Assert.Contains("m_CustomerPrefab(Clone) (off)", screen);
-		Frames(game, 3.7f);
+		game.Frames(3.7f);
 		screen = game.Do("screen");
 		Assert.Contains("label m_ShopTable/ShopSlot1/m_Quantity: 2", screen);
 		Assert.Equal(2, Count(screen, "m_CoinPrefab(Clone)"));
@@ -86,7 +78,7 @@ public class ShopTests
 		Assert.Equal(1, game.Get("SelfTruckLogic", "Truck").ListFoodSoldNeko["1"]);
 
 		game.Do("tap m_CoinPrefab(Clone)");
-		Frames(game, 0.4f);
+		game.Frames(0.4f);
 		screen = game.Do("screen");
 		Assert.Contains("label m_LabelGold: 110\n", screen);
 		Assert.Equal(1, Count(screen, "m_CoinPrefab(Clone)"));
@@ -108,13 +100,13 @@ public class ShopTests
 		game.Do("tap ShopSlot1", "tap LineUpFood1");
 		game.Get("SelfShopLogic", "Shop").ListFood["1"].RemainTime[2] = 100;
 		Away(game, 60);
-		Assert.Equal("NotifySold", Scenes(game)[0]);
+		Assert.Equal("NotifySold", game.Scenes()[0]);
 		Assert.Contains("label m_Label: You sold food for 40G!", game.Do("screen"));
 		Away(game, 200);
 		Assert.Contains("label m_Label: You sold food for 60G!", game.Do("screen"));
 		Assert.Equal(0, Count(game.Do("screen"), "m_CoinPrefab(Clone)"));
 		game.Do("tap Button Ok");
-		Assert.Equal(new[] { "Menu", "Shop" }, Scenes(game));
+		Assert.Equal(new[] { "Menu", "Shop" }, game.Scenes());
 		Assert.Equal(6, Count(game.Do("screen"), "m_CoinPrefab(Clone) (off)"));
 		Assert.Equal(60, game.Get("SelfShopLogic", "Shop").WaitingGold);
 		Assert.Empty(game.Errors);
@@ -142,7 +134,7 @@ public class ShopTests
 		Assert.Contains("label m_LabelGem: 0\n", screen);
 		Assert.NotNull(game.Get("SelfShopLogic", "Shop").ListFood["1"]);
 		game.Do("tap Button Ok");
-		Assert.Equal("GemStore", Scenes(game)[0]);
+		Assert.Equal("GemStore", game.Scenes()[0]);
 		Assert.Empty(game.Errors);
 	}
 
@@ -154,7 +146,7 @@ public class ShopTests
 		Rig(game, 0.01);
 		Customer(game);
 		Assert.DoesNotContain("sprite tapNotify", game.Do("screen"));
-		Frames(game, 2.2f);
+		game.Frames(2.2f);
 		string screen = game.Do("screen");
 		Assert.Contains("sprite tapNotify: img-tap-notify", screen);
 		Assert.Contains("m_CustomerPrefab(Clone)/m_Sprite: img-customer-19", screen);
@@ -225,11 +217,11 @@ public class ShopTests
 		game.Get("SelfOrderLogic", "Orders").TotalCurrentFinish = 1;
 		game.Call("SelfOrderLogic", "NextOrder", 1);
 		game.Do("tap m_OrderPrefab(Clone)", "tap Button Ok", "tap Button Ok", "tap Tab Store");
-		Frames(game, 15.2f);
-		Assert.Equal("SpecialPhone", Scenes(game)[0]);
+		game.Frames(15.2f);
+		Assert.Equal("SpecialPhone", game.Scenes()[0]);
 		Assert.Contains("label m_Label: A special order has arrived! Go to the shop?", game.Do("screen"));
 		game.Do("tap Button Ok");
-		Assert.Equal(new[] { "Menu", "Shop" }, Scenes(game));
+		Assert.Equal(new[] { "Menu", "Shop" }, game.Scenes());
 		Assert.Contains("m_SpecialPrefab(Clone)/textureFood: img-food-01", game.Do("screen"));
 
 		game.Do("tap m_SpecialPrefab(Clone)");
@@ -254,10 +246,10 @@ public class ShopTests
 		Assert.Contains("label m_Label: Not enough food for this order.", game.Do("screen"));
 
 		game.Do("tap Button Ok", "tap m_SpecialPrefab(Clone)");
-		Assert.Equal("OrderSpecial", Scenes(game)[0]);
+		Assert.Equal("OrderSpecial", game.Scenes()[0]);
 		game.Get("SelfOrderLogic", "Orders").OrderSpecial.RemainTime = 1;
 		game.Do("wait 1.5");
-		Assert.Equal(new[] { "Menu", "Shop" }, Scenes(game));
+		Assert.Equal(new[] { "Menu", "Shop" }, game.Scenes());
 		Assert.DoesNotContain("m_SpecialPrefab(Clone)", game.Do("screen"));
 		Assert.Null(game.Get("SelfOrderLogic", "Orders").OrderSpecial);
 		Assert.Empty(game.Errors);
@@ -274,8 +266,8 @@ public class ShopTests
 		game.Do("tap Button Ok");
 
 		game.Call("SelfTruckLogic", "AddFoodSoldTotal", "1", 4);
-		Frames(game, 0.2f);
-		Assert.Equal("NekoLevelUp", Scenes(game)[0]);
+		game.Frames(0.2f);
+		Assert.Equal("NekoLevelUp", game.Scenes()[0]);
 		Assert.Equal(2, game.Get("SelfShopLogic", "Shop").NekoLevel);
 		Assert.Empty(game.Errors);
 	}

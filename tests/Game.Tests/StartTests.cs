@@ -8,9 +8,6 @@ using Xunit;
 
 public class StartTests
 {
-	// The open scenes that `screen` lists, top first.
-	static string[] Scenes(Launch game) => game.Do("screen").Split('\n').Where(l => l.Length > 0 && l[0] != ' ').ToArray();
-
 	static string Start(Launch game)
 	{
 		game.Do("tap Button Start");
@@ -22,18 +19,18 @@ public class StartTests
 	{
 		string save = Launch.NewSave();
 		var game = new Launch(save);
-		Assert.Equal(new[] { "Story" }, Scenes(game));
+		Assert.Equal(new[] { "Story" }, game.Scenes());
 		Assert.Contains("texture m_Now: img-story-001", game.Do("wait 2.5", "screen"));
 		Assert.Contains("texture m_Now: img-story-002", game.Do("tap Button Next", "wait 2.5", "screen"));
 		game.Do("tap Button Skip");
-		Assert.Equal(new[] { "Top" }, Scenes(game));
+		Assert.Equal(new[] { "Top" }, game.Scenes());
 		Assert.Empty(game.Errors);
 		game.Do("quit");
 
 		game = new Launch(save);
-		Assert.Equal(new[] { "Story" }, Scenes(game));
+		Assert.Equal(new[] { "Story" }, game.Scenes());
 		game.Get("GameManager", "Instance").PlayedTutorial = true;
-		Assert.Equal(new[] { "Top" }, Scenes(new Launch(save)));
+		Assert.Equal(new[] { "Top" }, new Launch(save).Scenes());
 	}
 
 	[Fact]
@@ -44,14 +41,14 @@ public class StartTests
 		Assert.Contains("web m_WebView: http://info.example/app-info-android", game.Do("wait 1.5", "screen"));
 		Assert.DoesNotContain("web ", game.Do("tap Button Close", "screen"));
 		Start(game);
-		Assert.Equal(new[] { "Tutorial", "Menu", "Map" }, Scenes(game));
+		Assert.Equal(new[] { "Tutorial", "Menu", "Map" }, game.Scenes());
 		Assert.NotNull(game.Call("UnityEngine.GameObject", "Find", "Res"));
 		Assert.Empty(game.Errors);
 
 		game = new Launch(Launch.NewSave(played: true));
-		Assert.Equal(new[] { "Top" }, Scenes(game));
+		Assert.Equal(new[] { "Top" }, game.Scenes());
 		Start(game);
-		Assert.Equal(new[] { "Menu", "Shop" }, Scenes(game));
+		Assert.Equal(new[] { "Menu", "Shop" }, game.Scenes());
 		Assert.Empty(game.Errors);
 	}
 
@@ -65,7 +62,7 @@ public class StartTests
 		foreach (string tab in new[] { "Map", "Proc", "Store", "Note", "Shop" })
 		{
 			game.Do("tap Tab " + tab);
-			Assert.Equal(tab, Scenes(game).Last());
+			Assert.Equal(tab, game.Scenes().Last());
 			string tabs = game.Do("screen").Split('\n').First(l => l.Contains("Tab Map"));
 			Assert.Contains($"Tab {tab} (off)", tabs);
 			Assert.Single(tabs.Split("(off)").Skip(1));
@@ -84,12 +81,12 @@ public class StartTests
 		var game = new Launch(Launch.NewSave(played: true));
 		Start(game);
 		game.Do("tap Tab Store", "tap Button BuyCarButton");
-		Assert.Equal("Confirm", Scenes(game)[0]);
+		Assert.Equal("Confirm", game.Scenes()[0]);
 		Assert.Contains("sprite m_Image: img-shop-register", game.Do("screen"));
 		game.Do("tap Button Cancel");
-		Assert.Equal(new[] { "Menu", "Store" }, Scenes(game));
+		Assert.Equal(new[] { "Menu", "Store" }, game.Scenes());
 		game.Do("tap Button BuyCarButton", "tap Button Ok");
-		Assert.Equal(new[] { "Notify", "Menu", "Store" }, Scenes(game));
+		Assert.Equal(new[] { "Notify", "Menu", "Store" }, game.Scenes());
 
 		// Asked for while a Notify is open, the next one opens when that one closes.
 		bool called = false;
@@ -101,12 +98,12 @@ public class StartTests
 		Assert.False(called);
 		game.Do("tap Button Ok");
 		Assert.True(called);
-		Assert.Equal(new[] { "Menu", "Store" }, Scenes(game));
+		Assert.Equal(new[] { "Menu", "Store" }, game.Scenes());
 
 		game.Do("tap Button Setting", "tap Button Help");
-		Assert.Equal(new[] { "Help", "Setting", "Menu", "Store" }, Scenes(game));
+		Assert.Equal(new[] { "Help", "Setting", "Menu", "Store" }, game.Scenes());
 		game.Do("tap Button Close");
-		Assert.Equal(new[] { "Setting", "Menu", "Store" }, Scenes(game));
+		Assert.Equal(new[] { "Setting", "Menu", "Store" }, game.Scenes());
 		Assert.Empty(game.Errors);
 	}
 

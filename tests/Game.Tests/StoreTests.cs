@@ -17,22 +17,10 @@ public class StoreTests
 		return game;
 	}
 
-	static string Top(Launch game) => game.Do("screen").Split('\n')[0];
-
 	static string[] Scenes(string screen) => screen.Split('\n').Where(l => l.Length > 0 && l[0] != ' ').ToArray();
 
 	static object New(Launch game, string type, params object[] args) =>
 		Activator.CreateInstance(((object)game.Get("GameManager", "Instance")).GetType().Assembly.GetType(type), args);
-
-	// What the game prints (the stand-ins' answers) while the commands run.
-	static string Printed(Launch game, params string[] commands)
-	{
-		TextWriter stdout = Console.Out;
-		var printed = new StringWriter();
-		Console.SetOut(printed);
-		try { game.Do(commands); } finally { Console.SetOut(stdout); }
-		return printed.ToString();
-	}
 
 	[Fact]
 	public void ABiggerBagShowsOnTheMapAndTheSharePopupFollowsOnlyAnAdThatWasShown()
@@ -46,11 +34,11 @@ public class StoreTests
 		Assert.Equal(2, game.Get("SelfMapLogic", "Map").BagLevel);
 
 		// The stand-in shows no ad; a shown ad's close brings the share.
-		Assert.Contains("[Adfurikun] interstitial", Printed(game, "wait 2.3"));
-		Assert.Equal("Menu", Top(game));
+		Assert.Contains("[Adfurikun] interstitial", game.Printed("wait 2.3"));
+		Assert.Equal("Menu", game.Scenes()[0]);
 		((dynamic)game.Call("UnityEngine.GameObject", "Find", "AdManager")).SendMessage("AdfurikunIntersAdClose");
 		Assert.Contains("texture m_Image: img-bag-2", game.Do("screen"));
-		Assert.Equal("Share", Top(game));
+		Assert.Equal("Share", game.Scenes()[0]);
 		Assert.Empty(game.Errors);
 	}
 
@@ -134,7 +122,7 @@ public class StoreTests
 		game.Call("SelfMapLogic", "LevelBagUp");
 		game.Do("tap Tab Shop", "tap Tab Store");
 		Assert.Contains("buttons: Button BtnSpecial, Button BuyTelescopeButton, Button ShowAd,", game.Do("screen"));
-		Assert.Contains("[Adfurikun] interstitial", Printed(game, "tap Button ShowAd"));
+		Assert.Contains("[Adfurikun] interstitial", game.Printed("tap Button ShowAd"));
 	}
 
 	[Fact]
@@ -149,7 +137,7 @@ public class StoreTests
 		Assert.Contains("label lblLocationName: Harbour Fish Market, Pier 3", screen);
 		Assert.Contains("label sTeleDescription: Market Fish Scope / Finds more fish for 2 minutes. 60 gold", screen);
 		Assert.Contains("buttons: Button Ok, Button BuySpecialTelescopeButton, Button CouponImage", screen);
-		Assert.Contains("OpenURL: https://fish-market.example/coupon", Printed(game, "tap Button CouponImage"));
+		Assert.Contains("OpenURL: https://fish-market.example/coupon", game.Printed("tap Button CouponImage"));
 
 		screen = game.Do("tap Button BuySpecialTelescopeButton", "tap Button Ok", "screen");
 		Assert.Contains("texture m_SpecialTeleImage: spscope-fish-market", screen);

@@ -5,8 +5,6 @@ using Xunit;
 
 public class TutorialTests
 {
-	static string[] Scenes(Launch game) => game.Do("screen").Split('\n').Where(l => l.Length > 0 && l[0] != ' ').ToArray();
-
 	// What a new player types, from the story to the last talk.
 	static readonly string[] Play =
 	{
@@ -33,7 +31,7 @@ public class TutorialTests
 		Assert.Equal(0, game.Call("UnityEngine.PlayerPrefs", "GetInt", "played_tutorial", 0));
 
 		screen = game.Do("tap Button Next", "screen");
-		Assert.Equal(new[] { "ProfileSetting", "Menu", "Shop" }, Scenes(game));
+		Assert.Equal(new[] { "ProfileSetting", "Menu", "Shop" }, game.Scenes());
 		Assert.Contains("sprite m_ShopTable/ShopSlot1/m_FoodPrefab(Clone)/m_Sprite: img-food-01", screen);
 		Assert.Contains("Tab Shop (off), Tab Proc, Tab Store", screen);
 		Assert.Equal(1, game.Call("UnityEngine.PlayerPrefs", "GetInt", "played_tutorial", 0));
@@ -54,7 +52,7 @@ public class TutorialTests
 		Assert.Equal("Button Instant is off\n", game.Do("tap Button Instant"));
 		Assert.Equal("Tab Proc is off\n", game.Do("tap Tab Proc"));
 		string screen = game.Do("screen");
-		Assert.Equal(new[] { "Menu", "Map" }, Scenes(game));
+		Assert.Equal(new[] { "Menu", "Map" }, game.Scenes());
 		Assert.Contains("Button CheckIn (off), Button Collect, Button Instant (off)", screen);
 		Assert.Contains("sprite GuideArrow/Arrow: img-arrow", screen);
 		Assert.Equal("Button Collect", game.Get("SSTutorialManager", "Instance").Target);
@@ -76,9 +74,9 @@ public class TutorialTests
 		game.Do("wait 0.1", "tap Button Next", "tap Button Next", "quit");
 
 		game = new Launch(save);
-		Assert.Equal(new[] { "Top" }, Scenes(game));
+		Assert.Equal(new[] { "Top" }, game.Scenes());
 		game.Do("tap Button Start");
-		Assert.Equal(new[] { "Menu", "Shop" }, Scenes(game));
+		Assert.Equal(new[] { "Menu", "Shop" }, game.Scenes());
 		Assert.Equal(2L, game.Call("SelfTruckLogic", "MatQuantity", "1"));
 		Assert.Equal(2L, game.Call("SelfTruckLogic", "FoodQuantity", "1"));
 		Assert.Equal(1, game.Call("UnityEngine.PlayerPrefs", "GetInt", "showed_avatar_popup", 0));
