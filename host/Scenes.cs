@@ -90,14 +90,7 @@ public static class Scenes
 			Set(map, "m_LabelTweet", tweet);
 			Set(share, "m_LabelTweet", tweet);
 			foreach (string x in new[] { "Fb", "Tw", "Line" })
-			{
-				GameObject button = Child(share.gameObject, "Button " + x);
-				button.AddComponent<BoxCollider>();
-				UIButtonMessage message = button.AddComponent<UIButtonMessage>();
-				message.target = share.gameObject;
-				message.functionName = "On" + x + "Click";
-				Set(map, "m_Sprite" + x, button.AddComponent<UISprite>());
-			}
+				Set(map, "m_Sprite" + x, Button(share.gameObject, x, "On" + x + "Click").AddComponent<UISprite>());
 		},
 		// Each animation's prefab under an inactive holder, so that only its copies play.
 		["Anime"] = root =>
@@ -169,14 +162,7 @@ public static class Scenes
 			HelpPage page = Prefab<HelpPage>(root, "HelpPage");
 			Set(page, "m_Textures", Array.ConvertAll(new[] { 1, 2, 3, 4, 5, 6 }, i => Resources.Load<Texture2D>("img-help-" + i)));
 			Set(pages, "pagePrefab", page.gameObject);
-			foreach (string x in new[] { "Next", "Prev" })
-			{
-				GameObject button = Child(root, "Button " + x);
-				button.AddComponent<BoxCollider>();
-				UIButtonMessage message = button.AddComponent<UIButtonMessage>();
-				message.target = pages.gameObject;
-				message.functionName = "On" + x + "ButtonClick";
-			}
+			foreach (string x in new[] { "Next", "Prev" }) Button(root, x, "On" + x + "ButtonClick", pages.gameObject);
 		},
 		["GemStore"] = root =>
 		{
@@ -295,13 +281,13 @@ public static class Scenes
 		return points;
 	}
 
-	// A button "Button <name>" under its owner, relaying its click to the owner's handler.
-	static GameObject Button(GameObject owner, string name, string handler)
+	// A button "Button <name>" under its owner, relaying its click to the handler of the target (the owner if none).
+	static GameObject Button(GameObject owner, string name, string handler, GameObject target = null)
 	{
 		GameObject button = Child(owner, "Button " + name);
 		button.AddComponent<BoxCollider>();
 		UIButtonMessage message = button.AddComponent<UIButtonMessage>();
-		message.target = owner;
+		message.target = target ?? owner;
 		message.functionName = handler;
 		return button;
 	}
@@ -394,11 +380,7 @@ public static class Scenes
 				Match handler = Regex.Match(m.Name, "^On(.+)(Tap|Click)$");
 				if (!handler.Success || m.GetParameters().Length > 0) continue;
 				string x = handler.Groups[1].Value;
-				GameObject button = Child(root, "Button " + x);
-				button.AddComponent<BoxCollider>();
-				UIButtonMessage message = button.AddComponent<UIButtonMessage>();
-				message.target = root;
-				message.functionName = m.Name;
+				GameObject button = Button(root, x, m.Name);
 				// The controller's own field for that button, if it has one (m_ButtonNext, btnNormal).
 				foreach (string field in new[] { "m_Button" + x, "btn" + x, char.ToLower(x[0]) + x.Substring(1) }) Set(root.GetComponent(controller), field, button, typeof(GameObject));
 			}
