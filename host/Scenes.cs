@@ -325,13 +325,16 @@ public static class Scenes
 	}
 
 	// The pages of a list: a page manager in the owner's field, copying a page prefab that carries the
-	// page component and, if given, an item prefab that carries the item component. Returns the owner.
+	// page component and, if given, an item prefab that carries the item component, and the Next and
+	// Prev buttons. Returns the owner.
 	static GameObject Pager(GameObject owner, string field, Type manager, Type page, Type item = null)
 	{
 		Component pages = Child(owner, field).AddComponent(manager), content = Child(owner, "Page").AddComponent(page);
 		Set(owner.GetComponent<MonoBehaviour>(), field, pages);
 		Set(pages, "pagePrefab", content.gameObject);
 		if (item != null) Set(content, "m_ItemPrefab", Child(owner, "Item").AddComponent(item).gameObject);
+		// Its page buttons (a page index manager shows each only where there is a page to go to).
+		foreach (string x in new[] { "Next", "Prev" }) Set(pages, "button" + x, Button(owner, x, "On" + x + "ButtonClick", pages.gameObject));
 		return owner;
 	}
 

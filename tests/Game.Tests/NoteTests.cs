@@ -34,7 +34,9 @@ public class NoteTests
 		string screen = game.Do("tap Tab Note", "screen");
 		Assert.Contains("m_PageManager/Page_000/m_Container/Item_001/m_LabelName: Fish\n", screen);
 		Assert.Contains("Page_000/m_Container/Item_002/m_LabelName: ???\n", screen);
-		Assert.Contains("label m_LabelCount: 1/1\n", screen);
+		Assert.Contains("Page_001/m_Container/Item_005/m_LabelName: ???\n", screen);
+		Assert.Contains("label m_LabelCount: 1/2\n", screen);
+		Assert.Contains("label m_LabelCount: 2/2\n", game.Do("tap Button Next", "wait 0.6", "screen"));
 		foreach (string tab in new[] { "Food 2 Grilled Fish", "Proc 3 Grill", "Car 2 Small Truck" })
 		{
 			string[] words = tab.Split(' ', 3);
