@@ -82,9 +82,7 @@ public static class Scenes
 			Child(root, "MapFanManager").AddComponent<MapFanManager>();
 			// The fever gauge's ready mark; the tweet bubble, which MapShareController shares with its
 			// buttons, the Facebook and Twitter ones showing whether the share bonus is still there.
-			UISprite ready = Child(root, "Fever Ready").AddComponent<UISprite>();
-			ready.spriteName = "img-fever-ready";
-			Set(map, "m_FeverReady", ready.gameObject);
+			Set(map, "m_FeverReady", Sprite(root, "Fever Ready", "img-fever-ready").gameObject);
 			var share = Child(root, "Tweet").AddComponent<MapShareController>();
 			var tweet = Child(share.gameObject, "Label Tweet").AddComponent<UILabel>();
 			Set(map, "m_LabelTweet", tweet);
@@ -221,13 +219,9 @@ public static class Scenes
 			Set(shop, "m_PurchaseScript", purchase);
 			Set(shop, "btnInstantSell", root.transform.FindChild("Button Instant").gameObject);
 			// The ad order and the business man's tap notice, with their pictures.
-			GameObject ad = Sprite(root, "adOrder", "img-ad-order").gameObject;
-			ad.AddComponent<BoxCollider>();
-			UIButtonMessage message = ad.AddComponent<UIButtonMessage>();
-			message.target = ad;
-			message.functionName = "OnTap";
-			var adOrder = ad.AddComponent<ShopAdOrder>();
-			Set(adOrder, "m_Sprite", ad.GetComponent<UISprite>());
+			var adOrder = Sprite(root, "adOrder", "img-ad-order").gameObject.AddComponent<ShopAdOrder>();
+			Relay(adOrder);
+			Set(adOrder, "m_Sprite", adOrder.GetComponent<UISprite>());
 			Set(shop, "adOrder", adOrder);
 			Set(shop, "tapNotify", Sprite(root, "tapNotify", "img-tap-notify").gameObject);
 		},
@@ -247,6 +241,12 @@ public static class Scenes
 	static readonly Dictionary<Type, Action<Component>> Prefabs = new Dictionary<Type, Action<Component>>
 	{
 		[typeof(ProcMat)] = c => Get<Component>(c, "m_LabelRequire").transform.parent = Get<GameObject>(c, "m_Require").transform,
+		// The coin's container, whose collider the coin switches, is the coin itself with the relay's collider.
+		[typeof(ShopCoin)] = c =>
+		{
+			if (Get<Transform>(c, "m_Container") is Transform old && old != c.transform) UnityEngine.Object.Destroy(old.gameObject);
+			Set(c, "m_Container", c.transform);
+		},
 	};
 
 	// A prefab carrying a subclass that a placeholder (which adds the type its caller asks for) would
@@ -258,8 +258,6 @@ public static class Scenes
 		holder.SetActive(false);
 		T prefab = Child(holder, name).AddComponent<T>();
 		Relay(prefab);
-		UIButtonMessage message = prefab.GetComponent<UIButtonMessage>();
-		if (message != null) message.target = prefab.gameObject;
 		return prefab;
 	}
 
@@ -319,9 +317,7 @@ public static class Scenes
 	// A "new" badge: a sprite that shows while its object is active.
 	static GameObject Badge(GameObject parent, string name)
 	{
-		GameObject badge = Child(parent, name);
-		badge.AddComponent<UISprite>().spriteName = "icon-new";
-		return badge;
+		return Sprite(parent, name, "icon-new").gameObject;
 	}
 
 	// The pages of a list: a page manager in the owner's field, copying a page prefab that carries the
@@ -402,15 +398,21 @@ public static class Scenes
 				{
 					BoxCollider box = c.gameObject.AddComponent<BoxCollider>();
 					// The collider the component switches on and off is this one (Otakara's buttonCollider,
-					// a customer's _collider, the coin's m_Container).
+					// a customer's _collider).
 					foreach (FieldInfo f in t.GetFields(Declared))
-						if (f.FieldType == typeof(BoxCollider) || c is ShopCoin && f.Name == "m_Container")
+						if (f.FieldType == typeof(BoxCollider))
 						{
 							if (f.GetValue(c) is Component old && old.gameObject != c.gameObject) UnityEngine.Object.Destroy(old.gameObject);
-							f.SetValue(c, f.FieldType == typeof(Transform) ? c.transform : box);
+							f.SetValue(c, box);
 						}
 					// OnClick itself is NGUI's message: the collider is all it needs.
-					if (m.Name != "OnClick") c.gameObject.AddComponent<UIButtonMessage>().functionName = m.Name;
+					if (m.Name != "OnClick")
+					{
+						// Its own object as the target: a scene fills a relay's empty target with a placeholder.
+						UIButtonMessage message = c.gameObject.AddComponent<UIButtonMessage>();
+						message.target = c.gameObject;
+						message.functionName = m.Name;
+					}
 					return;
 				}
 	}
