@@ -115,7 +115,7 @@ public class MapSceneController : SSStateController<MState>
 		}
 
 		SetFever();
-		m_CarSprite.spriteName = Global.MapCarSpriteNameById(SelfShopLogic.Shop.CarLevel.ToString());
+		SetCar();
 		m_LabelCity.text = SelfMapLogic.Map.CurrentCity;
 		// A check-in left when the map was hidden has stopped with it.
 		SetCheckIn(true);
@@ -259,10 +259,21 @@ public class MapSceneController : SSStateController<MState>
 			m_FeverStatus = FeverStatus.NORMAL;
 		}
 		m_FeverBar.width = (int)(SelfMapLogic.GetPercentFever() * FEVER_BAR_MAX);
-		m_LabelKm.text = SelfMapLogic.GetCurrentKm(DateTime.Now).ToString("0.0") + "km";
+		SetKm();
 
 		m_ButtonFever.SetActive(m_FeverStatus != FeverStatus.FEVER_DURING);
 		m_FeverReady.SetActive(m_FeverStatus == FeverStatus.WAIT_FEVER_TAP);
+	}
+
+	// The km driven, counting down what is left of a trip while it runs.
+	private void SetKm()
+	{
+		m_LabelKm.text = SelfMapLogic.GetCurrentKm(DateTime.Now).ToString("0.0") + "km";
+	}
+
+	private void SetCar()
+	{
+		m_CarSprite.spriteName = Global.MapCarSpriteNameById(SelfShopLogic.Shop.CarLevel.ToString());
 	}
 
 	private void SetCheckIn(bool isEnabled)
@@ -334,7 +345,7 @@ public class MapSceneController : SSStateController<MState>
 	private void Update()
 	{
 		if (m_FeverStatus == FeverStatus.FEVER_DURING) {
-			m_LabelKm.text = SelfMapLogic.GetCurrentKm(DateTime.Now).ToString("0.0") + "km";
+			SetKm();
 		}
 	}
 
@@ -565,7 +576,7 @@ public class MapSceneController : SSStateController<MState>
 
 	public void CarLevelUp()
 	{
-		m_CarSprite.spriteName = Global.MapCarSpriteNameById(SelfShopLogic.Shop.CarLevel.ToString());
+		SetCar();
 		StartCoroutine(IELevelUp(m_CarSprite.transform));
 	}
 
