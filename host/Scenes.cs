@@ -17,7 +17,6 @@ public static class Scenes
 	static readonly Type[] FirstScene =
 	{
 		typeof(GameManager), typeof(SceneManager), typeof(SoundManager), typeof(GemStoreLoader), typeof(ShopSendScore),
-		typeof(MapManager), typeof(ProcManager), typeof(ShopManager), typeof(ShopOrderManager), typeof(ShopOrderSpecialManager), typeof(TweetManager),
 		typeof(SpecialTelescopeManager), typeof(MemberManager), typeof(SchemeManager), typeof(RankingManager), typeof(AdManager),
 		typeof(SSTutorialManager), typeof(NCMBEventHandler),
 	};
@@ -30,6 +29,13 @@ public static class Scenes
 	// Objects of a scene beyond its controller and handler buttons.
 	static readonly Dictionary<string, Action<GameObject>> Extras = new Dictionary<string, Action<GameObject>>
 	{
+		// The time managers come with the scene the Start tap loads (each moves itself under GameManager),
+		// so that their first catch-up runs with the Shop or the Map open to show what it made.
+		["Res"] = root =>
+		{
+			foreach (Type type in new[] { typeof(MapManager), typeof(ProcManager), typeof(ShopManager), typeof(ShopOrderManager), typeof(ShopOrderSpecialManager), typeof(TweetManager) })
+				Child(root, type.Name).AddComponent(type);
+		},
 		["Menu"] = root =>
 		{
 			Tabs(root, "Map", "Shop", "Proc", "Store", "Note");

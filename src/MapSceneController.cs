@@ -371,6 +371,12 @@ public class MapSceneController : SSStateController<MState>
 	{
 		SetBag();
 		SetKuro();
+		// The tutorial's instant steps end with a full bag, bought or filled by itself; an instant
+		// confirm still open has nothing left to buy.
+		if (!GameManager.Instance.PlayedTutorial && SceneManager.Instance.IsSceneActive("Confirm")) {
+			SceneManager.Instance.Close(true);
+		}
+		SSTutorialManager.Instance.NextState(State.FoundTori5);
 	}
 
 	private void OnUserGiftCome()
@@ -662,8 +668,6 @@ public class MapSceneController : SSStateController<MState>
 					Localization.instance.Get("action"),
 					Localization.instance.Get("ga_instant_bag_full")
 				);
-				// The tutorial's confirm step ends here.
-				SSTutorialManager.Instance.NextState();
 			}
 		}, "img-nyancoin");
 	}

@@ -32,6 +32,18 @@ public class DebugTests
 	}
 
 	[Fact]
+	public void MikeSetToLevel29IsAtTheTopLevelAndTheKitchenStillOpens()
+	{
+		var game = new Launch(Launch.NewSave(played: true), "GameDebugManager");
+		game.Do("tap Button Start", "press Set Mike Lv 29", "tap Tab Proc", "tap Processor02");
+		Assert.Contains("ProcMake", game.Scenes());
+		string screen = game.Do("tap Button Close", "tap Button Mike", "screen");
+		Assert.Equal("NekoStatus", game.Scenes()[0]);
+		Assert.Contains("Level MAX", screen);
+		Assert.Empty(game.Errors);
+	}
+
+	[Fact]
 	public void TestDataSavesASampleWorkshopThatALaterRunLoads()
 	{
 		string save = Launch.NewSave(played: true);

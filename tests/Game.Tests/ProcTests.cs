@@ -87,7 +87,9 @@ public class ProcTests
 		File.WriteAllText(file, prefs.ToJsonString());
 
 		game = new Launch(save);
-		screen = game.Do("tap Button Start", "tap Tab Proc", "screen");
+		game.Do("tap Button Start");
+		game.Frames(0.3f);
+		screen = game.Do("tap Tab Proc", "screen");
 		Assert.Equal(4, screen.Split("sprite Container Food/Food/m_Sprite: img-food-01").Length - 1);
 		Assert.Equal(4, game.Get("SelfProcLogic", "Procs").ListFood["1"]);
 		Assert.Empty(game.Errors);

@@ -1,8 +1,10 @@
 // The selling jobs of the Shop screen, played as a returning player whose truck holds foods: each
 // test starts the game as host/ does, types the player's commands and reads what `screen` shows.
 using System;
+using System.IO;
 using System.Linq;
 using System.Reflection;
+using System.Text.Json.Nodes;
 using Xunit;
 
 public class ShopTests
@@ -109,6 +111,29 @@ public class ShopTests
 		Assert.Equal(new[] { "Menu", "Shop" }, game.Scenes());
 		Assert.Equal(6, Count(game.Do("screen"), "m_CoinPrefab(Clone) (off)"));
 		Assert.Equal(60, game.Get("SelfShopLogic", "Shop").WaitingGold);
+		Assert.Empty(game.Errors);
+	}
+
+	[Fact]
+	public void SalesMadeWhileTheGameWasClosedShowTheirNoticeAfterAWaitOnTheTitle()
+	{
+		string save = Launch.NewSave(played: true);
+		var game = new Launch(save);
+		game.Call("SelfTruckLogic", "AddFood", "1", 10, false);
+		game.Do("tap Button Start", "tap ShopSlot1", "tap LineUpFood1", "quit");
+		string file = Path.Combine(save, "PlayerPrefs.json");
+		JsonNode prefs = JsonNode.Parse(File.ReadAllText(file));
+		prefs["ShopManager_last_time"]["string"] = DateTime.Now.AddSeconds(-60).ToString();
+		File.WriteAllText(file, prefs.ToJsonString());
+
+		game = new Launch(save);
+		game.Frames(3);
+		game.Do("tap Button Start");
+		game.Frames(0.3f);
+		Assert.Equal("NotifySold", game.Scenes()[0]);
+		Assert.Contains("label m_Label: You sold food for 60G!", game.Do("screen"));
+		game.Do("tap Button Ok");
+		Assert.Equal(6, Count(game.Do("screen"), "m_CoinPrefab(Clone) (off)"));
 		Assert.Empty(game.Errors);
 	}
 

@@ -11,6 +11,7 @@ public class StartTests
 	static string Start(Launch game)
 	{
 		game.Do("tap Button Start");
+		game.Frames(0.3f);
 		return game.Do("screen");
 	}
 
@@ -137,7 +138,7 @@ public class StartTests
 	public void TimeManagersCatchUpTheTimeThatPassedWhileClosed()
 	{
 		string save = Launch.NewSave(played: true);
-		new Launch(save).Do("quit");
+		new Launch(save).Do("tap Button Start", "quit");
 		string file = Path.Combine(save, "PlayerPrefs.json");
 		JsonNode prefs = JsonNode.Parse(File.ReadAllText(file));
 		JsonNode last = prefs["ShopOrderManager_last_time"]["string"];

@@ -40,6 +40,23 @@ public class TutorialTests
 		Assert.Empty(game.Errors.Where(e => !e.StartsWith("message : ")));
 	}
 
+	// At the map's Instant step, or at its confirm, the bag fills by itself: the talk after the
+	// confirm comes, with no confirm left open, and the tutorial goes on.
+	[Theory]
+	[InlineData(7)]
+	[InlineData(8)]
+	public void ABagThatFillsWhileTheInstantStepWaitsLeadsToTheNextTalk(int steps)
+	{
+		var game = new Launch(Launch.NewSave());
+		game.Do(Play.Take(steps).ToArray());
+		foreach (dynamic mat in game.Get("SelfMapLogic", "Map").ListWaitingMat) mat.RemainTime = 1;
+		Assert.Contains("label m_Label: Materials found! Take them all to the truck.", game.Do("wait 3.5", "screen"));
+		Assert.DoesNotContain("Confirm", game.Scenes());
+		string played = game.Do("tap Button Next", "tap Mat", "tap Mat", "tap Mat", "wait 1.5", "tap Button Next", "tap Tab Proc");
+		Assert.DoesNotContain("is off", played);
+		Assert.Empty(game.Errors);
+	}
+
 	[Fact]
 	public void ATapOffTheStepsTargetDoesNotAdvanceIt()
 	{
