@@ -1,7 +1,6 @@
 // Stand-in for the Adfurikun ad plugin (AdfurikunUtility, AdfurikunBannerAd,
-// AdfurikunMovieRewardUtility): keeps the ads' state and shows none. An interstitial answers
-// AdfurikunIntersAdNotDisplayed to the caller's object on the next frame, as with no ad to show, and
-// prints that it was asked.
+// AdfurikunMovieRewardUtility): keeps the ads' state. An interstitial prints that it is shown, and
+// the player closes it on the next frame: AdfurikunIntersAdClose to the caller's object.
 using System;
 using System.Collections;
 using System.Collections.Generic;
@@ -20,14 +19,15 @@ public class AdfurikunUtility : MonoBehaviour
 
 	public void showIntersAd(GameObject callbackObject, int index)
 	{
-		Console.WriteLine("[Adfurikun] interstitial " + index + ": no ad to show");
-		callbackObject.GetComponent<MonoBehaviour>().StartCoroutine(NotDisplayed(callbackObject));
+		Console.WriteLine("[Adfurikun] interstitial " + index + " shown");
+		callbackObject.GetComponent<MonoBehaviour>().StartCoroutine(Closed(callbackObject, index));
 	}
 
-	IEnumerator NotDisplayed(GameObject callbackObject)
+	IEnumerator Closed(GameObject callbackObject, int index)
 	{
 		yield return null;
-		callbackObject.SendMessage("AdfurikunIntersAdNotDisplayed", SendMessageOptions.DontRequireReceiver);
+		Console.WriteLine("[Adfurikun] interstitial " + index + " closed");
+		callbackObject.SendMessage("AdfurikunIntersAdClose", SendMessageOptions.DontRequireReceiver);
 	}
 
 	public void addCustomSizeAd(string appId, float x, float y, float width, float height, AdfurikunBannerAd.AndroidTransition transition, bool hidden)

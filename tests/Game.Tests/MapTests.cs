@@ -119,10 +119,11 @@ public class MapTests
 	}
 
 	[Fact]
-	public void TheVideoButtonSaysWhenNoAdIsReady()
+	public void TheVideoButtonShowsAVideo()
 	{
 		var game = Map();
-		Assert.Contains("label m_Label: Movie is not ready yet.", game.Do("tap Button GameFeat", "screen"));
+		Assert.Contains("[Unity Ads] video shown", game.Printed("tap Button GameFeat"));
+		Assert.Equal("Menu", game.Scenes()[0]);
 		Assert.Empty(game.Errors);
 	}
 

@@ -152,7 +152,7 @@ public class ShopTests
 		Assert.Contains("m_CustomerPrefab(Clone)/m_Sprite: img-customer-19", screen);
 		game.Do("tap m_CustomerPrefab(Clone)");
 		Assert.Contains("label m_Label: A businessman wants to buy all your food! Watch a short video to sell it?", game.Do("screen"));
-		game.Do("tap Button Ok");
+		Assert.Contains("[Unity Ads] video shown", game.Printed("tap Button Ok"));
 		Assert.Contains("label m_Label: You sold food for 60G!", game.Do("screen"));
 		Assert.Null(game.Get("SelfShopLogic", "Shop").ListFood["1"]);
 		Assert.Empty(game.Errors);

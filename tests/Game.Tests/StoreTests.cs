@@ -23,7 +23,7 @@ public class StoreTests
 		Activator.CreateInstance(((object)game.Get("GameManager", "Instance")).GetType().Assembly.GetType(type), args);
 
 	[Fact]
-	public void ABiggerBagShowsOnTheMapAndTheSharePopupFollowsOnlyAnAdThatWasShown()
+	public void ABiggerBagShowsOnTheMapAndItsSharePopupFollowsTheAd()
 	{
 		var game = Store();
 		game.Do("tap Button BuyBagButton", "tap Button Ok");
@@ -33,12 +33,14 @@ public class StoreTests
 		Assert.Contains("label m_LabelGold: 1,950", screen);
 		Assert.Equal(2, game.Get("SelfMapLogic", "Map").BagLevel);
 
-		// The stand-in shows no ad; a shown ad's close brings the share.
-		Assert.Contains("[Adfurikun] interstitial", game.Printed("wait 2.3"));
-		Assert.Equal("Menu", game.Scenes()[0]);
-		((dynamic)game.Call("UnityEngine.GameObject", "Find", "AdManager")).SendMessage("AdfurikunIntersAdClose");
-		Assert.Contains("texture m_Image: img-bag-2", game.Do("screen"));
-		Assert.Equal("Share", game.Scenes()[0]);
+		// The ad's close brings the share, whose first post gives a gem.
+		Assert.Contains("[Adfurikun] interstitial 0 shown", game.Printed("wait 2.3"));
+		screen = game.Do("screen");
+		Assert.Equal("Share", Scenes(screen)[0]);
+		Assert.Contains("texture m_Image: img-bag-2", screen);
+		Assert.Contains("label m_Label: My food truck just got an upgrade!", screen);
+		game.Do("tap Button Tw", "input ok");
+		Assert.Equal(11, game.Gem);
 		Assert.Empty(game.Errors);
 	}
 
