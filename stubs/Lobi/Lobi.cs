@@ -1,11 +1,13 @@
 // Stand-in for the Lobi SDK's sign-in and ranking service (namespace Kayac.Lobi.SDK): the game's Lobi
-// app in memory, with the player's account (signed up with a base name, its user name and icon kept),
-// a few other members, and each member's highest score in the game's ranking. Replies go back by name
-// on a later frame, like the SDK's messages: GameObject.Find(goName).SendMessage(callback, json), with
-// the JSON that MM.RankingData reads. PresentRanking prints the ranking.
+// app, with the player's account (signed up with a base name, its user name and icon kept), a few
+// other members, and each member's highest score in the game's ranking, kept in the save folder (as
+// the service keeps them between launches). Replies go back by name on a later frame, like the SDK's
+// messages: GameObject.Find(goName).SendMessage(callback, json), with the JSON that MM.RankingData
+// reads. PresentRanking prints the ranking.
 using System;
 using System.Collections;
 using System.Collections.Generic;
+using System.IO;
 using System.Linq;
 using System.Text.Json;
 using UnityEngine;
@@ -20,15 +22,23 @@ namespace Kayac.Lobi.SDK
 			public long? score;
 		}
 
+		static string SavedFile => Path.Combine(Application.persistentDataPath, "Lobi.json");
+		static readonly JsonSerializerOptions s_Fields = new JsonSerializerOptions { IncludeFields = true };
+		static List<Player> s_Players;
+
 		// The player's account is the first; the other members have played already.
-		internal static readonly List<Player> players = new List<Player>
-		{
-			new Player { uid = "self" },
-			new Player { uid = "user1", name = "Hana", score = 1200 },
-			new Player { uid = "user2", name = "Sora", score = 450 },
-			new Player { uid = "user3", name = "Ren", score = 80 },
-		};
+		internal static List<Player> players => s_Players ??= File.Exists(SavedFile)
+			? JsonSerializer.Deserialize<List<Player>>(File.ReadAllText(SavedFile), s_Fields)
+			: new List<Player>
+			{
+				new Player { uid = "self" },
+				new Player { uid = "user1", name = "Hana", score = 1200 },
+				new Player { uid = "user2", name = "Sora", score = 450 },
+				new Player { uid = "user3", name = "Ren", score = 80 },
+			};
 		internal static Player Self { get { return players[0]; } }
+
+		internal static void Keep() { File.WriteAllText(SavedFile, JsonSerializer.Serialize(players, s_Fields)); }
 		static string s_BaseName;
 
 		public static void SetAccountBaseName(string baseName) { s_BaseName = baseName; }
@@ -38,6 +48,7 @@ namespace Kayac.Lobi.SDK
 		internal static void Signup(string baseName)
 		{
 			if (string.IsNullOrEmpty(Self.name)) Self.name = baseName ?? s_BaseName ?? string.Empty;
+			Keep();
 		}
 
 		internal static void Reply(string goName, string callback, object result)
@@ -65,6 +76,7 @@ namespace Kayac.Lobi.SDK
 		public static void UpdateUserName(string gameObjectName, string callbackMethodName, string userName)
 		{
 			LobiCoreBridge.Self.name = userName;
+			LobiCoreBridge.Keep();
 			LobiCoreBridge.Reply(gameObjectName, callbackMethodName, new { status_code = 0, result = new { name = userName } });
 		}
 
@@ -72,6 +84,7 @@ namespace Kayac.Lobi.SDK
 		public static void UpdateUserIcon(string gameObjectName, string callbackMethodName, string filePath)
 		{
 			LobiCoreBridge.Self.icon = new Uri(System.IO.Path.GetFullPath(filePath)).AbsoluteUri;
+			LobiCoreBridge.Keep();
 			LobiCoreBridge.Reply(gameObjectName, callbackMethodName, new { status_code = 0, result = new { icon = LobiCoreBridge.Self.icon } });
 		}
 	}
@@ -90,6 +103,7 @@ namespace Kayac.Lobi.SDK
 		{
 			var self = LobiCoreBridge.Self;
 			self.score = Math.Max(self.score ?? score, score);
+			LobiCoreBridge.Keep();
 			LobiCoreBridge.Reply(gameObjectName, callbackMethodName, new { status_code = 0, result = new { score = self.score.Value } });
 		}
 

@@ -1,10 +1,12 @@
 // Stand-in for Prime31's Twitter and Facebook plugins (TwitterAndroid, TwitterManager,
 // FacebookAndroid, FacebookManager, Facebook, P31Error): each network keeps whether it is logged in
-// until logout; posts and share dialogs are printed and reported through the managers' events. The
-// player answers the next login dialog "ok" unless Dialogs.next says "cancel", and the next post or
-// share goes through unless it says "fail" (as when the connection drops): the host's `social` command.
+// until logout, in the save folder (as the networks keep a login between launches); posts and share
+// dialogs are printed and reported through the managers' events. The player answers the next login
+// dialog "ok" unless Dialogs.next says "cancel", and the next post or share goes through unless it
+// says "fail" (as when the connection drops): the host's `social` command.
 using System;
 using System.Collections.Generic;
+using System.IO;
 
 namespace Prime31
 {
@@ -26,6 +28,22 @@ namespace Prime31
 		}
 	}
 
+	static class Logins
+	{
+		static string LoginsFile => Path.Combine(UnityEngine.Application.persistentDataPath, "SocialLogins.txt");
+		static List<string> LoggedIn() => File.Exists(LoginsFile) ? new List<string>(File.ReadAllLines(LoginsFile)) : new List<string>();
+
+		internal static bool Has(string network) => LoggedIn().Contains(network);
+
+		internal static void Set(string network, bool loggedIn)
+		{
+			List<string> networks = LoggedIn();
+			networks.Remove(network);
+			if (loggedIn) networks.Add(network);
+			File.WriteAllLines(LoginsFile, networks);
+		}
+	}
+
 	public static class TwitterManager
 	{
 		public static Action<string> loginSucceededEvent;
@@ -36,11 +54,9 @@ namespace Prime31
 
 	public static class TwitterAndroid
 	{
-		static bool s_LoggedIn;
-
 		public static void init(string consumerKey, string consumerSecret, string callbackUrlScheme) { }
 
-		public static bool isLoggedIn() { return s_LoggedIn; }
+		public static bool isLoggedIn() { return Logins.Has("Twitter"); }
 
 		public static void showLoginDialog(bool useExternalBrowser)
 		{
@@ -50,18 +66,18 @@ namespace Prime31
 				if (TwitterManager.loginFailedEvent != null) TwitterManager.loginFailedEvent("cancelled");
 				return;
 			}
-			s_LoggedIn = true;
+			Logins.Set("Twitter", true);
 			Console.WriteLine("[Twitter] logged in");
 			if (TwitterManager.loginSucceededEvent != null) TwitterManager.loginSucceededEvent("player");
 		}
 
-		public static void logout() { s_LoggedIn = false; Console.WriteLine("[Twitter] logged out"); }
+		public static void logout() { Logins.Set("Twitter", false); Console.WriteLine("[Twitter] logged out"); }
 
 		public static void postStatusUpdate(string status) { postStatusUpdate(status, null); }
 
 		public static void postStatusUpdate(string status, byte[] image)
 		{
-			string error = !s_LoggedIn ? "not logged in" : Dialogs.Answer("fail") ? "the connection was lost" : null;
+			string error = !isLoggedIn() ? "not logged in" : Dialogs.Answer("fail") ? "the connection was lost" : null;
 			if (error != null)
 			{
 				Console.WriteLine("[Twitter] post failed: " + error);
@@ -83,12 +99,11 @@ namespace Prime31
 
 	public static class FacebookAndroid
 	{
-		static bool s_Session;
 		static int s_PostCount;
 
 		public static void init(bool printKeyHash) { }
 
-		public static bool isSessionValid() { return s_Session; }
+		public static bool isSessionValid() { return Logins.Has("Facebook"); }
 
 		public static void login()
 		{
@@ -98,20 +113,20 @@ namespace Prime31
 				if (FacebookManager.loginFailedEvent != null) FacebookManager.loginFailedEvent(new P31Error { message = "User cancelled the login" });
 				return;
 			}
-			s_Session = true;
+			Logins.Set("Facebook", true);
 			Console.WriteLine("[Facebook] logged in");
 			if (FacebookManager.sessionOpenedEvent != null) FacebookManager.sessionOpenedEvent();
 		}
 
-		public static void logout() { s_Session = false; Console.WriteLine("[Facebook] logged out"); }
+		public static void logout() { Logins.Set("Facebook", false); Console.WriteLine("[Facebook] logged out"); }
 
 		public static void showFacebookShareDialog(Dictionary<string, object> parameters)
 		{
 			var fields = new List<string>();
 			foreach (var pair in parameters) fields.Add(pair.Key + "=" + pair.Value);
-			if (!s_Session || Dialogs.Answer("fail"))
+			if (!isSessionValid() || Dialogs.Answer("fail"))
 			{
-				var error = new P31Error { message = s_Session ? "the connection was lost" : "no open session" };
+				var error = new P31Error { message = isSessionValid() ? "the connection was lost" : "no open session" };
 				Console.WriteLine("[Facebook] share failed: " + error.message);
 				if (FacebookManager.shareDialogFailedEvent != null) FacebookManager.shareDialogFailedEvent(error);
 				return;

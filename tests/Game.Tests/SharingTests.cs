@@ -141,6 +141,19 @@ public class SharingTests
 	}
 
 	[Fact]
+	public void TheProfileAndTheTwitterLoginOutliveARestart()
+	{
+		string save = Launch.NewSave(played: true);
+		Setting(save).Do("tap Button Avatar", "wait 0.2", "tap Avatar1", "input Name Tama", "tap Button Ok", "wait 0.2", "tap m_SwitchTw_Android", "quit");
+		var game = Setting(save);
+		Assert.Contains("m_SwitchTw_Android/m_Sprite: switch-on", game.Do("screen"));
+		string screen = game.Do("tap Button Avatar", "wait 0.2", "screen");
+		Assert.Contains("  input Name: Tama\n", screen);
+		Assert.Contains("texture avata: avatar", screen);
+		NoErrors(game);
+	}
+
+	[Fact]
 	public void AProfileWithoutANameOrAnAvatarIsNotSent()
 	{
 		var game = Setting();
