@@ -307,7 +307,7 @@ public static class Scenes
 		}
 	}
 
-	// The menu tabs, named "Tab <scene>", under the controller's m_TabMenu.
+	// The menu tabs, named "Tab <scene>" and opening that scene, under the controller's m_TabMenu.
 	static void Tabs(GameObject root, params string[] scenes)
 	{
 		var tabs = Child(root, "Tabs").AddComponent<SSTabController>();
@@ -315,7 +315,7 @@ public static class Scenes
 		{
 			GameObject tab = Child(tabs.gameObject, "Tab " + name);
 			tab.AddComponent<BoxCollider>();
-			tab.AddComponent<MenuTab>();
+			Set(tab.AddComponent<MenuTab>(), "m_TabName", name);
 		}
 		Set(root.GetComponent<SSController>(), "m_TabMenu", tabs);
 	}

@@ -33,8 +33,7 @@ public class ListController : MonoBehaviour
 			obj.transform.localPosition = (m_Direction == ListDirection.Vertical)
 				? new Vector3(0f, -m_Step * i, 0f) : new Vector3(m_Step * i, 0f, 0f);
 
-			ListItemController item = obj.GetComponent<ListItemController>();
-			if (item != null) item.SetList(this, i);
+			obj.GetComponent<ListItemController>().SetList(this, i);
 		}
 	}
 

@@ -26,7 +26,7 @@ public class ListItemController : MonoBehaviour
 
 	void OnClick()
 	{
-		if (m_List != null) m_List.ItemTap(_index, gameObject);
+		m_List.ItemTap(_index, gameObject);
 	}
 
 #endregion

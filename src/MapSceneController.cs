@@ -618,9 +618,6 @@ public class MapSceneController : SSStateController<MState>
 	/// </summary>
 	public void Collect()
 	{
-		if (m_BagStatus != BagStatus.READY_TO_COLLECT) {
-			return;
-		}
 		SelfMapLogic.StartCollect();
 		// StartCollect raises no onUpdateTime.
 		SetTime(SelfMapLogic.TotalRemainTime());

@@ -58,9 +58,6 @@ public class SSSceneManager : MonoBehaviour
 	private GameObject m_Res;
 	private string m_GlobalBgm;
 
-	private bool m_IsLoading = false;
-	private bool m_IsShieldTop = false;
-
 #endregion
 
 #region Properties
@@ -185,9 +182,7 @@ public class SSSceneManager : MonoBehaviour
 		Enqueue(name, () =>
 		{
 			if (m_Menu != null) return;
-			GameObject root = LoadRoot(name);
-			m_Menu = (root != null) ? root.GetComponent<SSController>() : null;
-			if (m_Menu == null) return;
+			m_Menu = LoadRoot(name).GetComponent<SSController>();
 			m_Menu.OnSet(null);
 			FadeIn(m_Menu);
 			m_Menu.OnShow();
@@ -216,26 +211,22 @@ public class SSSceneManager : MonoBehaviour
 	}
 
 	/// <summary>
-	/// A flag, not a counter: one HideLoading ends any number of ShowLoading.
+	/// The loading cover and the top shield are art over the scenes; here they show nothing.
 	/// </summary>
 	public void ShowLoading(float alpha = 0.5f, float second = 0f)
 	{
-		m_IsLoading = true;
 	}
 
 	public void HideLoading(bool immediately = false)
 	{
-		m_IsLoading = false;
 	}
 
 	public void ShieldTopOn(float alpha)
 	{
-		m_IsShieldTop = true;
 	}
 
 	public void ShieldTopOff()
 	{
-		m_IsShieldTop = false;
 	}
 
 	/// <summary>

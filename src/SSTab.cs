@@ -1,14 +1,11 @@
 using UnityEngine;
 
 /// <summary>
-/// One tab of an SSTabController (a child of it). TabName is the scene the tab opens; left empty
-/// it is the object's name without its "Tab " prefix ("Tab Proc" opens "Proc").
+/// One tab of an SSTabController (a child of it). TabName is the scene the tab opens.
 /// </summary>
 public class SSTab : MonoBehaviour
 {
 #region Variables
-
-	private const string PREFIX = "Tab ";
 
 	[SerializeField] private string m_TabName;
 
@@ -20,11 +17,6 @@ public class SSTab : MonoBehaviour
 	{
 		get
 		{
-			if (string.IsNullOrEmpty(m_TabName))
-			{
-				string objName = gameObject.name;
-				return objName.StartsWith(PREFIX) ? objName.Substring(PREFIX.Length) : objName;
-			}
 			return m_TabName;
 		}
 	}

@@ -8,11 +8,6 @@ public static class SSTimeTool
 {
 	public static void SetTimeLabelHourMinuteSeconds(UILabel label, int seconds, string secondChar, string prefix = "")
 	{
-		if (label == null) return;
-
-		// A time already past shows as zero rather than as a negative count.
-		if (seconds < 0) seconds = 0;
-
 		int h = seconds / 3600;
 		int m = (seconds % 3600) / 60;
 		int s = seconds % 60;

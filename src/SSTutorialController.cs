@@ -63,15 +63,13 @@ public class SSTutorialController : SSController
 
 	private void ShowLine()
 	{
-		if (m_Talks == null || m_Line >= m_Talks.Length)
+		if (m_Talks == null)
 		{
 			m_Label.text = string.Empty;
 			return;
 		}
 
-		// An id missing from the table shows as the id itself.
-		TutorialData talk = Tutorial.GetDataById(m_Talks[m_Line]);
-		m_Label.text = (talk != null) ? talk.Text : m_Talks[m_Line];
+		m_Label.text = Tutorial.GetDataById(m_Talks[m_Line]).Text;
 	}
 
 #endregion

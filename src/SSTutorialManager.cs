@@ -111,14 +111,12 @@ public class SSTutorialManager : MonoBehaviour
 
 	public void ShowArrow(Transform parent, Vector3 pos, ArrowDirection dir = ArrowDirection.DOWN)
 	{
-		if (m_Arrow == null) return;
 		m_Arrow.gameObject.SetActive(true);
 		m_Arrow.SetArrow(parent, pos, dir);
 	}
 
 	public void ShowArrow(Transform parent, GameObject go = null, ArrowDirection dir = ArrowDirection.DOWN)
 	{
-		if (m_Arrow == null) return;
 		m_Arrow.gameObject.SetActive(true);
 		m_Arrow.SetArrow(parent, go, dir);
 	}
@@ -128,7 +126,6 @@ public class SSTutorialManager : MonoBehaviour
 	/// </summary>
 	public void HideArrow()
 	{
-		if (m_Arrow == null) return;
 		m_Arrow.transform.parent = transform;
 		m_Arrow.gameObject.SetActive(false);
 	}

@@ -2,14 +2,12 @@ using UnityEngine;
 
 /// <summary>
 /// SoundManager's outlet. One hidden AudioSource holds the BGM (clip, loop, pitch, playing);
-/// effects are one-shot, so only the last one is kept.
+/// effects are one-shot and leave nothing behind.
 /// </summary>
 public static class SoundTools
 {
 	private static AudioSource m_Source;
 	private static float m_Pitch = 1.0f;
-
-	public static AudioClip LastSound { get; private set; }
 
 	public static AudioSource Source
 	{
@@ -38,7 +36,6 @@ public static class SoundTools
 
 	public static void PlaySound(AudioClip clip, float volume)
 	{
-		LastSound = clip;
 	}
 
 	public static void PlayBGM(AudioClip clip, bool isLoop)

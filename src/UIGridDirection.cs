@@ -10,8 +10,6 @@ public class UIGridDirection : MonoBehaviour
 
 	[SerializeField] private Vector3 m_Step = new Vector3(0f, -120f, 0f);
 
-	public bool repositionNow = false;
-
 #endregion
 
 #region Methods
@@ -19,15 +17,6 @@ public class UIGridDirection : MonoBehaviour
 	void Start()
 	{
 		Reposition();
-	}
-
-	void Update()
-	{
-		if (repositionNow)
-		{
-			repositionNow = false;
-			Reposition();
-		}
 	}
 
 	public void Reposition()

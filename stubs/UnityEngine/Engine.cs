@@ -11,7 +11,6 @@ namespace UnityEngine
 	{
 		public static readonly List<string> Errors = new List<string>();
 		public static void Step(float deltaTime) => Engine.Step(deltaTime);
-		public static void Reset() => Engine.Reset();
 		public static IEnumerable<GameObject> Roots => Engine.s_Objects.Where(g => g.transform.parent == null && g.activeInHierarchy);
 		public static void Pause(bool paused) { Engine.Broadcast("OnApplicationPause", paused); if (paused) PlayerPrefs.Save(); }
 		public static void Quit() { Engine.Broadcast("OnApplicationQuit", null); PlayerPrefs.Save(); }
@@ -93,18 +92,6 @@ namespace UnityEngine
 		{
 			foreach (var b in s_Behaviours.ToArray())
 				if (b.m_Awoken && !b.m_Destroyed && b.gameObject.activeInHierarchy) Send(b, message, arg);
-		}
-
-		internal static void Reset()
-		{
-			foreach (var go in s_Objects.Where(g => g.transform.m_Parent == null).ToList()) DestroyNow(go);
-			s_Objects.Clear(); s_Behaviours.Clear(); s_Coroutines.Clear(); s_Invokes.Clear(); s_Destroy.Clear();
-			s_Frame = 0;
-			Time.time = Time.deltaTime = 0;
-			GUI.s_Presses.Clear(); GUI.s_Drawn.Clear();
-			PlayerPrefs.s_LoadedFrom = null;
-			Input.location.Stop();
-			Frame.Errors.Clear();
 		}
 		#endregion
 
