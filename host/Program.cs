@@ -129,7 +129,9 @@ public class Host
 				text.AppendLine($"  web {v.name}: {v.loadedUrl}");
 			foreach (UIInput i in scene.GetComponentsInChildren<UIInput>())
 				text.AppendLine($"  input {PathOf(i.transform, scene.transform)}: {i.value}");
-			var buttons = scene.GetComponentsInChildren<Collider>().Select(c => c.enabled ? c.name : c.name + " (off)").ToList();
+			// A repeated name is numbered from its second one on ("GemStoreItem(Clone) #2"), as `tap` takes it.
+			Collider[] colliders = scene.GetComponentsInChildren<Collider>();
+			var buttons = colliders.Select((c, i) => c.name + (colliders.Take(i).Count(o => o.name == c.name) is int n && n > 0 ? $" #{n + 1}" : "") + (c.enabled ? "" : " (off)")).ToList();
 			if (buttons.Count > 0) text.AppendLine("  buttons: " + string.Join(", ", buttons));
 		}
 		if (m_With.Length == 0) return text.ToString();
@@ -142,20 +144,33 @@ public class Host
 
 	static string PathOf(Transform t, Transform root) => t.parent == root || t.parent == null ? t.name : PathOf(t.parent, root) + "/" + t.name;
 
+	// The named object in the open scenes, top first, and whether its collider is off. Of several with that
+	// name (customers, coins), one that can be tapped; "<name> #2" is the second button of that name that `screen` lists.
+	static (Transform, SSController, bool) Find(string name)
+	{
+		Match numbered = Regex.Match(name, @"^(.+) #(\d+)$");
+		foreach (SSController scene in SSSceneManager.Instance.OpenScenes)
+		{
+			var off = scene.GetComponentsInChildren<Collider>().Where(c => !c.enabled).Select(c => c.transform).ToList();
+			Transform target = numbered.Success
+				? scene.GetComponentsInChildren<Collider>().Where(c => c.name == numbered.Groups[1].Value).Select(c => c.transform).ElementAtOrDefault(int.Parse(numbered.Groups[2].Value) - 1)
+				: scene.GetComponentsInChildren<Transform>().Where(t => t.name == name).OrderBy(off.Contains).FirstOrDefault();
+			if (target != null) return (target, scene, off.Contains(target));
+		}
+		return (null, null, false);
+	}
+
 	static string Tap(string name)
 	{
 		var scenes = SSSceneManager.Instance.OpenScenes;
-		foreach (SSController scene in scenes)
+		var (target, found, off) = Find(name);
+		if (off) return $"{name} is off\n";
+		if (target != null)
 		{
-			// Of several objects with that name (customers, coins), one that can be tapped.
-			var off = scene.GetComponentsInChildren<Collider>().Where(c => !c.enabled).Select(c => c.transform).ToList();
-			Transform target = scene.GetComponentsInChildren<Transform>().Where(t => t.name == name).OrderBy(off.Contains).FirstOrDefault();
-			if (target == null) continue;
-			if (off.Contains(target)) return $"{name} is off\n";
 			target.gameObject.SendMessage("OnPress", true, SendMessageOptions.DontRequireReceiver);
 			target.gameObject.SendMessage("OnPress", false, SendMessageOptions.DontRequireReceiver);
 			target.gameObject.SendMessage("OnClick", SendMessageOptions.DontRequireReceiver);
-			return $"tapped {name} in {scene.name}\n";
+			return $"tapped {name} in {found.name}\n";
 		}
 		string[] words = name.Split(' ', 2);
 		foreach (SSController scene in scenes)

@@ -148,6 +148,17 @@ public class SettingTests
 	}
 
 	[Fact]
+	public void TheThirdProductBoughtCreditsItsOwnGems()
+	{
+		var game = new Launch(Launch.NewSave(played: true));
+		game.Do("tap Button Start", "tap Tab Store", "tap Button GemBuy");
+		SetStatic(game, "Prime31.GoogleIAB", "testPurchaseSucceeds", true);
+		Assert.Contains("label m_Label: You got 60 Nyan Coins!", game.Do("tap GemStoreItem(Clone) #3", "screen"));
+		Assert.Equal(70, game.Gem);
+		Assert.Empty(game.Errors);
+	}
+
+	[Fact]
 	public void AFailingProductListShowsTheNetworkErrorAndClosesTheStore()
 	{
 		var game = new Launch(Launch.NewSave(played: true));

@@ -3,6 +3,7 @@
 using System;
 using System.Linq;
 using System.Reflection;
+using System.Text.RegularExpressions;
 using Xunit;
 
 public class ShopTests
@@ -36,7 +37,7 @@ public class ShopTests
 	static void Rig(Launch game, double fraction) => ((object)game.Get("SelfShopLogic", "Shop")).GetType().Assembly.GetType("UnityEngine.Random")
 		.GetField("s_Rng", BindingFlags.NonPublic | BindingFlags.Static).SetValue(null, new Fixed(fraction));
 
-	static int Count(string screen, string button) => screen.Split('\n').Single(l => l.Contains("buttons:") && l.Contains("ShopSlot1")).Split(", ").Count(b => b.EndsWith(button));
+	static int Count(string screen, string button) => screen.Split('\n').Single(l => l.Contains("buttons:") && l.Contains("ShopSlot1")).Split(", ").Count(b => Regex.Replace(b, " #[0-9]+", "").EndsWith(button));
 
 	[Fact]
 	public void LineUpPutsTheTrucksFoodOnTheSlotAndAFoodNoLongerThereClosesThePopup()
