@@ -14,7 +14,7 @@ using UnityEngine;
 public class Host
 {
 	const float FrameTime = 1 / 30f, MaxDeltaTime = 1 / 3f;
-	const string Help = "commands: screen | tap <object or handler> [arg] | press <gui button> | wait <seconds> | location <lat> <lon> | input <field> [text] | link <url> | social cancel|fail | pause | resume | quit\n";
+	const string Help = "commands: screen | tap <object or handler> [arg] | drag <object> <dx> <dy> | press <gui button> | wait <seconds> | location <lat> <lon> | input <field> [text] | link <url> | social cancel|fail | pause | resume | quit\n";
 	readonly Stopwatch m_Clock = Stopwatch.StartNew();
 	double m_Last;
 	bool m_Paused;
@@ -63,6 +63,7 @@ public class Host
 			case null: return "";
 			case "screen": return (SSTextInput.Dialog is string[] d ? $"TextInput (input ok [text] | input cancel)\n  title: {d[0]}\n  text: {d[1].Replace("\n", " / ")}\n" : "") + Screen();
 			case "tap": return Tap(rest);
+			case "drag": return Drag(string.Join(" ", args.SkipLast(2)), Number(args[^2]), Number(args[^1]));
 			case "press":
 				if (!GUI.drawn.Contains(rest)) return $"no gui button {rest}\n";
 				GUI.QueuePress(rest);
@@ -188,6 +189,24 @@ public class Host
 			return $"sent {words[0]} to {scene.name}\n";
 		}
 		return $"nothing named {name} in the open scenes\n";
+	}
+
+	// A press on the object, a drag by dx, dy pixels over a few frames and the release, as NGUI's UICamera sends them.
+	string Drag(string name, float dx, float dy)
+	{
+		const int Frames = 5;
+		var (target, found, off) = Find(name);
+		if (target == null) return $"nothing named {name} in the open scenes\n";
+		if (off) return $"{name} is off\n";
+		target.gameObject.SendMessage("OnPress", true, SendMessageOptions.DontRequireReceiver);
+		for (int i = 0; i < Frames; i++)
+		{
+			Thread.Sleep((int)(FrameTime * 1000));
+			Step();
+			target.gameObject.SendMessage("OnDrag", new Vector2(dx / Frames, dy / Frames), SendMessageOptions.DontRequireReceiver);
+		}
+		target.gameObject.SendMessage("OnPress", false, SendMessageOptions.DontRequireReceiver);
+		return $"dragged {name} by {dx} {dy} in {found.name}\n";
 	}
 
 	static MethodInfo Handler(Type type, string name)

@@ -177,7 +177,10 @@ public static class Scenes
 			Set(store, "storeAnimationObject", panels);
 			Set(store, "objGroupNormal", normal);
 			Set(store, "objGroupSpecial", special);
-			Set(store, "dragController", Child(panels, "Drag").AddComponent<PageItem>());
+			// The area a flick presses: NGUI sends its press and drag to a collider.
+			GameObject drag = Child(panels, "Drag");
+			drag.AddComponent<BoxCollider>();
+			Set(store, "dragController", drag.AddComponent<PageItem>());
 			root.transform.FindChild("Button BtnNormal").gameObject.SetActive(false);
 			// Each normal item has its own ad button, shown when it is sold out.
 			GameObject ad = root.transform.FindChild("Button ShowAd").gameObject;

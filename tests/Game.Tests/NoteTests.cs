@@ -54,6 +54,15 @@ public class NoteTests
 	}
 
 	[Fact]
+	public void AFlickTurnsTheMaterialsPage()
+	{
+		var game = new Launch(Launch.NewSave(played: true));
+		game.Do("tap Button Start", "tap Tab Note");
+		Assert.Contains("label m_LabelCount: 2/2\n", game.Do("drag Page_000 -300 0", "wait 0.5", "screen"));
+		Assert.Empty(game.Errors);
+	}
+
+	[Fact]
 	public void AReachedAchievementGivesItsGemsAndMovesToTheNextTier()
 	{
 		var game = Open("Achievement");
