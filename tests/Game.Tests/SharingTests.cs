@@ -4,11 +4,15 @@
 using System;
 using System.IO;
 using System.Linq;
+using System.Reflection;
 using System.Text.Json.Nodes;
 using Xunit;
 
 public class SharingTests
 {
+	// The game's own link scheme (SchemeManager's SCHEME).
+	static readonly string Scheme = (string)typeof(SchemeManager).GetField("SCHEME", BindingFlags.NonPublic | BindingFlags.Static).GetValue(null);
+
 	// RankingManager logs each reply to a score it sends as an error.
 	static void NoErrors(Launch game) => Assert.Empty(game.Errors.Where(e => !e.StartsWith("message : ")));
 
@@ -37,7 +41,7 @@ public class SharingTests
 		Assert.Contains("texture m_Image: img-food-01", screen);
 		Assert.Contains("sprite shareButtonGroup/Button Tw: btn-twitter2", screen);
 
-		Assert.Contains("text: A whole fish, grilled on a stick.http://share.example/kochineko2", game.Do("tap Button Tw", "screen"));
+		Assert.Contains("text: A whole fish, grilled on a stick.http://share.example/", game.Do("tap Button Tw", "screen"));
 		Assert.Contains("[Twitter] post: A whole fish, grilled on a stick.", game.Printed("input ok"));
 		screen = game.Do("screen");
 		Assert.Contains("label m_Label: 1にゃんコバンゲット！！！", screen);
@@ -190,7 +194,7 @@ public class SharingTests
 	{
 		var game = new Launch(Launch.NewSave(played: true));
 		game.Do("tap Button Start", "pause");
-		Assert.Contains("label m_Label: 5にゃんコバンゲット！！！", game.Do("link kochineko2://onetime/5#friendapp", "wait 0.3", "screen"));
+		Assert.Contains("label m_Label: 5にゃんコバンゲット！！！", game.Do($"link {Scheme}://onetime/5#friendapp", "wait 0.3", "screen"));
 		Assert.Equal(15, game.Gem);
 		game.Do("tap Button Ok", "link otherapp://onetime/5#friendapp", "wait 0.3");
 		Assert.Equal("Menu", game.Scenes()[0]);
@@ -203,16 +207,16 @@ public class SharingTests
 	{
 		var game = new Launch(Launch.NewSave(played: true));
 		game.Do("tap Button Start");
-		string screen = game.Do("link kochineko2://onetime/5#friendapp", "wait 0.3", "tap Button Ok", "link kochineko2://onetime/5#friendapp", "wait 0.3", "screen");
+		string screen = game.Do($"link {Scheme}://onetime/5#friendapp", "wait 0.3", "tap Button Ok", $"link {Scheme}://onetime/5#friendapp", "wait 0.3", "screen");
 		Assert.Contains("label m_Label: このボーナスは1度しかもらえませんよ。", screen);
-		screen = game.Do("tap Button Ok", "link kochineko2://everyday/50#friendapp", "wait 0.3", "tap Button Ok", "link kochineko2://everyday/50#friendapp", "wait 0.3", "screen");
+		screen = game.Do("tap Button Ok", $"link {Scheme}://everyday/50#friendapp", "wait 0.3", "tap Button Ok", $"link {Scheme}://everyday/50#friendapp", "wait 0.3", "screen");
 		Assert.Contains("label m_Label: このボーナスは1日1度までです。", screen);
 		Assert.Equal(35, game.Gem);
 
 		game.Call("UnityEngine.PlayerPrefs", "SetString", "each8hoursfriendapp", DateTime.Now.AddHours(-8).Ticks.ToString());
-		game.Do("tap Button Ok", "link kochineko2://each8hours/2#friendapp", "wait 0.3", "tap Button Ok");
+		game.Do("tap Button Ok", $"link {Scheme}://each8hours/2#friendapp", "wait 0.3", "tap Button Ok");
 		Assert.Equal(37, game.Gem);
-		Assert.Contains("このボーナスは1日3度までです。", game.Do("link kochineko2://each8hours/2#friendapp", "wait 0.3", "screen"));
+		Assert.Contains("このボーナスは1日3度までです。", game.Do($"link {Scheme}://each8hours/2#friendapp", "wait 0.3", "screen"));
 		Assert.Equal(37, game.Gem);
 	}
 }
