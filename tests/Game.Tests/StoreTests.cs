@@ -107,13 +107,10 @@ public class StoreTests
 		Assert.Contains("m_SpecialTelescope", game.Do("tap Button BtnSpecial", "wait 0.8", "screen"));
 		Assert.Contains("m_Bag", game.Do("tap Button BtnNormal", "wait 0.8", "screen"));
 
-		dynamic drag = game.Call("UnityEngine.GameObject", "Find", "Drag");
-		drag.SendMessage("OnDrag", New(game, "UnityEngine.Vector2", 0f, -2000f));
-		string screen = game.Do("wait 0.8", "screen");
+		string screen = game.Do("drag Drag 0 -2000", "wait 0.8", "screen");
 		Assert.Contains("m_SpecialTelescope", screen);
 		Assert.DoesNotContain("m_Bag", screen);
-		drag.SendMessage("OnDrag", New(game, "UnityEngine.Vector2", 0f, 2000f));
-		Assert.Contains("m_Bag", game.Do("wait 0.8", "screen"));
+		Assert.Contains("m_Bag", game.Do("drag Drag 0 2000", "wait 0.8", "screen"));
 	}
 
 	[Fact]
