@@ -152,9 +152,10 @@ public class Host
 		Match numbered = Regex.Match(name, @"^(.+) #(\d+)$");
 		foreach (SSController scene in SSSceneManager.Instance.OpenScenes)
 		{
-			var off = scene.GetComponentsInChildren<Collider>().Where(c => !c.enabled).Select(c => c.transform).ToList();
+			Collider[] colliders = scene.GetComponentsInChildren<Collider>();
+			var off = colliders.Where(c => !c.enabled).Select(c => c.transform).ToList();
 			Transform target = numbered.Success
-				? scene.GetComponentsInChildren<Collider>().Where(c => c.name == numbered.Groups[1].Value).Select(c => c.transform).ElementAtOrDefault(int.Parse(numbered.Groups[2].Value) - 1)
+				? colliders.Where(c => c.name == numbered.Groups[1].Value).Select(c => c.transform).ElementAtOrDefault(int.Parse(numbered.Groups[2].Value) - 1)
 				: scene.GetComponentsInChildren<Transform>().Where(t => t.name == name).OrderBy(off.Contains).FirstOrDefault();
 			if (target != null) return (target, scene, off.Contains(target));
 		}

@@ -6,6 +6,7 @@ using System.IO;
 using System.Linq;
 using System.Reflection;
 using System.Runtime.Loader;
+using System.Text.Json.Nodes;
 
 public sealed class Launch : AssemblyLoadContext
 {
@@ -53,6 +54,16 @@ public sealed class Launch : AssemblyLoadContext
 	public object Call(string type, string method, params object[] args) => m_Game.GetType(type).GetMethod(method).Invoke(null, args);
 
 	public List<string> Errors => (List<string>)m_Game.GetType("UnityEngine.Frame").GetField("Errors").GetValue(null);
+
+	// The game stays closed that much longer: the time manager's last time in the save goes back by it.
+	public static void Closed(string save, string manager, TimeSpan longer)
+	{
+		string file = Path.Combine(save, "PlayerPrefs.json");
+		JsonNode prefs = JsonNode.Parse(File.ReadAllText(file));
+		JsonNode last = prefs[manager + "_last_time"];
+		last["string"] = (DateTime.Parse((string)last["string"]) - longer).ToString();
+		File.WriteAllText(file, prefs.ToJsonString());
+	}
 
 	// A new save folder; played: a player who has finished the tutorial and seen the story.
 	public static string NewSave(bool played = false)

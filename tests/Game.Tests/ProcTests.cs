@@ -1,9 +1,7 @@
 // The cooking jobs of the Proc screen, played as a returning player whose truck holds materials:
 // each test starts the game as host/ does and types the same commands.
 using System;
-using System.IO;
 using System.Linq;
-using System.Text.Json.Nodes;
 using Xunit;
 
 public class ProcTests
@@ -81,10 +79,7 @@ public class ProcTests
 		Assert.Equal(0, Recipes(game));
 
 		game.Do("tap Processor02", "tap Button Make", "quit");
-		string file = Path.Combine(save, "PlayerPrefs.json");
-		JsonNode prefs = JsonNode.Parse(File.ReadAllText(file));
-		prefs["ProcManager_last_time"]["string"] = (DateTime.Parse((string)prefs["ProcManager_last_time"]["string"]) - TimeSpan.FromSeconds(30)).ToString();
-		File.WriteAllText(file, prefs.ToJsonString());
+		Launch.Closed(save, "ProcManager", TimeSpan.FromSeconds(30));
 
 		game = new Launch(save);
 		game.Do("tap Button Start");

@@ -1,10 +1,8 @@
 // The selling jobs of the Shop screen, played as a returning player whose truck holds foods: each
 // test starts the game as host/ does, types the player's commands and reads what `screen` shows.
 using System;
-using System.IO;
 using System.Linq;
 using System.Reflection;
-using System.Text.Json.Nodes;
 using System.Text.RegularExpressions;
 using Xunit;
 
@@ -122,10 +120,7 @@ public class ShopTests
 		var game = new Launch(save);
 		game.Call("SelfTruckLogic", "AddFood", "1", 10, false);
 		game.Do("tap Button Start", "tap ShopSlot1", "tap LineUpFood1", "quit");
-		string file = Path.Combine(save, "PlayerPrefs.json");
-		JsonNode prefs = JsonNode.Parse(File.ReadAllText(file));
-		prefs["ShopManager_last_time"]["string"] = DateTime.Now.AddSeconds(-60).ToString();
-		File.WriteAllText(file, prefs.ToJsonString());
+		Launch.Closed(save, "ShopManager", TimeSpan.FromSeconds(60));
 
 		game = new Launch(save);
 		game.Frames(3);

@@ -1,9 +1,7 @@
 // The jobs of the start, played as a new user would from `dotnet run --project host`: each test
 // starts the game as host/ does and types the same commands.
 using System;
-using System.IO;
 using System.Linq;
-using System.Text.Json.Nodes;
 using Xunit;
 
 public class StartTests
@@ -139,11 +137,7 @@ public class StartTests
 	{
 		string save = Launch.NewSave(played: true);
 		new Launch(save).Do("tap Button Start", "quit");
-		string file = Path.Combine(save, "PlayerPrefs.json");
-		JsonNode prefs = JsonNode.Parse(File.ReadAllText(file));
-		JsonNode last = prefs["ShopOrderManager_last_time"]["string"];
-		prefs["ShopOrderManager_last_time"]["string"] = (DateTime.Parse((string)last) - TimeSpan.FromMinutes(10)).ToString();
-		File.WriteAllText(file, prefs.ToJsonString());
+		Launch.Closed(save, "ShopOrderManager", TimeSpan.FromMinutes(10));
 
 		var game = new Launch(save);
 		Assert.Equal(0, game.Get("SelfOrderLogic", "Orders").ListOrder.Count);
