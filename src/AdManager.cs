@@ -46,10 +46,10 @@ public class AdManager : MonoBehaviour {
 		if (Advertisement.IsReady()) {
 			Advertisement.Show();
 
+			// Saves the volume and mutes; a second call before VideoAdEnd keeps the volume saved
+			// first, which VideoAdEnd restores.
+			if (!_videoAdShowing) _unityVolumeBackup = AudioListener.volume;
 			_videoAdShowing = true;
-			// Saves the volume and mutes; VideoAdEnd restores it only while _videoAdShowing is
-			// set, so a second call before it would save 0.
-			_unityVolumeBackup = AudioListener.volume;
 			AudioListener.volume = 0;
 
 			// An empty string means the ad was shown; otherwise the text is the reason.
@@ -170,8 +170,13 @@ public class AdManager : MonoBehaviour {
 		SSSceneManager.Instance.ShieldTopOff();
 	}
 	
+	/// <summary>
+	/// The caller's follow-up still runs when no ad could be shown.
+	/// </summary>
 	public void AdfurikunIntersAdNotDisplayed() {
 		SSSceneManager.Instance.ShieldTopOff();
+		if (intersAdCloseCallback != null)
+			intersAdCloseCallback();
 	}
 	
 	public static void WaitThenShowIntersAd(System.Action callback=null) {

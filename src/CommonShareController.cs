@@ -40,13 +40,15 @@ public class CommonShareController : ShareController
     }
 
     /// <summary>
-    /// Resetting here lets each opening of the popup offer the share bonus again.
+    /// Resetting here lets each opening of the popup offer the share bonus again. A share still
+    /// pending when the popup closes no longer reaches it.
     /// </summary>
     protected override void OnDisable()
     {
         base.OnDisable();
         getBonusFb = false;
         getBonusTw = false;
+        UnsetSNSEvent();
     }
 
     protected override string MessageFb()
@@ -66,8 +68,7 @@ public class CommonShareController : ShareController
 
     protected override void OnFbClick()
     {
-        // Handlers are added on each click and removed in ShareComplete; a click without a
-        // completion leaves them added, so a later click adds them again.
+        // Handlers are added on each click and removed in ShareComplete or when the popup closes.
         SetSNSEvent();
         HandleFbClick(true);
     }
@@ -80,6 +81,8 @@ public class CommonShareController : ShareController
 
     public void SetSNSEvent()
     {
+        // A click that never completed left its handlers; they are added once.
+        UnsetSNSEvent();
         FacebookManager.shareDialogSucceededEvent += facebookShareComplete;
         FacebookManager.shareDialogFailedEvent += shareDialogFailed;
         TwitterManager.requestDidFinishEvent += twitterShareComplete;

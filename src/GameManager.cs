@@ -73,6 +73,7 @@ public class GameManager : MonoBehaviour
 	}
 	void OnDisable()
 	{
+		SelfOrderLogic.onSpecialWillAppear -= ShowPhoneSpecialPopUp;
 	}
 
 	/*****************************************************/
@@ -197,7 +198,7 @@ public class GameManager : MonoBehaviour
 	void ClearNotify()
 	{
 		if(_notificationIds == null)
-			return;
+			_notificationIds = new List<int>();
 		foreach(var id in _notificationIds)
 		{
 			EtceteraAndroid.cancelNotification(id);

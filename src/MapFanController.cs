@@ -33,11 +33,14 @@ public class MapFanController : MonoBehaviour
     /// </summary>
     IEnumerator GetLocationThenLoadMap(bool checkByDebug = false)
 	{ 
-		if (string.IsNullOrEmpty(MapSceneController.Key) && !MapSceneController.hasShownErrorPopup)
+		if (string.IsNullOrEmpty(MapSceneController.Key))
 		{
 			Debug.LogError("Map access key is empty or null");
-			MapSceneController.hasShownErrorPopup = true;
-			PopUp.Notify(Global.L("TIME_OUT"), "img-error");
+			if (!MapSceneController.hasShownErrorPopup)
+			{
+				MapSceneController.hasShownErrorPopup = true;
+				PopUp.Notify(Global.L("TIME_OUT"), "img-error");
+			}
 			yield break;
 		}
 		if (!checkByDebug)
@@ -66,6 +69,7 @@ public class MapFanController : MonoBehaviour
 					PopUp.Notify(Global.L("TIME_OUT"), "img-error");
 					MapSceneController.hasShownErrorPopup = true;
 				}
+				Input.location.Stop();
 				yield break;
 			}
 
@@ -76,6 +80,7 @@ public class MapFanController : MonoBehaviour
 					PopUp.Notify(Global.L("TIME_OUT"), "img-error");
 					MapSceneController.hasShownErrorPopup = true;
 				}
+				Input.location.Stop();
 				yield break;
 			}
 		}
@@ -131,8 +136,8 @@ public class MapFanController : MonoBehaviour
     /// </summary>
     IEnumerator IELoadAddress(float lat, float lon, bool fireEvent = true)
     {
-    	string longitude = lon.ToString();
-		string latitude = lat.ToString();
+    	string longitude = lon.ToString(System.Globalization.CultureInfo.InvariantCulture);
+		string latitude = lat.ToString(System.Globalization.CultureInfo.InvariantCulture);
     	var www = new WWW(string.Format(map_addname_link, MapSceneController.Key, longitude + "," + latitude));
     	yield return www;
 		var result = www.text;
@@ -327,7 +332,7 @@ public class MapFanController : MonoBehaviour
 		}
         // The image is 600x800 at scale 17 in Japanese. Location is given as "Y,X" of CurrentLoc,
         // matching the lon,lat order used for the address lookup.
-        string urlTexture = string.Format(map_texture_link, MapSceneController.Key, 600, 800, MapSceneController.Instance.CurrentLoc.Y.ToString() + "," + MapSceneController.Instance.CurrentLoc.X.ToString(), 17, "image/png", MapSceneController.mapStyle, MapSceneController.brandLogo, "ja");
+        string urlTexture = string.Format(map_texture_link, MapSceneController.Key, 600, 800, MapSceneController.Instance.CurrentLoc.Y.ToString(System.Globalization.CultureInfo.InvariantCulture) + "," + MapSceneController.Instance.CurrentLoc.X.ToString(System.Globalization.CultureInfo.InvariantCulture), 17, "image/png", MapSceneController.mapStyle, MapSceneController.brandLogo, "ja");
         urlTexture = System.Uri.EscapeUriString(urlTexture);
         Debug.Log("Load Map Fan: " + urlTexture.Replace(MapSceneController.Key, "***"));
         if (string.IsNullOrEmpty(urlTexture))

@@ -14,8 +14,7 @@ public class MenuController : SSController
 	[SerializeField] SSRootScale ssRootScale;
 
 	/// <summary>
-	/// Subscribes to static events without unsubscribing in the code shown, so this handler stays
-	/// attached for the object's lifetime.
+	/// Subscribes to static events for the object's lifetime; OnDestroy removes them.
 	/// </summary>
 	public override void Awake()
 	{
@@ -51,6 +50,28 @@ public class MenuController : SSController
 		base.OnDisable();
 		uiRoot.enabled = false;
 		ssRootScale.enabled = false;
+	}
+
+	private void OnDestroy()
+	{
+		if (SceneManager.Instance != null)
+		{
+			SceneManager.Instance.onScreenStartChange -= OnScreenStartChange;
+		}
+
+		EventManager.onMenuShopShake -= OnShopShake;
+		EventManager.onMenuProcShake -= OnProcShake;
+		EventManager.onMenuGoldShake -= OnGoldShake;
+
+		SelfCommonLogic.onUpdateGold -= OnUpdateGold;
+		SelfCommonLogic.onUpdateGem  -= OnUpdateGem;
+		SelfNoteLogic.onGetNewMat  -= OnShowNew;
+		SelfNoteLogic.onGetNewFood -= OnShowNew;
+		SelfNoteLogic.onGetNewProc -= OnShowNew;
+		SelfNoteLogic.onGetNewCar  -= OnShowNew;
+		SelfNoteLogic.onGetNewLog  -= OnShowNew;
+		SelfNoteLogic.onGetNewAchi -= OnShowNew;
+		SelfNoteLogic.onHasNoNew   -= OnHideNew;
 	}
 
 	public override void OnSet(object data)

@@ -35,9 +35,10 @@ public class PageContent : MonoBehaviour
         
         foreach (PageItem item in items)
         {
-            // Adds handlers on every call, so calling Set more than once gives each item duplicate
-            // subscriptions and repeated forwarding.
+            // Removed first, so calling Set more than once keeps one subscription per item.
+            item.onPress -= OnPress;
             item.onPress += OnPress;
+            item.onDrag -= OnDrag;
             item.onDrag += OnDrag;
         }
     }

@@ -241,6 +241,7 @@ public class PageManager : MonoBehaviour {
   public virtual void GoToInstantly(int page) {
     GoToPage(page, true);
     UpdatePageIndex();
+    NotifyPageChange();
   }
 
   public virtual void GoTo(int page) {

@@ -55,9 +55,11 @@ public class PopupShareController : SSController
         message = d.Text;
         ImageUrl = d.ImageUrl;
 
+        // The cached popup drops the previous share's picture first.
+        imageFileName = d.Image;
+        m_Image.mainTexture = null;
         if (!string.IsNullOrEmpty(d.Image))
         {
-            imageFileName = d.Image;
             m_Image.mainTexture = Resources.Load<Texture2D>(d.Image);
         }
         if (d.TextureImage != null)
@@ -80,6 +82,7 @@ public class PopupShareController : SSController
 
         shareButtonGroup.SetActive(d.ShowShareButton);
 
+        ObjNewStamp.SetActive(true);
         if(d.DisableSharingBonus)
         {
             ObjNewStamp.SetActive(false);

@@ -107,7 +107,8 @@ public class ProfileSettingController : SSController
                 PlayerPrefs.SetInt ("inited_profile", 2);
             }
 
-            StartCoroutine (LoadAvatar (data.result.self_order.icon));
+            // An avatar the player already chose is not replaced by the server's icon.
+            if (!_isAvatarChanged) StartCoroutine (LoadAvatar (data.result.self_order.icon));
         }
 	}
 
@@ -117,7 +118,7 @@ public class ProfileSettingController : SSController
 		_avatarPath = path;
 		WWW www = new WWW (path);
 		yield return www;
-		if (string.IsNullOrEmpty (www.error) && www.texture != null) {
+		if (!_isAvatarChanged && string.IsNullOrEmpty (www.error) && www.texture != null) {
 			avata.mainTexture = www.texture;
 		}
 	}

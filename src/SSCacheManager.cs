@@ -126,6 +126,10 @@ public class SSCacheManager : MonoBehaviour
         {
             if (m_Using[item.Key].Contains(go))
             {
+                if (!m_Cache.ContainsKey(item.Key))
+                {
+                    m_Cache.Add(item.Key, new List<GameObject>());
+                }
                 go.SetActive(false);
                 go.transform.parent = this.transform;
                 m_Using[item.Key].Remove(go);
@@ -157,7 +161,7 @@ public class SSCacheManager : MonoBehaviour
         GameObject go = Instantiate(prefab) as GameObject;
         m_Cache[key].Add(go);
         go.transform.parent = this.transform;
-        go.transform.localScale = Vector3.zero;
+        go.transform.localScale = Vector3.one;
         go.transform.localPosition = Vector3.zero;
         go.transform.localRotation = Quaternion.identity;
         

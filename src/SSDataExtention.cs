@@ -44,7 +44,7 @@ public static class SSDataExtention
 
     public static DateTime ToDateTime(this object obj)
     {
-        return Convert.ToDateTime(obj.ToString());
+        return Convert.ToDateTime(obj.ToString(), System.Globalization.CultureInfo.InvariantCulture);
     }
 
     #endregion
@@ -65,7 +65,7 @@ public static class SSDataExtention
         List<object> l = (List<object>)obj;
         if (l == null)
             return null;
-        return l.Select(s => (float)(double)s).ToList();
+        return l.Select(s => s.ToFloat()).ToList();
     }
 
     public static List<string> ToListString(this object obj)

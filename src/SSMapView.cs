@@ -184,12 +184,12 @@ public class SSMapView : MonoBehaviour
     {
         if (onGetLocationSuccess != null)
         {
-            // Expects "latitude,longitude". Fewer than two parts throws IndexOutOfRangeException,
-            // and a non-numeric part throws FormatException. Parsing uses the current culture.
-            // Nothing is parsed when no listener is set.
+            // Expects "latitude,longitude" with dot decimals, whatever the device's culture. Fewer
+            // than two parts throws IndexOutOfRangeException, and a non-numeric part throws
+            // FormatException. Nothing is parsed when no listener is set.
             string[] content = location.Split(',');
-            double latitude = double.Parse(content[0]);
-            double longitude = double.Parse(content[1]);
+            double latitude = double.Parse(content[0], System.Globalization.CultureInfo.InvariantCulture);
+            double longitude = double.Parse(content[1], System.Globalization.CultureInfo.InvariantCulture);
             onGetLocationSuccess(latitude, longitude);
         }
     }

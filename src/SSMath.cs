@@ -12,8 +12,20 @@ public class SSMath
         // Check
         if (ignores != null && rares.Count == ignores.Count)
         {
-            // -1 comes back only when ignores has as many entries as rares. The entries themselves
-            // are not checked.
+            // -1 comes back when ignores has as many entries as rares, or when no index left to
+            // draw has any weight, which no redraw could ever hit.
+            return -1;
+        }
+        int drawable = 0;
+        for (int i = 0; i < rares.Count; i++)
+        {
+            if (ignores == null || !ignores.Contains(i))
+            {
+                drawable += rares[i];
+            }
+        }
+        if (drawable <= 0)
+        {
             return -1;
         }
 
@@ -21,8 +33,7 @@ public class SSMath
         List<int> rateRange = new List<int>();
         int count = rares.Count;
         int itemRate = 0;
-        // An empty rares list throws here. The bounds are cumulative, e.g. {20,30,50} gives
-        // {20,50,100}.
+        // The bounds are cumulative, e.g. {20,30,50} gives {20,50,100}.
         rateRange.Add(rares[0]);
 
         for (int i = 1; i < count; i++)

@@ -242,6 +242,8 @@ public class SchemeManager : MonoBehaviour
 
     public void SetSNSEvent()
     {
+        // A click that never completed left its handlers; they are added once.
+        UnsetSNSEvent();
         FacebookManager.shareDialogSucceededEvent += facebookShareComplete;
         FacebookManager.shareDialogFailedEvent += shareDialogFailed;
         TwitterManager.requestDidFinishEvent += twitterShareComplete;

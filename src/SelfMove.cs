@@ -68,10 +68,10 @@ public class SelfMove
 	{
 		Dictionary<string, object> dict = new Dictionary<string, object>();
 		dict[KEY_MOVE_TYPE] = Type;
-		// Times are saved with DateTime.ToString() in the current culture, so loading depends on
-		// ToDateTime parsing that same format.
-		dict[KEY_START_TIME] = StartTime.ToString();
-		dict[KEY_FINISH_TIME] = FinishTime.ToString();
+		// Times are saved in the invariant culture, which ToDateTime parses whatever the device's
+		// language.
+		dict[KEY_START_TIME] = StartTime.ToString(System.Globalization.CultureInfo.InvariantCulture);
+		dict[KEY_FINISH_TIME] = FinishTime.ToString(System.Globalization.CultureInfo.InvariantCulture);
 
 		dict[KEY_MAP_MOVED] = MapMoved;
 		dict[KEY_SHOP_MOVED] = ShopMoved;

@@ -27,7 +27,7 @@ public class SelfOrder {
 		
 		dict[KEY_ID] = Id;
 		dict[KEY_IS_NEW] = IsNew;
-		dict[KEY_FINISH_TIME] = FinishTime;
+		dict[KEY_FINISH_TIME] = FinishTime.ToString(System.Globalization.CultureInfo.InvariantCulture);
 		
 		return dict;
 	}
@@ -249,10 +249,10 @@ public class SelfOrderLogic {
 
 	/// <summary>
 	/// Food is checked and taken inside Finish before any counters change, so a shortage leaves the
-	/// state untouched.
+	/// state untouched. An order already finished or given up is no longer there to finish.
 	/// </summary>
 	public static DataError FinishOrder(string slotId) {
-		if(!m_Orders.ListOrder.ContainsKey(slotId)) {
+		if(!m_Orders.ListOrder.ContainsKey(slotId) || m_Orders.ListOrder[slotId].FinishTime != Global.MaxDateTime) {
 			return DataError.ORDER_NOT_EXIST;
 		}
 		
@@ -282,6 +282,7 @@ public class SelfOrderLogic {
 		
 		// Marks the slot as finished rather than removing it. NextOrderRemain frees it later.
 		m_Orders.ListOrder[slotId].FinishTime = GameManager.Instance.TimeNow();
+		GameManager.Instance.Save();
 		
 		return DataError.NO_ERROR;
 	}

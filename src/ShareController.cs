@@ -139,7 +139,7 @@ public class ShareController : MonoBehaviour {
 		string imgPath = ImagePath();
 		string message = MessageTw();
 		// Type 2 means Twitter. The image goes to the composer only when attachImage is true.
-		shareInfo = new ShareInfo(2, message, imgPath);
+		shareInfo = new ShareInfo(2, message, attachImage ? imgPath : string.Empty);
 		
 		if (!TwitterAndroid.isLoggedIn()) {
 			TwitterAndroid.showLoginDialog(false);
@@ -192,7 +192,7 @@ public class ShareController : MonoBehaviour {
    /// Otherwise it opens the input with text only.
    /// </summary>
    IEnumerator ShowAndroidTwitterComposer(string text, string pathToImage, bool isFacebook) {
-		string title = Localization.instance.Get("facebook");
+		string title = Localization.instance.Get(isFacebook ? "facebook" : "twitter");
 		string cancel = Localization.instance.Get("cancel");
 		string post = Localization.instance.Get("post");   
 

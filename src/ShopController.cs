@@ -146,6 +146,7 @@ public class ShopController : SSController {
 
 	private void AddDelegate()
 	{
+		RemoveDelegate();
 		SelfShopLogic.onSoldFoodNotify += OnSoldFoodNotify;
 		
 		SelfTruckLogic.onNekoShopLevelUp += OnNekoShopLevelUp;

@@ -145,6 +145,10 @@ public class ShopCustomer : MonoBehaviour
         }
         StopAllCoroutines();
         ResetPosition();
+        // The tap notice of a regular stopped at the stall goes with him.
+        if( IsBusinessMan ) {
+            ShopController.Instance.tapNotify.SetActive(false);
+        }
 
         if (onGoOut != null) onGoOut(this);
     }

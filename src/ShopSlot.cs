@@ -23,12 +23,19 @@ public class ShopSlot : MonoBehaviour
 	private string m_SlotId;
 	private SelfFood m_Data;
 	/// <summary>
-	/// Refreshes the instant-sell button on every set, including when the slot is emptied.
+	/// Refreshes the instant-sell button on every set, including when the slot is emptied. The food
+	/// and quantity shown before are cleared first.
 	/// </summary>
 	public void Set(string slotId, SelfFood item)
 	{
 		m_SlotId = slotId;
 		m_Data = item;
+		HideQuantity();
+		if (m_Food != null)
+		{
+			Destroy(m_Food.gameObject);
+			m_Food = null;
+		}
 		if (m_Data != null)
 		{
 			CreateFood(Vector3.zero, false);

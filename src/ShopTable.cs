@@ -50,6 +50,7 @@ public class ShopTable : MonoBehaviour
 	private List<ShopCoin> m_Coins = new List<ShopCoin>();
 	private void AddDelegate()
 	{
+		RemoveDelegate();
 		SelfShopLogic.onSoldFood += OnSoldFood;
 		SelfShopLogic.onStartSell += OnStartSell;
 		SelfShopLogic.onSoldOut += OnSoldOut;
@@ -123,7 +124,7 @@ public class ShopTable : MonoBehaviour
 			CreateSlot(slotId, item);
 		}
 		Reposition();
-		// OnDisable removes these handlers, so each enable and Set pair keeps exactly one
+		// AddDelegate removes these handlers first, as OnDisable does, so each Set keeps exactly one
 		// subscription.
 		AddDelegate();
 

@@ -157,7 +157,8 @@ public class SoundManager : MonoBehaviour {
 		if (isMuteDevice) return;
 
 		isMuteDevice = true;
-		StopBGM();
+		// Stops the source only: currentBGM stays set, so unmuting can start it again.
+		SoundTools.StopBGM();
 	}
 
 	protected void OnUnmute() {
@@ -165,7 +166,10 @@ public class SoundManager : MonoBehaviour {
 
 		isMuteDevice = false;
 		if (!string.IsNullOrEmpty (currentBGM)) {
-			PlayBGM (currentBGM, true);
+			// Cleared first, as in SetUnmuteBGM, or PlayBGM's same-name check would not play it.
+			string bgm = currentBGM;
+			currentBGM = null;
+			PlayBGM (bgm, true);
 		}
 	}
 

@@ -135,6 +135,8 @@ public class SpecialTelescopeManager : MonoBehaviour
 				PlayerPrefs.SetString (KEY_LAST_PURCHASE_TELE, now.ToString());
 				PlayerPrefs.Save();
 			}
+			long timeLastSpecialTeleChange = long.Parse(PlayerPrefs.GetString(KEY_LAST_CHANGE_TELE, "0"));
+			timeFromLastSpecialTeleChange = now - timeLastSpecialTeleChange;
 		}
 	}
 

@@ -3,8 +3,8 @@ using UnityEngine;
 public class StoreLabelTool
 {
 	/// <summary>
-	/// Prefixes black colour and turns placeholders 0 to 4 that are directly followed by 両 orange
-	/// before formatting.
+	/// Prefixes black colour and turns placeholders 0 to 4 that are directly followed by 両 orange,
+	/// back to black after the 両, before formatting.
 	/// </summary>
 	public static string Change(string s, params object[] args)
 	{
@@ -12,7 +12,7 @@ public class StoreLabelTool
 		
 		for (int i = 0; i < 5; i++)
 		{
-			toReturn = toReturn.Replace("{" + i + "}両",  "[FF9C00]{" + i + "}両");			
+			toReturn = toReturn.Replace("{" + i + "}両",  "[FF9C00]{" + i + "}両[-]");			
 		}
 		
 		toReturn = string.Format(toReturn, args);

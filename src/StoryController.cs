@@ -142,6 +142,7 @@ public class StoryController : SSController
 	{
 		m_Prepare.mainTexture = null;
 		m_Now.mainTexture = null;
+		System.Array.Clear(m_Textures, 0, m_Textures.Length);
 		GameManager.Instance.UnloadResources();
 	}
 }

@@ -38,9 +38,9 @@ public class TestData : TestGUI {
 		Debug.Log ("Load proc: " + jsonProc);
 		if( !string.IsNullOrEmpty( jsonProc ) ) {
 			procs.FromDict (MiniJsonExtension.dictionaryFromJson (jsonProc));
+			// Expects the data saved by Button 1, which supplies key "1" and its first recipe.
+			Debug.Log (procs.ListProc["1"].ListRecipe[0].RemainTime);
 		}
-		// Expects the data saved by Button 1, which supplies key "1" and its first recipe.
-		Debug.Log (procs.ListProc["1"].ListRecipe[0].RemainTime);
 		
 	}
 }

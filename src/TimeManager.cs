@@ -38,13 +38,13 @@ public class TimeManager : MonoBehaviour
 
     private void GetLastTime()
     {
-        string str = PlayerPrefs.GetString(GetLastTimeKey(), TimeNow().ToString());
-        m_LastTime = Convert.ToDateTime(str);
+        string str = PlayerPrefs.GetString(GetLastTimeKey(), TimeNow().ToString(System.Globalization.CultureInfo.InvariantCulture));
+        m_LastTime = Convert.ToDateTime(str, System.Globalization.CultureInfo.InvariantCulture);
     }
 
     public void SaveLastTime()
     {
-        PlayerPrefs.SetString(GetLastTimeKey(), m_LastTime.ToString());
+        PlayerPrefs.SetString(GetLastTimeKey(), m_LastTime.ToString(System.Globalization.CultureInfo.InvariantCulture));
     }
 
     public void ResetToTimeNow()

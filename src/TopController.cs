@@ -95,13 +95,12 @@ public class TopController : SSController
     }
 
 	/// <summary>
-	/// Showing is delayed one second, so a tap that hides the news within that second can be
-	/// followed by the view showing anyway.
+	/// Showing is delayed one second; news hidden within that second stays hidden.
 	/// </summary>
 	IEnumerator IEShowWebView()
 	{
 		yield return new WaitForSeconds(1);
-		m_WebView.Show();
+		if (m_News.activeSelf) m_WebView.Show();
 	}
 
 	/// <summary>

@@ -321,7 +321,8 @@ public abstract class UITweenerExtend : MonoBehaviour
 		}
 
 		// -1 is the sentinel for "skip this sample", returned by the elastic and punch curves at
-		// their exact ends, so OnUpdate is not called for those frames.
+		// factor 0, so OnUpdate is not called for that frame. At factor 1 they return their end
+		// value.
 		if(val != -1f){
 			// The animation curve remaps the eased value; by default it runs from 0 to 1 with
 			// eased tangents.
@@ -506,7 +507,7 @@ public abstract class UITweenerExtend : MonoBehaviour
 			if ((val = val / a) == 1){
 
 				val=1;
-				return -1;
+				return val;
 			}
 
 			// amp starts at 0, so this branch always runs, with amplitude 1 and phase p/4.
@@ -534,7 +535,7 @@ public abstract class UITweenerExtend : MonoBehaviour
 			if ((val = val / a) == 1){
 
 				val=1;
-				return -1;
+				return val;
 			}
 
 			if (amp == 0f || amp < Mathf.Abs (1)){
@@ -561,7 +562,7 @@ public abstract class UITweenerExtend : MonoBehaviour
 
 			if((val = val / (a / 2)) == 2){
 				val = 1;
-				return -1;
+				return val;
 			}
 
 			if (amp == 0f || amp < Mathf.Abs (1)){
@@ -589,8 +590,8 @@ public abstract class UITweenerExtend : MonoBehaviour
 				return -1;
 			}else if(val == 1){
 
-				val = 1;
-				return -1;
+				val = 0;
+				return val;
 			}
 
 			float p = 0.3f;
@@ -609,7 +610,7 @@ public abstract class UITweenerExtend : MonoBehaviour
 		// peaks at 0.75, 0.9375 and 0.984375, and the last one lands at 1.
 		if (val < 0.363636f) // 0.363636f = (1/ 2.75f)
 		{
-			val = 7.5685f * val * val;
+			val = 7.5625f * val * val;
 		}
 		else if (val < 0.727272f) // 0.727272f = (2 / 2.75f)
 		{

@@ -2,6 +2,7 @@
 // Self*Logic data loaded in static constructors) start afresh, as in a new process.
 using System;
 using System.Collections.Generic;
+using System.Globalization;
 using System.IO;
 using System.Linq;
 using System.Reflection;
@@ -61,7 +62,7 @@ public sealed class Launch : AssemblyLoadContext
 		string file = Path.Combine(save, "PlayerPrefs.json");
 		JsonNode prefs = JsonNode.Parse(File.ReadAllText(file));
 		JsonNode last = prefs[manager + "_last_time"];
-		last["string"] = (DateTime.Parse((string)last["string"]) - longer).ToString();
+		last["string"] = (DateTime.Parse((string)last["string"], CultureInfo.InvariantCulture) - longer).ToString(CultureInfo.InvariantCulture);
 		File.WriteAllText(file, prefs.ToJsonString());
 	}
 

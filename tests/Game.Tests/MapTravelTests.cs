@@ -1,6 +1,7 @@
 // The map's travel jobs, played from `dotnet run --project host`: checking in and driving, the fever
 // trip and the way home, the tweet bubble and sharing it.
 using System;
+using System.Globalization;
 using System.Reflection;
 using Xunit;
 
@@ -44,6 +45,32 @@ public class MapTravelTests
 		Assert.Contains("label m_LabelKm: 6.4km", screen);
 		Assert.NotSame(image, game.Get("MapSceneController", "Instance").mapTileNear.mainTexture);
 		Assert.Empty(game.Errors);
+	}
+
+	// A device in German checks in, and the trip it saves loads after a switch to US English.
+	[Fact]
+	public void ATripSavedInOneLanguageLoadsInAnother()
+	{
+		CultureInfo was = CultureInfo.CurrentCulture;
+		try
+		{
+			CultureInfo.CurrentCulture = new CultureInfo("de-DE");
+			string save = Launch.NewSave(played: true);
+			var game = new Launch(save);
+			game.Do("tap Button Start", "tap Tab Map");
+			Assert.Contains("label m_LabelCity: 東京都千代田区", game.Do("location 35.68 139.76", "tap Button CheckIn", "wait 0.5", "screen"));
+			game.Call("SelfMoveLogic", "SetMoving");
+			DateTime finish = game.Get("SelfMoveLogic", "Moving").FinishTime;
+			game.Do("quit");
+
+			CultureInfo.CurrentCulture = new CultureInfo("en-US");
+			game = new Launch(save);
+			Assert.Equal(finish.ToString("s"), game.Get("SelfMoveLogic", "Moving").FinishTime.ToString("s"));
+		}
+		finally
+		{
+			CultureInfo.CurrentCulture = was;
+		}
 	}
 
 	[Fact]
@@ -121,7 +148,7 @@ public class MapTravelTests
 	{
 		var game = Map();
 		string screen = game.Do("tap Button Tw", "screen");
-		Assert.Contains("TextInput (input ok [text] | input cancel)\n  title: Facebook\n", screen);
+		Assert.Contains("TextInput (input ok [text] | input cancel)\n  title: Twitter\n", screen);
 		Assert.Matches("text: (Let's go for a drive!|Where shall we sell today\\?) / http", screen);
 		Assert.Contains("sprite Tweet/Button Tw: btn-twitter2", screen);
 
@@ -146,7 +173,7 @@ public class MapTravelTests
 		var game = Map();
 		string tweet = Tweet(game);
 		game.Do("pause");
-		game.Call("UnityEngine.PlayerPrefs", "SetString", "TweetManager_last_time", DateTime.Now.AddSeconds(-31).ToString());
+		game.Call("UnityEngine.PlayerPrefs", "SetString", "TweetManager_last_time", DateTime.Now.AddSeconds(-31).ToString(CultureInfo.InvariantCulture));
 		game.Do("resume");
 		Assert.NotEqual(tweet, Tweet(game));
 		Assert.Matches("^(Let's go for a drive!|Where shall we sell today\\?)$", Tweet(game));

@@ -1,6 +1,7 @@
 // The cooking jobs of the Proc screen, played as a returning player whose truck holds materials:
 // each test starts the game as host/ does and types the same commands.
 using System;
+using System.Globalization;
 using System.Linq;
 using Xunit;
 
@@ -73,7 +74,7 @@ public class ProcTests
 		var game = Open(save, 2);
 		game.Do("tap Button Make", "tap Tab Shop", "pause");
 		DateTime earlier = DateTime.Now - TimeSpan.FromSeconds(30);
-		game.Call("UnityEngine.PlayerPrefs", "SetString", "ProcManager_last_time", earlier.ToString());
+		game.Call("UnityEngine.PlayerPrefs", "SetString", "ProcManager_last_time", earlier.ToString(CultureInfo.InvariantCulture));
 		string screen = game.Do("resume", "tap Tab Proc", "screen");
 		Assert.Equal(2, screen.Split("sprite Container Food/Food/m_Sprite: img-food-01").Length - 1);
 		Assert.Equal(0, Recipes(game));

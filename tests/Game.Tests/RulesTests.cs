@@ -1,5 +1,7 @@
 using System;
+using System.Collections.Generic;
 using System.IO;
+using System.Threading.Tasks;
 using UnityEngine;
 using Xunit;
 
@@ -31,5 +33,15 @@ public class RulesTests
 		SelfMoveLogic.SetMoving();
 		SelfMoveLogic.SetNormalToMap();
 		Assert.InRange(SelfMapLogic.TotalRemainTime(), remain - 1, remain);
+	}
+
+	// A gift drawn with the gems left out, when they held all the weight: the error index, not a
+	// redraw forever.
+	[Fact]
+	public void ADrawWithNoWeightLeftGivesTheErrorIndex()
+	{
+		Task<int> draw = Task.Run(() => SSMath.RandomWithRare(new List<int> { 100, 0, 0 }, 0));
+		Assert.True(draw.Wait(2000));
+		Assert.Equal(-1, draw.Result);
 	}
 }

@@ -31,6 +31,10 @@ public class SettingTests
 		string save = Launch.NewSave(played: true);
 		var game = OpenSetting(save);
 		Assert.Contains("m_SwitchSE_Android/m_Sprite: switch-on", game.Do("screen"));
+		// The device muted and unmuted: the music comes back.
+		game.Get("SoundManager", "Instance").SendMessage("OnMute");
+		game.Get("SoundManager", "Instance").SendMessage("OnUnmute");
+		Assert.True(game.Get("SoundTools", "Source").isPlaying);
 		game.Do("tap m_SwitchSE_Android", "tap m_SwitchBGM_Android");
 		Assert.True(game.Get("SoundManager", "Instance").IsMuteBGM());
 		game.Call("SelfMapLogic", "StartCollect");

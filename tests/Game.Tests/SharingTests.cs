@@ -71,6 +71,11 @@ public class SharingTests
 		Assert.Contains("label m_Label: Failed.the connection was lost", screen);
 		Assert.Contains("sprite shareButtonGroup/Button Fb: btn-facebook2", screen);
 		Assert.Equal(10, game.Gem);
+
+		// A popup closed after a cancelled login pays nothing for a later tweet from Setting.
+		game.Do("tap Button Ok", "social cancel", "tap Button Tw", "tap Button Ok", "tap Button Setting", "tap Button Tw", "input ok");
+		Assert.Equal("Setting", game.Scenes()[0]);
+		Assert.Equal(10, game.Gem);
 	}
 
 	[Fact]

@@ -1,6 +1,7 @@
 // The selling jobs of the Shop screen, played as a returning player whose truck holds foods: each
 // test starts the game as host/ does, types the player's commands and reads what `screen` shows.
 using System;
+using System.Globalization;
 using System.Linq;
 using System.Reflection;
 using System.Text.RegularExpressions;
@@ -90,7 +91,7 @@ public class ShopTests
 	static void Away(Launch game, int seconds)
 	{
 		game.Do("pause");
-		game.Call("UnityEngine.PlayerPrefs", "SetString", "ShopManager_last_time", DateTime.Now.AddSeconds(-seconds).ToString());
+		game.Call("UnityEngine.PlayerPrefs", "SetString", "ShopManager_last_time", DateTime.Now.AddSeconds(-seconds).ToString(CultureInfo.InvariantCulture));
 		game.Do("resume");
 	}
 
@@ -218,6 +219,13 @@ public class ShopTests
 		Assert.Equal(1, Count(screen, "m_OrderPrefab(Clone)"));
 		Assert.True((long)game.Call("SelfTruckLogic", "FoodQuantity", "1") <= 8);
 		Assert.True(game.Get("SelfShopLogic", "Shop").WaitingGold >= 60);
+		// The delivered order waits in its slot a while; it cannot be delivered again.
+		long waiting = game.Get("SelfShopLogic", "Shop").WaitingGold;
+		int refused = 0;
+		foreach (dynamic order in game.Get("SelfOrderLogic", "Orders").ListOrder)
+			if (order.Value.FinishTime.Year < 9999 && game.Call("SelfOrderLogic", "FinishOrder", (string)order.Key).ToString() == "ORDER_NOT_EXIST") refused++;
+		Assert.Equal(1, refused);
+		Assert.Equal(waiting, game.Get("SelfShopLogic", "Shop").WaitingGold);
 
 		game.Call("SelfTruckLogic", "RemoveFood", "1", (int)(long)game.Call("SelfTruckLogic", "FoodQuantity", "1"));
 		game.Do("tap m_OrderPrefab(Clone)", "tap Button Ok");

@@ -46,6 +46,7 @@ public class StartTests
 
 		game = new Launch(Launch.NewSave(played: true));
 		Assert.Equal(new[] { "Top" }, game.Scenes());
+		Assert.DoesNotContain("web ", game.Do("tap Button Close", "wait 1.5", "screen"));
 		Start(game);
 		Assert.Equal(new[] { "Menu", "Shop" }, game.Scenes());
 		Assert.Empty(game.Errors);

@@ -179,13 +179,21 @@ public class StoreTests
 	public void TheOfferedSpecialTelescopeChangesAfterAnHour()
 	{
 		long now = DateTimeOffset.UtcNow.ToUnixTimeSeconds();
-		foreach (var (ago, offered) in new[] { (100, 2), (3700, 1) })
+		Launch game = null;
+		foreach (var (ago, offered) in new[] { (3700, 1), (100, 2) })
 		{
 			string save = Launch.NewSave();
 			File.WriteAllText(Path.Combine(save, "PlayerPrefs.json"), "{\"played_tutorial\":{\"int\":1},\"is_first_play\":{\"int\":0},\"current_special_tele_id\":{\"int\":2},"
 				+ $"\"last_change_special_tele\":{{\"string\":\"{now - ago}\"}}}}");
-			var game = new Launch(save);
+			game = new Launch(save);
 			Assert.Equal(offered, game.Get("SpecialTelescopeManager", "Instance").currentSpecialTele.Id);
 		}
+
+		// The hour passes with the game in the background.
+		game.Do("pause");
+		game.Call("UnityEngine.PlayerPrefs", "SetString", "last_change_special_tele", (now - 3700).ToString());
+		game.Do("resume");
+		game.Frames(1.1f);
+		Assert.Equal(1, game.Get("SpecialTelescopeManager", "Instance").currentSpecialTele.Id);
 	}
 }
