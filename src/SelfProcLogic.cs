@@ -48,10 +48,10 @@ public class SelfProcLogic
 	/// </summary>
 	static SelfProcLogic()
 	{
-		string text = PlayerPrefs.GetString("proc_data");
-		if (!string.IsNullOrEmpty(text))
+		string json = PlayerPrefs.GetString(KEY_PROC_DATA);
+		if (!string.IsNullOrEmpty(json))
 		{
-			SelfProcLogic.m_Procs.FromDict(MiniJsonExtension.dictionaryFromJson(text));
+			SelfProcLogic.m_Procs.FromDict(MiniJsonExtension.dictionaryFromJson(json));
 		}
 		// Must run after loading so stations up to ProcLevel exist even if the save lacks some
 		// keys.
@@ -120,20 +120,20 @@ public class SelfProcLogic
 	private static void NextBase(string procId, int count, bool isMoving = false)
 	{
 		List<SelfRecipe> list = new List<SelfRecipe>();
-		int num = 0;
+		int usedSeconds = 0;
 		foreach (SelfRecipe current in SelfProcLogic.m_Procs.ListProc[procId].ListRecipe)
 		{
-			int num2 = count - num;
+			int seconds = count - usedSeconds;
 			// Stop once earlier recipes use up all the elapsed time; later recipes must not
 			// advance.
-			if (num2 < 0)
+			if (seconds < 0)
 			{
 				break;
 			}
 			// Add the remain time before advancing, so the next recipe's share is measured from
 			// the original value.
-			num += current.RemainTime;
-			current.NextSeconds(num2);
+			usedSeconds += current.RemainTime;
+			current.NextSeconds(seconds);
 			if (current.IsDone())
 			{
 				list.Add(current);
@@ -141,15 +141,14 @@ public class SelfProcLogic
 		}
 		// Done recipes are removed in a second loop, since removing while enumerating the list
 		// would throw.
-		foreach (SelfRecipe current2 in list)
+		foreach (SelfRecipe done in list)
 		{
-			SelfProcLogic.m_Procs.ListProc[procId].ListRecipe.Remove(current2);
-			RecipeData byId = Recipe.GetById(current2.Id);
-			SelfProcLogic.m_Procs.ListFood.AddValue(byId.FoodId, Default.DEFAULT_QUANTITY_PROC_TO);
+			SelfProcLogic.m_Procs.ListProc[procId].ListRecipe.Remove(done);
+			SelfProcLogic.m_Procs.ListFood.AddValue(Recipe.GetById(done.Id).FoodId, Default.DEFAULT_QUANTITY_PROC_TO);
 			SelfProcLogic.m_Procs.ListProc[procId].TotalFood += Default.DEFAULT_QUANTITY_PROC_TO;
 			if (SelfProcLogic.onFoodDone != null)
 			{
-				SelfProcLogic.onFoodDone(procId, current2);
+				SelfProcLogic.onFoodDone(procId, done);
 			}
 		}
 		// onFinishMakeAll only fires when this pass finished something and emptied the station,
@@ -172,9 +171,7 @@ public class SelfProcLogic
 		List<int> matQuantity = recipe.MatQuantity;
 		for (int i = 0; i < matId.Count; i++)
 		{
-			long num = SelfTruckLogic.MatQuantity(matId[i]);
-			int num2 = matQuantity[i];
-			if (num < (long)num2)
+			if (SelfTruckLogic.MatQuantity(matId[i]) < matQuantity[i])
 			{
 				return false;
 			}
@@ -194,22 +191,22 @@ public class SelfProcLogic
 
 	private static int TotalRecipeAllProc()
 	{
-		int num = 0;
+		int total = 0;
 		foreach (KeyValuePair<string, SelfProc> current in SelfProcLogic.m_Procs.ListProc)
 		{
-			num += current.Value.ListRecipe.Count;
+			total += current.Value.ListRecipe.Count;
 		}
-		return num;
+		return total;
 	}
 
 	private static int TotalFood()
 	{
-		int num = 0;
+		int total = 0;
 		foreach (KeyValuePair<string, int> current in SelfProcLogic.m_Procs.ListFood)
 		{
-			num += current.Value;
+			total += current.Value;
 		}
-		return num;
+		return total;
 	}
 
 	/// <summary>
@@ -229,10 +226,10 @@ public class SelfProcLogic
 	{
 		// Read before the new recipe is added, so onStartMake fires only when going from fully
 		// idle to busy.
-		bool flag = SelfProcLogic.IsNoProcessing();
+		bool wasIdle = SelfProcLogic.IsNoProcessing();
 		SelfProc selfProc = SelfProcLogic.m_Procs.ListProc[recipe.Id];
 		// The number of queued recipes per station is capped by that station's level.
-		if (selfProc.ListRecipe.Count == (int)selfProc.ProcLevel)
+		if (selfProc.ListRecipe.Count == selfProc.ProcLevel)
 		{
 			r = null;
 			return DataError.FULL_FOOD;
@@ -251,11 +248,10 @@ public class SelfProcLogic
 		r = new SelfRecipe();
 		r.Id = recipe.Id;
 		r.RemainTime = SelfProcLogic.GetRecipeTime(recipe);
-		string id = r.Id;
-		SelfProcLogic.m_Procs.ListProc[id].ListRecipe.Add(r);
+		SelfProcLogic.m_Procs.ListProc[r.Id].ListRecipe.Add(r);
 		// The first recipe in an empty station resets the timer so time spent idle is not credited
 		// to it.
-		if (SelfProcLogic.m_Procs.ListProc[id].ListRecipe.Count == 1)
+		if (SelfProcLogic.m_Procs.ListProc[r.Id].ListRecipe.Count == 1)
 		{
 			ProcManager.Instance.ResetToTimeNow();
 		}
@@ -263,7 +259,7 @@ public class SelfProcLogic
 		{
 			SelfProcLogic.onStartMakeFirst(selfProc.Id);
 		}
-		if (flag && SelfProcLogic.onStartMake != null)
+		if (wasIdle && SelfProcLogic.onStartMake != null)
 		{
 			SelfProcLogic.onStartMake();
 		}
@@ -277,19 +273,19 @@ public class SelfProcLogic
 	/// </summary>
 	public static int GetRecipeTime(RecipeData recipe)
 	{
-		float num = 0f;
-		float num2 = 0f;
-		SelfProcLogic.GetProbability(out num, out num2);
+		float nekoP;
+		float moveP;
+		SelfProcLogic.GetProbability(out nekoP, out moveP);
 		if (!SelfMoveLogic.IsMovingNow())
 		{
-			num2 = 0f;
+			moveP = 0f;
 		}
-		float num3 = 1f - num - num2;
-		if (num3 < 0.1f)
+		float factor = 1f - nekoP - moveP;
+		if (factor < 0.1f)
 		{
-			num3 = 0.1f;
+			factor = 0.1f;
 		}
-		return Mathf.RoundToInt((float)recipe.Time * num3);
+		return Mathf.RoundToInt(recipe.Time * factor);
 	}
 
 	public static DataError TakeFood(string foodId)
@@ -341,8 +337,8 @@ public class SelfProcLogic
 		{
 			return DataError.PROC_MAX_ALREADY;
 		}
-		int num = (int)(SelfProcLogic.m_Procs.ListProc[procId].ProcLevel + 1);
-		ProcSlotData dataById = ProcSlot.GetDataById(num.ToString());
+		int nextLevel = SelfProcLogic.m_Procs.ListProc[procId].ProcLevel + 1;
+		ProcSlotData dataById = ProcSlot.GetDataById(nextLevel.ToString());
 		DataError result = SelfCommonLogic.UpdateGem(-1 * dataById.Gem);
 		if (result != DataError.NO_ERROR)
 		{
@@ -359,9 +355,8 @@ public class SelfProcLogic
 		{
 			return 0;
 		}
-		int num = (int)(SelfProcLogic.m_Procs.ListProc[procId].ProcLevel + 1);
-		ProcSlotData dataById = ProcSlot.GetDataById(num.ToString());
-		return dataById.Gem;
+		int nextLevel = SelfProcLogic.m_Procs.ListProc[procId].ProcLevel + 1;
+		return ProcSlot.GetDataById(nextLevel.ToString()).Gem;
 	}
 
 	/// <summary>
@@ -370,11 +365,11 @@ public class SelfProcLogic
 	/// </summary>
 	public static DataError BuyNewProc()
 	{
-		if ((int)SelfProcLogic.m_Procs.ProcLevel == StoreProc.GetMaxLevel())
+		if (SelfProcLogic.m_Procs.ProcLevel == StoreProc.GetMaxLevel())
 		{
 			return DataError.BOUGHT_ALL_PROCS;
 		}
-		StoreProcData nextLevel = StoreProc.GetDataByLevel((int)(SelfProcLogic.m_Procs.ProcLevel + 1));
+		StoreProcData nextLevel = StoreProc.GetDataByLevel(SelfProcLogic.m_Procs.ProcLevel + 1);
 		DataError result = SelfCommonLogic.UpdateGold(-1 * nextLevel.Gold);
 		if (result == DataError.NO_ERROR)
 		{
@@ -389,22 +384,22 @@ public class SelfProcLogic
 
 	public static bool IsBoughtAllProcs()
 	{
-		return (int)SelfProcLogic.m_Procs.ProcLevel == StoreProc.GetMaxLevel();
+		return SelfProcLogic.m_Procs.ProcLevel == StoreProc.GetMaxLevel();
 	}
 
 	public static NekoProcData GetLevelNekoData()
 	{
-		return NekoProc.GetDataByLevel((int)SelfProcLogic.m_Procs.NekoLevel);
+		return NekoProc.GetDataByLevel(SelfProcLogic.m_Procs.NekoLevel);
 	}
 
 	public static NekoProcData GetNextLevelNekoData()
 	{
-		return NekoProc.GetDataByLevel((int)(SelfProcLogic.m_Procs.NekoLevel + 1));
+		return NekoProc.GetDataByLevel(SelfProcLogic.m_Procs.NekoLevel + 1);
 	}
 
 	public static bool IsNekoMaxLevel()
 	{
-		return (int)SelfProcLogic.m_Procs.NekoLevel == NekoProc.GetMaxLevel();
+		return SelfProcLogic.m_Procs.NekoLevel == NekoProc.GetMaxLevel();
 	}
 
 	public static DataError InstantMakeFood(string procId)
@@ -449,10 +444,9 @@ public class SelfProcLogic
 		{
 			return DataError.INSTANT_BUT_IT_DONE;
 		}
-		float gEM_INSTANT_MAKE_FOOD = Instant.GEM_INSTANT_MAKE_FOOD;
 		// Ceiling of seconds over 60 for positive values, e.g. 60 gives 1, 61 gives 2.
-		int num = (totalRemainSecond - 1) / 60 + 1;
-		totalGem = (int)(gEM_INSTANT_MAKE_FOOD * (float)(num - 1)) + 1;
+		int minutes = (totalRemainSecond - 1) / 60 + 1;
+		totalGem = (int)(Instant.GEM_INSTANT_MAKE_FOOD * (minutes - 1)) + 1;
 		return DataError.NO_ERROR;
 	}
 
@@ -478,7 +472,7 @@ public class SelfProcLogic
 	/// </summary>
 	public static int CurrentNekoSpeed()
 	{
-		NekoProcData dataByLevel = NekoProc.GetDataByLevel((int)SelfProcLogic.Procs.NekoLevel);
+		NekoProcData dataByLevel = NekoProc.GetDataByLevel(SelfProcLogic.Procs.NekoLevel);
 		return Mathf.RoundToInt((dataByLevel.FoodMakeTimeDown + 0.01f) * 100f);
 	}
 
@@ -488,25 +482,25 @@ public class SelfProcLogic
 	/// </summary>
 	public static int TotalRemainTime()
 	{
-		int num = 0;
+		int longest = 0;
 		foreach (KeyValuePair<string, SelfProc> current in SelfProcLogic.m_Procs.ListProc)
 		{
-			int num2 = 0;
-			foreach (SelfRecipe current2 in current.Value.ListRecipe)
+			int procRemain = 0;
+			foreach (SelfRecipe recipe in current.Value.ListRecipe)
 			{
-				num2 += current2.RemainTime;
+				procRemain += recipe.RemainTime;
 			}
-			if (num2 > num)
+			if (procRemain > longest)
 			{
-				num = num2;
+				longest = procRemain;
 			}
 		}
-		return num;
+		return longest;
 	}
 
 	private static void GetProbability(out float nekoP, out float moveP)
 	{
-		NekoProcData dataByLevel = NekoProc.GetDataByLevel((int)SelfProcLogic.m_Procs.NekoLevel);
+		NekoProcData dataByLevel = NekoProc.GetDataByLevel(SelfProcLogic.m_Procs.NekoLevel);
 		float foodMakeTimeDown = 0f;
 		MoveData moveData = SelfMoveLogic.GetMoveData();
 		if (moveData != null)
@@ -522,7 +516,7 @@ public class SelfProcLogic
 	/// </summary>
 	public static void ChangeAllRemainTimeNekoLevelUp()
 	{
-		float newNekoP = NekoProc.GetDataByLevel((int)(SelfProcLogic.m_Procs.NekoLevel + 1)).FoodMakeTimeDown;
+		float newNekoP = NekoProc.GetDataByLevel(SelfProcLogic.m_Procs.NekoLevel + 1).FoodMakeTimeDown;
 		SelfProcLogic.ChangeAllRemainTime(delegate(int time)
 		{
 			return SelfBaseLogic.ToNekoLevelUp(time, newNekoP, new SelfBaseLogic.GetProbabilityDelegate(SelfProcLogic.GetProbability));
@@ -551,15 +545,15 @@ public class SelfProcLogic
 	{
 		foreach (KeyValuePair<string, SelfProc> current in SelfProcLogic.m_Procs.ListProc)
 		{
-			foreach (SelfRecipe current2 in current.Value.ListRecipe)
+			foreach (SelfRecipe recipe in current.Value.ListRecipe)
 			{
-				current2.RemainTime = timeChange(current2.RemainTime);
+				recipe.RemainTime = timeChange(recipe.RemainTime);
 			}
 		}
 	}
 
 	public static void Save()
 	{
-		PlayerPrefs.SetString("proc_data", MiniJSON.Json.Serialize(SelfProcLogic.m_Procs.ToDict()));
+		PlayerPrefs.SetString(KEY_PROC_DATA, MiniJSON.Json.Serialize(SelfProcLogic.m_Procs.ToDict()));
 	}
 }
