@@ -113,8 +113,7 @@ public class MapFanController : MonoBehaviour
 
 			else
 			{
-				LocationInfo info = Input.location.lastData;
-				lat = info.latitude;
+				lat = Input.location.lastData.latitude;
 				 lon = Input.location.lastData.longitude;
 			}
 
@@ -206,11 +205,11 @@ public class MapFanController : MonoBehaviour
 		}
     }
 
-	private string ConvertUtf16FromCode(string text)
+	private string ConvertUtf16FromCode(string code)
 	{
-		text = text.Replace("\\u", string.Empty);
-		int num = int.Parse(text,System.Globalization.NumberStyles.AllowHexSpecifier);
-		return System.Char.ConvertFromUtf32(num).ToString();
+		code = code.Replace("\\u", string.Empty);
+		int codePoint = int.Parse(code,System.Globalization.NumberStyles.AllowHexSpecifier);
+		return System.Char.ConvertFromUtf32(codePoint).ToString();
 	}
 
     /// <summary>
@@ -235,7 +234,7 @@ public class MapFanController : MonoBehaviour
         {
             // PlayerPrefs key is "collection_neko" followed by the Id. A value of 0 means not yet
             // collected.
-            var complete = PlayerPrefs.GetInt("collection_neko" + itemData.Id.ToString(), 0);
+            var complete = PlayerPrefs.GetInt(Global.Key.COLLECTION_NEKO + itemData.Id.ToString(), 0);
             if (itemData.Name == "complete")
             {
                 existData = itemData;
@@ -248,7 +247,7 @@ public class MapFanController : MonoBehaviour
                 }
                 
                 complete++; //Add each if get
-				PlayerPrefs.SetInt("collection_neko" + itemData.Id.ToString(), complete);
+				PlayerPrefs.SetInt(Global.Key.COLLECTION_NEKO + itemData.Id.ToString(), complete);
                 PlayerPrefs.Save();
 				if (complete == 0)
 				{
@@ -263,12 +262,12 @@ public class MapFanController : MonoBehaviour
         //Check complete
         if (canCheckComplete && existData != null)
         {
-            var complete = PlayerPrefs.GetInt("collection_neko" + existData.Id.ToString(), 0);
+            var complete = PlayerPrefs.GetInt(Global.Key.COLLECTION_NEKO + existData.Id.ToString(), 0);
             if (complete == 0)
             {
                 PopUp.Share(existData.ShareText, Global.SouvenirNekoSpriteNameById(existData.Id));
 				complete++;
-				PlayerPrefs.SetInt("collection_neko" + existData.Id.ToString(), complete);
+				PlayerPrefs.SetInt(Global.Key.COLLECTION_NEKO + existData.Id.ToString(), complete);
                 PlayerPrefs.Save();
             }
         }
@@ -408,8 +407,8 @@ public class MapFanController : MonoBehaviour
         // The merged image is written to disk only outside fever mode.
         if (!SelfMoveLogic.IsFeverNow ())
         {
-			byte[] btt = merge.EncodeToPNG();
-			File.WriteAllBytes(Application.persistentDataPath + "/" + fileName, btt);
+			byte[] png = merge.EncodeToPNG();
+			File.WriteAllBytes(Application.persistentDataPath + "/" + fileName, png);
 		}
     }
 		
@@ -425,8 +424,8 @@ public class MapFanController : MonoBehaviour
 		}
         if (!SelfMoveLogic.IsFeverNow ())
         {
-			byte[] btt = ((Texture2D)target.mainTexture).EncodeToPNG();
-			File.WriteAllBytes(Application.persistentDataPath + "/" + fileName, btt);
+			byte[] png = ((Texture2D)target.mainTexture).EncodeToPNG();
+			File.WriteAllBytes(Application.persistentDataPath + "/" + fileName, png);
 		}
 	}
     #endregion
