@@ -137,7 +137,7 @@ public class MapSceneController : SSStateController<MState>
 		RemoveDelegate();
 		AddDelegate();
 
-		GoogleAnalyticsBridge.SendView(Localization.instance.Get("ga_map"));
+		GoogleAnalyticsBridge.SendView(Localization.instance.Get(LocalizeKey.GA_MAP));
 	}
 
 	public override void OnDisable()
@@ -356,7 +356,7 @@ public class MapSceneController : SSStateController<MState>
 		// One notice a check-in: the location service may have given its own already.
 		if (!hasShownErrorPopup) {
 			hasShownErrorPopup = true;
-			PopUp.Notify(Global.L("TIME_OUT"), "img-error");
+			PopUp.Notify(Global.L(LocalizeKey.TIME_OUT), "img-error");
 		}
 		SetCheckIn(true);
 	}
@@ -653,7 +653,7 @@ public class MapSceneController : SSStateController<MState>
 			PopUp.Notify(Global.L(err), "img-error");
 			return;
 		}
-		PopUp.Confirm(Global.L("do you want to buy with gem", gem), () => {
+		PopUp.Confirm(Global.L(LocalizeKey.DO_YOU_WANT_TO_BUY_WITH_GEM, gem), () => {
 			err = SelfMapLogic.InstantFullBag();
 			if (err != DataError.NO_ERROR) {
 				PopUp.ConfirmMapNoGem(Global.L(err), () => {
@@ -662,8 +662,8 @@ public class MapSceneController : SSStateController<MState>
 			} else {
 				SoundManager.Instance.PlaySE("se-nyancoin-use");
 				GoogleAnalyticsBridge.SendEvent(
-					Localization.instance.Get("action"),
-					Localization.instance.Get("ga_instant_bag_full")
+					Localization.instance.Get(LocalizeKey.ACTION),
+					Localization.instance.Get(LocalizeKey.GA_INSTANT_BAG_FULL)
 				);
 			}
 		}, "img-nyancoin");
@@ -717,11 +717,11 @@ public class MapSceneController : SSStateController<MState>
 
 		string text;
 		if (id == Default.DEFAULT_GOLD_ID) {
-			text = quantity + Global.L("G GET");
+			text = quantity + Global.L(LocalizeKey.G_GET);
 		} else if (id == Default.DEFAULT_GEM_ID) {
-			text = Global.L("you got gems", quantity);
+			text = Global.L(LocalizeKey.YOU_GOT_GEMS, quantity);
 		} else {
-			text = Global.L("you_got_materials", quantity, Mat.GetById(id).Name);
+			text = Global.L(LocalizeKey.YOU_GOT_MATERIALS, quantity, Mat.GetById(id).Name);
 		}
 		PopUp.NotifyGetGift(text);
 	}
