@@ -51,8 +51,7 @@ public class AnimeController : SSController
 	
 	public override void OnSet(object data)
 	{
-		var animeData = (AnimeData)data;
-		Set(animeData);  
+		Set((AnimeData)data);  
 	}
 
 	public override IEnumerator OnStartWithoutSceneManager()
@@ -68,16 +67,16 @@ public class AnimeController : SSController
 		
 		m_AnimeData = data;
 		  
-        GameObject go = null;
+        GameObject prefab = null;
 		// Only MOVING, FEVER and BACK have a prefab here.
 		switch (data.AnimeType)
 		{
 			case AnimeType.MOVING:
 				SoundManager.Instance.PlayBGM("bgmMap");
-				go = m_PrefabMoving; 
+				prefab = m_PrefabMoving; 
 				break;
 			case AnimeType.FEVER: 
-				go = m_PrefabFever; 
+				prefab = m_PrefabFever; 
 				break;
             case AnimeType.BACK:
                 if (SceneManager.Instance != null)
@@ -86,11 +85,11 @@ public class AnimeController : SSController
                     SceneManager.Instance.ClearGlobalBgm();
                 }
                 SoundManager.Instance.PlayBGM("bgmMap");
-                go = m_PrefabBack;
+                prefab = m_PrefabBack;
                 break;
 		}
 		
-        GameObject obj = (GameObject) Instantiate(go);
+        GameObject obj = (GameObject) Instantiate(prefab);
 		
 		Transform t = obj.transform;
         t.parent = m_Container;
