@@ -30,25 +30,25 @@ public class CollectionOtakaraController : MonoBehaviour
 
     void SetPage()
     {
-        var l = CollectionOtakara.GetAll();
+        var treasures = CollectionOtakara.GetAll();
         // Same ceiling split at 3 per page: 7 treasures give (6/3)+1 = 3 pages; an empty list
         // leaves a single null page.
-        var a = new List<CollectionOtakaraData>[((l.Count - 1) / ITEM_IN_PAGE) + 1];
+        var pages = new List<CollectionOtakaraData>[((treasures.Count - 1) / ITEM_IN_PAGE) + 1];
 
-        var c = 0;
-        foreach (var data in l)
+        var count = 0;
+        foreach (var data in treasures)
         {         
-            var i = c / ITEM_IN_PAGE;
-            if(a[i] == null)
+            var page = count / ITEM_IN_PAGE;
+            if(pages[page] == null)
             {
-                a[i] = new List<CollectionOtakaraData>();
+                pages[page] = new List<CollectionOtakaraData>();
             }
 
-            a[i].Add(data);
-            c++;
+            pages[page].Add(data);
+            count++;
         }
 
-        pageManager.SetAsync(null, a);
+        pageManager.SetAsync(null, pages);
     }
 
     /// <summary>

@@ -23,17 +23,17 @@ public class TestLinq : TestGUI
 {
 		protected override void OnButton1Click ()
 		{
-				var m = new Dictionary<string, DataLinqTest> ();
-				m.Add ("1", new DataLinqTest (2, 0.5f));
-				m.Add ("2", new DataLinqTest (3, 0.7f));
-				m.Add ("3", new DataLinqTest (1, 0.2f));
+				var table = new Dictionary<string, DataLinqTest> ();
+				table.Add ("1", new DataLinqTest (2, 0.5f));
+				table.Add ("2", new DataLinqTest (3, 0.7f));
+				table.Add ("3", new DataLinqTest (1, 0.2f));
 
 				 // The query runs during the foreach, and the keys come out as 3, 1, 2 for vals
 				 // 0.2, 0.5 and 0.7.
-				 var n = from x in m orderby x.Value.val ascending select x;
+				 var sorted = from x in table orderby x.Value.val ascending select x;
 
-				foreach (var o in n) {
-						Debug.Log (o.Key.ToString () + ":" + o.Value.val);
+				foreach (var entry in sorted) {
+						Debug.Log (entry.Key.ToString () + ":" + entry.Value.val);
 			}
 
 		}
