@@ -80,9 +80,9 @@ public class GameManager : MonoBehaviour
 	// Notification Local for iOS
 	/*****************************************************/
 	void OnLocalNotificationWasReceivedAtLaunchEvent (System.Collections.IDictionary notification) {
-		var infoScene = SceneManager.Instance.IsSceneActiveOrInQueue(SceneName.ANIME);
-		var infoState = State == GameState.AFTER_LAUNCH;
-		if(!infoScene && !infoState && notification.Contains("alertBody"))
+		var animeActive = SceneManager.Instance.IsSceneActiveOrInQueue(SceneName.ANIME);
+		var justLaunched = State == GameState.AFTER_LAUNCH;
+		if(!animeActive && !justLaunched && notification.Contains("alertBody"))
 		{
 			var contentFull = Localization.instance.Get("notify_bag_full");
 			var contentProc = Localization.instance.Get("notify_all_procs_done");
@@ -299,8 +299,8 @@ public class GameManager : MonoBehaviour
 	{
 		get
 		{
-			var n = PlayerPrefs.GetInt("played_tutorial", 0);
-			return (n == 0) ? false : true;
+			var played = PlayerPrefs.GetInt("played_tutorial", 0);
+			return (played == 0) ? false : true;
 		}
 		set
 		{
