@@ -35,7 +35,7 @@ public class CouponItem : MonoBehaviour
 			if (downloadedTexture != null && forceDownload == false)
 			{
 				
-				this.txtrImage.mainTexture = this.downloadedTexture as Texture;
+				this.txtrImage.mainTexture = this.downloadedTexture;
                 defaultUI.SetActive(false);
                 loadCompleteUI.SetActive(true);
 
@@ -49,7 +49,7 @@ public class CouponItem : MonoBehaviour
                 StoreCouponManager.Instance.DownloadImage(this._data.store_img, (Texture2D resultTexture) =>
                   {
                       downloadedTexture = resultTexture;
-                      this.txtrImage.mainTexture = this.downloadedTexture as Texture;
+                      this.txtrImage.mainTexture = this.downloadedTexture;
                       defaultUI.SetActive(false);
                       loadCompleteUI.SetActive(true);
                       this.LoadImageComplete();

@@ -23,8 +23,7 @@ public class MapMat : MonoBehaviour {
 		// The sprite name comes from the id, so Set must run before the mat shows.
 		MatId = matId;
 
-		var spriteName = Global.MatSpriteNameById(MatId);
-		SetSprite(spriteName);
+		SetSprite(Global.MatSpriteNameById(MatId));
 	}
 
 	private void SetSprite(string spriteName) {
