@@ -118,9 +118,9 @@ public class CommonShareController : ShareController
         ShareComplete();
     }
 
-    void ComposerCallBack(string str)
+    void ComposerCallBack(string response)
     {
-        if (str.Contains("post_id"))
+        if (response.Contains("post_id"))
         {
             GetBonus(1, true);
         }
