@@ -77,15 +77,14 @@ public class MenuController : SSController
 	public override void OnSet(object data)
 	{
 		// IsNoNew() true means nothing new, so the badge is shown when it is false.
-		bool isNew = SelfNoteLogic.IsNoNew();
-		m_NoteNew.SetActive(!isNew);
+		bool isNoNew = SelfNoteLogic.IsNoNew();
+		m_NoteNew.SetActive(!isNoNew);
 	}
 
 	private void OnScreenStartChange(string sceneName)
 	{
 		// Tab names match scene names, so the highlighted tab follows every screen change.
-		string tabName = sceneName;
-		m_TabMenu.Select(tabName);
+		m_TabMenu.Select(sceneName);
 	}
 
 	private void OnMenuTab(SSTab tab)
@@ -93,8 +92,7 @@ public class MenuController : SSController
 		// Tab taps are ignored while the "Anime" scene is active or queued.
 		if (SceneManager.Instance.IsSceneActiveOrInQueue("Anime")) return;
 		SoundManager.Instance.PlaySE("seBtn", 1.0f);
-		string moveToScreen = tab.TabName;
-		SSSceneManager.Instance.Screen(moveToScreen, null, null, null);
+		SSSceneManager.Instance.Screen(tab.TabName, null, null, null);
 	}
 
 	private void OnGemBuyTap()
