@@ -66,27 +66,27 @@ public class NoteSubController<T> : SSController where T: BasicData
 	
 	private void SetPage()
 	{
-		List<T> l = Data();
+		List<T> items = Data();
 		
 		// Page count is the ceiling of Count / ItemInPage: 9 items at 4 per page give (8/4)+1 = 3
 		// pages. An empty list still yields one null page, and a null list throws.
-		List<T>[] a = new List<T>[((l.Count - 1) / ItemInPage()) + 1];
+		List<T>[] pages = new List<T>[((items.Count - 1) / ItemInPage()) + 1];
 		
-		int c = 0;
-		foreach (T data in l)
+		int index = 0;
+		foreach (T data in items)
 		{			
-			// Item c goes on page c / ItemInPage, so pages fill in order and only the last one can
+			// Item index goes on page index / ItemInPage, so pages fill in order and only the last one can
 			// be partial.
-			int i = c / ItemInPage();
-			if (a[i] == null)
+			int page = index / ItemInPage();
+			if (pages[page] == null)
 			{
-				a[i] = new List<T>();
+				pages[page] = new List<T>();
 			}
-			a[i].Add(data);
-			c++;
+			pages[page].Add(data);
+			index++;
 		}
 		
-		m_PageManager.SetAsync(OnProcessorLoaded, a);
+		m_PageManager.SetAsync(OnProcessorLoaded, pages);
 	}
 	
 	private void OnProcessorLoaded()
