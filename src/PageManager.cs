@@ -280,10 +280,10 @@ public class PageManager : MonoBehaviour {
 
   private int MoveToPage(int pageIndex, bool isInstantly) {
     int outPageIndex;
-    bool isVallid = NomalizePageIndex(pageIndex, out outPageIndex);
+    bool isValid = NomalizePageIndex(pageIndex, out outPageIndex);
 
     // With no pages the strip resets and page 0 is reported.
-    if (!isVallid) {
+    if (!isValid) {
       ResetPosition();
       return 0;
     }
@@ -380,13 +380,13 @@ public class PageManager : MonoBehaviour {
   protected virtual void SlowSlide() {
     if (curPage >= 0 && curPage < TotalPage) {
       Transform pageTrans = cachePagesTrans[curPage];
-      Bounds b = NGUIMath.CalculateRelativeWidgetBounds(pageTrans);
+      Bounds bounds = NGUIMath.CalculateRelativeWidgetBounds(pageTrans);
 
       // Turning the page needs it dragged past half its width; otherwise it snaps back.
-      float wrap1 = b.size.x / 2;
-      float wrap2 = pageTrans.localPosition.x + moveTarget.localPosition.x;
-      if (Mathf.Abs(wrap2) > wrap1) {
-        if (wrap2 < 0) {
+      float halfWidth = bounds.size.x / 2;
+      float pageOffset = pageTrans.localPosition.x + moveTarget.localPosition.x;
+      if (Mathf.Abs(pageOffset) > halfWidth) {
+        if (pageOffset < 0) {
           NextPage();
         } else {
           PrevPage();
@@ -439,17 +439,17 @@ public class PageManager : MonoBehaviour {
     OnPreDrag(direction);
 
     // Dragging right reveals the previous page, dragging left the next.
-    int crIndex = direction == SIDE.RIGHT ? curPage - 1 : curPage + 1;
-    if (crIndex >= 0 && crIndex < TotalPage) { return true; }
+    int neighbourIndex = direction == SIDE.RIGHT ? curPage - 1 : curPage + 1;
+    if (neighbourIndex >= 0 && neighbourIndex < TotalPage) { return true; }
 
     if (curPage >= 0 && curPage < TotalPage) {
       Transform pageTrans = cachePagesTrans[curPage];
-      float wrap2 = pageTrans.localPosition.x + moveTarget.localPosition.x;
+      float pageOffset = pageTrans.localPosition.x + moveTarget.localPosition.x;
       // At the first or last page, movement is allowed only back toward the aligned position and
       // is clamped so it cannot overshoot it.
-      if (wrap2 != 0 && offset.x * wrap2 < 0) {
-        if (Mathf.Abs(offset.x) > Mathf.Abs(wrap2)) {
-          offset.x = -wrap2;
+      if (pageOffset != 0 && offset.x * pageOffset < 0) {
+        if (Mathf.Abs(offset.x) > Mathf.Abs(pageOffset)) {
+          offset.x = -pageOffset;
         }
         return true;
       }
