@@ -88,7 +88,7 @@ public class PageIndexManager : PageManager {
   System.Collections.IEnumerator DelayReposition() {
     yield return new WaitForFixedUpdate();
     RepositioinIndexs();
-    if ((bool) indexPanel) {
+    if (indexPanel) {
       indexPanel.Refresh();
     }
   }
