@@ -50,21 +50,21 @@ public class PopupShareController : SSController
     public override void OnSet(object data)
     {
         SoundManager.Instance.PlaySE("se_share_popup", 1.0f);
-        PopupShareData d = (PopupShareData)data;
-        m_Label.text = d.Text;
-        message = d.Text;
-        ImageUrl = d.ImageUrl;
+        PopupShareData shareData = (PopupShareData)data;
+        m_Label.text = shareData.Text;
+        message = shareData.Text;
+        ImageUrl = shareData.ImageUrl;
 
         // The cached popup drops the previous share's picture first.
-        imageFileName = d.Image;
+        imageFileName = shareData.Image;
         m_Image.mainTexture = null;
-        if (!string.IsNullOrEmpty(d.Image))
+        if (!string.IsNullOrEmpty(shareData.Image))
         {
-            m_Image.mainTexture = Resources.Load<Texture2D>(d.Image);
+            m_Image.mainTexture = Resources.Load<Texture2D>(shareData.Image);
         }
-        if (d.TextureImage != null)
+        if (shareData.TextureImage != null)
         {
-            m_Image.mainTexture = d.TextureImage;
+            m_Image.mainTexture = shareData.TextureImage;
         }
 
         m_Image.MakePixelPerfect();
@@ -80,17 +80,17 @@ public class PopupShareController : SSController
 
         m_Image.gameObject.SetActive(m_Image.mainTexture != null);
 
-        shareButtonGroup.SetActive(d.ShowShareButton);
+        shareButtonGroup.SetActive(shareData.ShowShareButton);
 
         ObjNewStamp.SetActive(true);
-        if(d.DisableSharingBonus)
+        if(shareData.DisableSharingBonus)
         {
             ObjNewStamp.SetActive(false);
             shareController.DisableShareBonus();
         }
 
-        sprBackgroundItem.gameObject.SetActive(!d.NekoBackground);
-        sprBackgroundNeko.gameObject.SetActive(d.NekoBackground);
+        sprBackgroundItem.gameObject.SetActive(!shareData.NekoBackground);
+        sprBackgroundNeko.gameObject.SetActive(shareData.NekoBackground);
     }
 
 #endregion
