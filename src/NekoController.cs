@@ -122,7 +122,7 @@ public class NekoController : MonoBehaviour
 		Vector3 c1 = m_PointsCar [1].localPosition;
 		bool isCut = true;
 		Vector3 point = Vector3.zero;
-		Vector3 forward = Vector3.zero;
+		Vector3 start = Vector3.zero;
 		// Keeps drawing random targets inside the box spanned by the two cat points until the
 		// straight path from the current position no longer crosses the car segment, so the cat
 		// never walks through the car.
@@ -132,14 +132,14 @@ public class NekoController : MonoBehaviour
 			float y		= n0.y;
 			point = new Vector3 (x, y, z);
 
-			forward = transform.localPosition;
+			start = transform.localPosition;
 
-			isCut = SSMath.IntersectionSegments (forward, point, c0, c1);
+			isCut = SSMath.IntersectionSegments (start, point, c0, c1);
 		}
 
 		// A smaller z means the target is nearer the viewer, which picks the facing of the walk
 		// animation.
-		if (point.z < forward.z)
+		if (point.z < start.z)
 		{
 			WalkToNear();
 		}
@@ -148,7 +148,7 @@ public class NekoController : MonoBehaviour
 			WalkToFar();
 		}
 
-		float distance	= Vector3.Distance(forward, point);
+		float distance	= Vector3.Distance(start, point);
 		// Duration keeps speed constant, e.g. 450 units at 225 per second takes 2 s, and 0.5 s in
 		// fever at 900.
 		float time		= distance / NekoSpeed ();
@@ -210,11 +210,9 @@ public class NekoController : MonoBehaviour
 
 	private void						Update()
 	{
-		Vector3 p		= m_Transform.localPosition;
-
 		// Sorting depth follows z: behind the car line it is drawn under, in the middle band over,
 		// and closest to the viewer on top.
-		if (p.z > m_PointsCar [0].localPosition.z)
+		if (m_Transform.localPosition.z > m_PointsCar [0].localPosition.z)
 		{
 			m_NekoSprite.depth = -1;
 		}
