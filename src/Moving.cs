@@ -65,15 +65,15 @@ public class Moving : Fever
         }
         else
         {
-            int v = (int)(m_Data.PercentTo * FEVER_BAR_MAX);
+            int targetWidth = (int)(m_Data.PercentTo * FEVER_BAR_MAX);
             // Keeps the target bar at least 2 px wide.
-            if (v < FEVER_BAR_MIN) { v = FEVER_BAR_MIN; }
+            if (targetWidth < FEVER_BAR_MIN) { targetWidth = FEVER_BAR_MIN; }
             // At 33 px/s, going from 64 to 128 takes about 1.94 s.
-            float duration = (v - m_BarSprite.width) / (float)FEVER_BAR_SPEED;
-            m_Tween = TweenWidth.Begin(m_BarSprite, duration, v);
+            float duration = (targetWidth - m_BarSprite.width) / (float)FEVER_BAR_SPEED;
+            m_Tween = TweenWidth.Begin(m_BarSprite, duration, targetWidth);
             // A full bar waits for the tween to finish. Any other target starts the return timer
             // at once, while the tween still runs.
-            if (v == FEVER_BAR_MAX)
+            if (targetWidth == FEVER_BAR_MAX)
             {
                 m_Tween.eventReceiver = gameObject;
                 m_Tween.callWhenFinished = "OnBarMax";
@@ -100,16 +100,16 @@ public class Moving : Fever
 
     private void OnBarMax(TweenWidth tween)
     {
-        TimeSpan t = DateTime.Now - startSceneTime;
+        TimeSpan elapsed = DateTime.Now - startSceneTime;
         // The total time is kept at least m_AnimeTime: a 1.94 s tween with 3 s waits another 1.06
         // s.
-        if (t.TotalSeconds >= m_AnimeTime)
+        if (elapsed.TotalSeconds >= m_AnimeTime)
         {
             SceneManager.Instance.Screen("Map", null, null);
         }
         else
         {
-            StartCoroutine(IEBackToMap(m_AnimeTime - (float)t.TotalSeconds));
+            StartCoroutine(IEBackToMap(m_AnimeTime - (float)elapsed.TotalSeconds));
         }
     }
 
