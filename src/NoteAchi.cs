@@ -16,11 +16,11 @@ public class NoteAchi : MonoBehaviour
 	{
 		Tag = Achievement.Data[id].Tag;
 		
-		long q = SelfNoteLogic.GetQuantityByTag(Tag);
+		long quantity = SelfNoteLogic.GetQuantityByTag(Tag);
 		
 		AchievementData data = Achievement.Data[id];
 
-		m_LabelMyQuantity.text = string.Format(data.Self, q.ToString());
+		m_LabelMyQuantity.text = string.Format(data.Self, quantity.ToString());
 
 		// The stored value is the index of the last claimed step, so the next step is one higher;
 		// when it equals the number of steps every tier is claimed and the reward UI is hidden.
@@ -36,9 +36,9 @@ public class NoteAchi : MonoBehaviour
 			m_LabelGemBonus.text = data.Gem[step].ToString();
             m_LabelDescription.text = string.Format(data.Description, data.RequireQuantity[step]);		
 
-			bool b = SelfNoteLogic.IsEnoughAchi(Tag);
+			bool isEnough = SelfNoteLogic.IsEnoughAchi(Tag);
 			// The gift is drawn at half alpha until enough quantity exists to claim it.
-			m_SpriteGift.alpha = !b ? 0.5f : 1.0f;
+			m_SpriteGift.alpha = !isEnough ? 0.5f : 1.0f;
 		}
 	}
 
