@@ -24,12 +24,12 @@ public class NotePage<T> : PageContent where T : BasicData {
 		m_List.Clear();
 
 		//指定コンテンツ作成
-		List<T> l = (List<T>) pageParam;
-		if (l != null)
+		List<T> items = (List<T>) pageParam;
+		if (items != null)
 		{
-			foreach (var i in l)
+			foreach (var data in items)
 			{
-				CreateItem(i);
+				CreateItem(data);
 			}
 		}
 

@@ -25,12 +25,12 @@ public class OtakaraPage : PageContent
         m_List.Clear();
         
         //Create specified content
-        List<CollectionOtakaraData> l = (List<CollectionOtakaraData>)pageParam;
-        if (l != null)
+        List<CollectionOtakaraData> otakaraList = (List<CollectionOtakaraData>)pageParam;
+        if (otakaraList != null)
         {
-            foreach (var i in l)
+            foreach (var otakaraData in otakaraList)
             {
-                CreateOtakara(i);
+                CreateOtakara(otakaraData);
             }
         }
         
