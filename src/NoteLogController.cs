@@ -24,9 +24,9 @@ public class NoteLogController : SSController {
 	/// </summary>
 	void Set(){
 
-		foreach (var i in m_List) {
-			i.transform.parent = null;
-			Destroy (i.gameObject);
+		foreach (var item in m_List) {
+			item.transform.parent = null;
+			Destroy (item.gameObject);
 		}
 		m_List.Clear ();
 
@@ -43,14 +43,14 @@ public class NoteLogController : SSController {
 
 	NoteLog CreateItem(int id,string city,int count){
 		// prefabを使って作成
-		var o = Instantiate(m_ItemPrefab) as GameObject;
-		o.name = "Item" + id.ToString("_000");
+		var go = Instantiate(m_ItemPrefab) as GameObject;
+		go.name = "Item" + id.ToString("_000");
 
-		var item = o.GetComponent<NoteLog>();
+		var item = go.GetComponent<NoteLog>();
 		item.Set(city,count);
-		o.transform.parent = m_Container.transform;
-		o.transform.localScale = Vector3.one ;
-		o.transform.localPosition = Vector3.zero ;
+		go.transform.parent = m_Container.transform;
+		go.transform.localScale = Vector3.one ;
+		go.transform.localPosition = Vector3.zero ;
 		// リストに登録
 		m_List.Add(item);
 		return item;
