@@ -62,8 +62,7 @@ public class NoteAchiController : MonoBehaviour
     private void OnAchiTap(NoteAchi achi)
     {
         SoundManager.Instance.PlaySE("seBtn");
-        string tag = achi.Tag;
-        SelfNoteLogic.TakeBonus(tag);
+        SelfNoteLogic.TakeBonus(achi.Tag);
     }
 
     /// <summary>
