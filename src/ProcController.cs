@@ -150,28 +150,28 @@ public class ProcController : SSController {
 	}
 	
 	private void SetPage() {
-		Dictionary<string, SelfProc> values = SelfProcLogic.Procs.ListProc;
+		Dictionary<string, SelfProc> procs = SelfProcLogic.Procs.ListProc;
 		// Page count is ceil(count / 4) for a non-empty list, e.g. 9 procs give (9-1)/4+1 = 3
 		// pages; an empty list still yields one null page.
-		Dictionary<string, SelfProc>[] list = new Dictionary<string, SelfProc>[(values.Count - 1) / PROC_IN_PAGE + 1];
+		Dictionary<string, SelfProc>[] pages = new Dictionary<string, SelfProc>[(procs.Count - 1) / PROC_IN_PAGE + 1];
 		int i = 0;
-		List<string> keys = new List<string>(values.Keys);
+		List<string> keys = new List<string>(procs.Keys);
 		// Longer ids come first, then equal lengths in descending string order, so numeric ids run
 		// from highest to lowest.
 		keys.Sort((string x, string y) => { return x.Length > y.Length ? -1 : x.Length < y.Length ? 1 : y.CompareTo(x);});
 		foreach(string procId in keys) {
 			int page = i / PROC_IN_PAGE;
-			if(list[page] == null) {
-				list[page] = new Dictionary<string, SelfProc>();
+			if(pages[page] == null) {
+				pages[page] = new Dictionary<string, SelfProc>();
 			}
 			// Keys inside a page are the running slot numbers "01", "02", ..., not proc ids;
 			// ProcPage keys its own list by proc id instead.
-			list[page].Add((i + 1).ToString("D2"), values[procId]);
+			pages[page].Add((i + 1).ToString("D2"), procs[procId]);
 			i++;
 		}
 		// Processors exist only after the async load, so m_Dict stays empty until
 		// OnProcessorLoaded runs.
-		m_PageManager.SetAsync(this.OnProcessorLoaded, (object[])list);
+		m_PageManager.SetAsync(this.OnProcessorLoaded, pages);
 	}
 	private void SetFoods() {
 		// Took foods still flying are destroyed here because their tween end callback will no
@@ -255,8 +255,7 @@ public class ProcController : SSController {
 				m_ButtonMake.SetActive(true);
 				m_ProcMake = (ProcMakeController)ctrl;
 				
-				string procId = proc.Id;
-				m_MatList.ShowRequires(procId);
+				m_MatList.ShowRequires(proc.Id);
 			},
 			delegate(SSController ctrl) {
 				m_ButtonMake.SetActive(false);
