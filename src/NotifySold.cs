@@ -51,9 +51,7 @@ public class NotifySoldController : SSController
         NotifySoldMessage message = (NotifySoldMessage)popData.Data;
         m_Gold = message.Gold;
 
-        string text = string.Format(message.Text, m_Gold);
-
-        m_Label.text = text;
+        m_Label.text = string.Format(message.Text, m_Gold);
     }
 
     public override void OnSetAdding(object data)
@@ -63,9 +61,7 @@ public class NotifySoldController : SSController
         NotifySoldMessage message = (NotifySoldMessage)popData.Data;
         m_Gold += message.Gold;
 
-        string text = string.Format(message.Text, m_Gold);
-
-        m_Label.text = text;
+        m_Label.text = string.Format(message.Text, m_Gold);
     }
 #endregion
 	
