@@ -14,13 +14,13 @@ public class PageFlickManager : PageIndexManager
         
         // A move to the left since the last position means the swipe advances to higher page
         // indices.
-        int swipeD = (curPosition.x < mLastLocalPos.x) ? 1 : -1;
-        int nextPage = CurrentPage + swipeD * level;
+        int direction = (curPosition.x < mLastLocalPos.x) ? 1 : -1;
+        int nextPage = CurrentPage + direction * level;
         
         int nearPage = GetNearPage();
         // Never lands behind the nearest page in the swipe direction, so a weak flick still
         // reaches the page already mostly in view.
-        if (swipeD > 0)
+        if (direction > 0)
         {
             if (nextPage < nearPage) nextPage = nearPage;
         }
