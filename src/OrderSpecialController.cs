@@ -48,26 +48,25 @@ public class OrderSpecialController : SSController
         }
         m_List.Clear();
 
-        var pData = OrderSpecial.GetById(SelfOrderLogic.Orders.OrderSpecial.Id);
+        var orderData = OrderSpecial.GetById(SelfOrderLogic.Orders.OrderSpecial.Id);
         var selfData = SelfOrderLogic.Orders.OrderSpecial;
-        var remainTime = selfData.RemainTime;
-        SetLabelTime(remainTime);
+        SetLabelTime(selfData.RemainTime);
 
-        var count = pData.FoodId.Count;
+        var count = orderData.FoodId.Count;
 
         // FoodId and FoodQuantity are read by the same index as parallel lists, so FoodQuantity
         // needs at least as many entries as FoodId.
         for (var i = 0; i < count; i++)
         {
-            var foodId = pData.FoodId[i];
+            var foodId = orderData.FoodId[i];
             var current = SelfTruckLogic.FoodQuantity(foodId);
-            var require = pData.FoodQuantity[i];
+            var require = orderData.FoodQuantity[i];
             CreateItem(foodId, require, current);
         }
 
         m_Grid.Reposition();
 
-        m_LabelGet.text = pData.Price.ToString() + Localization.instance.Get("G GET");
+        m_LabelGet.text = orderData.Price.ToString() + Localization.instance.Get("G GET");
 
         // Subscribes on every opening and unsubscribes in OnDisable, so each opening holds one
         // subscription only if closing disables this object.
