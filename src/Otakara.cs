@@ -33,7 +33,7 @@ public class Otakara : MonoBehaviour {
         m_List.Clear();
         
         //Set reward text
-        var isComplete = PlayerPrefs.GetInt("complete_otakara" + otakaraData.Id, 0);
+        var isComplete = PlayerPrefs.GetInt(Global.Key.COMPLETE_OTAKARA + otakaraData.Id, 0);
         if (isComplete == 0)
         {
             lblReward.text = otakaraData.GemGet.ToString();
@@ -61,7 +61,7 @@ public class Otakara : MonoBehaviour {
             {
                 // Remain can go negative when the player holds more than required; any value of
                 // zero or below counts as met.
-                var remain = otakaraData.Quantities[index] - PlayerPrefs.GetInt("count_material" + matData.Id, 0);
+                var remain = otakaraData.Quantities[index] - PlayerPrefs.GetInt(Global.Key.MATERIAL + matData.Id, 0);
 
                 if (remain > 0)
                 {
@@ -81,7 +81,7 @@ public class Otakara : MonoBehaviour {
 
             if (foodData != null)
             {
-                var remain = otakaraData.Quantities[index] - PlayerPrefs.GetInt("count_food" + foodData.Id, 0);
+                var remain = otakaraData.Quantities[index] - PlayerPrefs.GetInt(Global.Key.FOOD + foodData.Id, 0);
 
                 if (remain > 0)
                 {
@@ -183,7 +183,7 @@ public class Otakara : MonoBehaviour {
     {
         SoundManager.Instance.PlaySE("seBtn");
         
-        var isComplete = PlayerPrefs.GetInt("complete_otakara" + _otakaraData.Id, 0);
+        var isComplete = PlayerPrefs.GetInt(Global.Key.COMPLETE_OTAKARA + _otakaraData.Id, 0);
         if (isComplete == 0)
         {
             PopUp.Share(string.Format(Global.L("SHARE_OTAKARA", _otakaraData.Name)),
@@ -193,7 +193,7 @@ public class Otakara : MonoBehaviour {
             SelfCommonLogic.UpdateGem(_otakaraData.GemGet);
 
             isComplete = 1;
-            PlayerPrefs.SetInt("complete_otakara" + _otakaraData.Id, isComplete);
+            PlayerPrefs.SetInt(Global.Key.COMPLETE_OTAKARA + _otakaraData.Id, isComplete);
             PlayerPrefs.Save();
             
             //Change the reward label

@@ -349,9 +349,9 @@ public class ProcController : SSController {
 				}
 			}
 
-			int count = PlayerPrefs.GetInt("count_food" + food.FoodId, 0);
+			int count = PlayerPrefs.GetInt(Global.Key.FOOD + food.FoodId, 0);
 			count++;
-			PlayerPrefs.SetInt("count_food" + food.FoodId, count);
+			PlayerPrefs.SetInt(Global.Key.FOOD + food.FoodId, count);
 			PlayerPrefs.Save();
 		}
 	}
