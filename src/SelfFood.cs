@@ -18,14 +18,14 @@ public class SelfFood
 	{
 		get
 		{
-			return (long)this.RemainTime.Count;
+			return this.RemainTime.Count;
 		}
 	}
 
 	public void FromDict(Dictionary<string, object> dict)
 	{
-		this.Id = dict["id"].ToString();
-		this.RemainTime = dict["remain_time"].ToListInt();
+		this.Id = dict[KEY_ID].ToString();
+		this.RemainTime = dict[KEY_REMAIN_TIME].ToListInt();
 	}
 
 	public Dictionary<string, object> ToDict()
@@ -33,11 +33,11 @@ public class SelfFood
 		return new Dictionary<string, object>
 		{
 			{
-				"id",
+				KEY_ID,
 				this.Id
 			},
 			{
-				"remain_time",
+				KEY_REMAIN_TIME,
 				this.RemainTime
 			}
 		};
@@ -49,7 +49,7 @@ public class SelfFood
 	/// </summary>
 	public int FoodToGold()
 	{
-		int num = 0;
+		int soldCount = 0;
 		if (this.RemainTime.Count == 0)
 		{
 			return 0;
@@ -57,22 +57,22 @@ public class SelfFood
 		while (this.RemainTime.Count > 0 && this.RemainTime[0] == 0)
 		{
 			this.RemainTime.RemoveAt(0);
-			num++;
+			soldCount++;
 		}
-		return num;
+		return soldCount;
 	}
 
 	public int CountWaitFood()
 	{
-		int num = 0;
+		int waitCount = 0;
 		for (int i = 0; i < this.RemainTime.Count; i++)
 		{
 			if (this.RemainTime[i] == 0)
 			{
-				num++;
+				waitCount++;
 			}
 		}
-		return num;
+		return waitCount;
 	}
 
 	public bool FirstFoodToGold()
@@ -101,19 +101,19 @@ public class SelfFood
 	/// </summary>
 	public void NextSeconds(int count)
 	{
-		int count2 = this.RemainTime.Count;
-		if (count2 > 0)
+		int foodCount = this.RemainTime.Count;
+		if (foodCount > 0)
 		{
-			int num = 0;
-			for (int i = 0; i < count2; i++)
+			int timeAhead = 0;
+			for (int i = 0; i < foodCount; i++)
 			{
-				int num2 = count - num;
-				if (num2 < 0)
+				int secondsLeft = count - timeAhead;
+				if (secondsLeft < 0)
 				{
 					break;
 				}
-				num += this.RemainTime[i];
-				this.RemainTime[i] = this.RemainTime[i] - num2;
+				timeAhead += this.RemainTime[i];
+				this.RemainTime[i] = this.RemainTime[i] - secondsLeft;
 				if (this.RemainTime[i] < 0)
 				{
 					this.RemainTime[i] = 0;
@@ -124,11 +124,11 @@ public class SelfFood
 
 	public int TotalRemainTime()
 	{
-		int num = 0;
+		int total = 0;
 		for (int i = 0; i < this.RemainTime.Count; i++)
 		{
-			num += this.RemainTime[i];
+			total += this.RemainTime[i];
 		}
-		return num;
+		return total;
 	}
 }
