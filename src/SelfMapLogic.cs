@@ -119,14 +119,14 @@ public class SelfMapLogic
 		// and the rest carries to the next. Example: 100 s over remains 30, 50, 40 clears the
 		// first two and leaves 20 on the third.
 		int remain = count;
-		List<SelfMat> listReminder = new List<SelfMat>();
+		List<SelfMat> finishedMats = new List<SelfMat>();
 		foreach (SelfMat mat in m_Map.ListWaitingMat)
 		{
-			int nextIndex = mat.NextSeconds(remain);
-			remain -= nextIndex;
+			int usedSeconds = mat.NextSeconds(remain);
+			remain -= usedSeconds;
 			if (mat.RemainTime == 0)
 			{
-				listReminder.Add(mat);
+				finishedMats.Add(mat);
 			}
 			if (remain <= 0)
 			{
@@ -136,12 +136,11 @@ public class SelfMapLogic
 
 		// Ids are decided only on completion, using the telescope level and moving state at that
 		// moment; "-1" placeholders never reach ListMat.
-		foreach (SelfMat item in listReminder)
+		foreach (SelfMat item in finishedMats)
 		{
 			m_Map.ListWaitingMat.Remove(item);
-			bool isFever = isMoving;
 			// This adds straight to ListMat without the capacity check that AddMat does.
-			item.Id = RandomMatId(teleData, isFever);
+			item.Id = RandomMatId(teleData, isMoving);
 			m_Map.ListMat.AddValue(item.Id, 1);
 			if (onMaterialGet != null)
 			{
@@ -149,9 +148,9 @@ public class SelfMapLogic
 			}
 		}
 
-		if (listReminder.Count > 0 && m_Map.ListWaitingMat.Count == 0)
+		if (finishedMats.Count > 0 && m_Map.ListWaitingMat.Count == 0)
 		{
-			listReminder.Clear();
+			finishedMats.Clear();
 
 			if (onMaterialGetFinish != null)
 			{
@@ -260,8 +259,7 @@ public class SelfMapLogic
 				time -= timePoints[i - 1];
 			}
 			// start with undefined mat
-			string id = "-1";
-			m_Map.ListWaitingMat.Add(new SelfMat(id, time));
+			m_Map.ListWaitingMat.Add(new SelfMat("-1", time));
 		}
 	}
 
@@ -332,9 +330,8 @@ public class SelfMapLogic
 	{
 		// Checks the total across all materials against the bag capacity, not the per-material
 		// count.
-		int totalQuantity = TotalQuantity();
-		int newTotalQuatity = totalQuantity + quantity;
-		if (newTotalQuatity > m_Map.Capacity)
+		int newTotalQuantity = TotalQuantity() + quantity;
+		if (newTotalQuantity > m_Map.Capacity)
 		{
 			return DataError.BAG_FULL;
 		}
@@ -499,7 +496,7 @@ public class SelfMapLogic
 		m_Map.CurrentFever = m_Map.CurrentFever + km;
 		m_Map.TotalKm = m_Map.TotalKm + km;
 
-		SelfNoteLogic.SetAchi("Distance", (long)(int)m_Map.TotalKm);
+		SelfNoteLogic.SetAchi("Distance", (int)m_Map.TotalKm);
 
 		if (m_Map.CurrentFever >= Default.DEFAULT_MAX_FEVER)
 		{
@@ -595,8 +592,7 @@ public class SelfMapLogic
 			return error;
 		}
 
-		bool isMoving = SelfMoveLogic.IsMovingNow();
-		Next(remainSecond, isMoving);
+		Next(remainSecond, SelfMoveLogic.IsMovingNow());
 		GameManager.Instance.Save();
 
 		return DataError.NO_ERROR;
@@ -617,11 +613,10 @@ public class SelfMapLogic
 			return DataError.INSTANT_BUT_NOT_COLLECTING;
 		}
 
-		float gemPerMinute = Instant.GEM_INSTANT_FULL_BAG;
 		// Rounds seconds up to whole minutes and charges the first minute as 1 gem. Example: 125 s
 		// is 3 minutes, costing rate * 2 + 1.
 		int totalRemainMinute = (totalRemainSecond - 1) / 60 + 1;
-		totalGem = (int)(gemPerMinute * (totalRemainMinute - 1)) + 1;
+		totalGem = (int)(Instant.GEM_INSTANT_FULL_BAG * (totalRemainMinute - 1)) + 1;
 
 		return DataError.NO_ERROR;
 	}
@@ -733,8 +728,8 @@ public class SelfMapLogic
 
 	public static int CurrentNekoSpeed()
 	{
-		NekoMapData apData = NekoMap.GetDataByLevel(Map.NekoLevel);
-		return Mathf.RoundToInt((apData.MatFindTimeDown + 0.01f) * 100);
+		NekoMapData nekoData = NekoMap.GetDataByLevel(Map.NekoLevel);
+		return Mathf.RoundToInt((nekoData.MatFindTimeDown + 0.01f) * 100);
 	}
 
 	private static void GetProbability(out float nekoP, out float moveP)
