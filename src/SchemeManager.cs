@@ -93,8 +93,7 @@ public class SchemeManager : MonoBehaviour
             appName = new StringBuilder(_parameterFragment);
             if (!string.IsNullOrEmpty(appName.ToString()))
             {
-                var strSource = appName.ToString();
-                HandleBonus(strSource, bonusType.ToString(), bonus, appName.ToString(), true);
+                HandleBonus(appName.ToString(), bonusType.ToString(), bonus, appName.ToString(), true);
             }
         }
     }
@@ -164,12 +163,10 @@ public class SchemeManager : MonoBehaviour
 
         if (bonusType == SchemeManager.BONUS_TYPE_EVERYDAY)
         {
-            var getBonus = PlayerPrefs.GetInt(bonusType + sourceAppBundleId, -1);
-            if (DateTime.Now.DayOfYear != getBonus)
+            var lastBonusDay = PlayerPrefs.GetInt(bonusType + sourceAppBundleId, -1);
+            if (DateTime.Now.DayOfYear != lastBonusDay)
             {
-                var bonusTextFromApp = BONUS_TEXT;
-
-                PopUp.Notify(string.Format(bonusTextFromApp, bonusNumber), "img-note-jem-get");
+                PopUp.Notify(string.Format(BONUS_TEXT, bonusNumber), "img-note-jem-get");
 
                 SelfCommonLogic.UpdateGem(bonusNumber);
                 SelfCommonLogic.Save();
@@ -187,12 +184,10 @@ public class SchemeManager : MonoBehaviour
         }
         else if (bonusType == SchemeManager.BONUS_TYPE_ONE_TIME)
         {
-            var getBonus = PlayerPrefs.GetInt(bonusType + sourceAppBundleId, -1);
-            if (getBonus == -1)
+            var lastBonusDay = PlayerPrefs.GetInt(bonusType + sourceAppBundleId, -1);
+            if (lastBonusDay == -1)
             {
-                var bonusTextFromApp = BONUS_TEXT;
-
-                PopUp.Notify(string.Format(bonusTextFromApp, bonusNumber), "img-note-jem-get");
+                PopUp.Notify(string.Format(BONUS_TEXT, bonusNumber), "img-note-jem-get");
 
                 SelfCommonLogic.UpdateGem(bonusNumber);
                 SelfCommonLogic.Save();
@@ -225,9 +220,7 @@ public class SchemeManager : MonoBehaviour
             }
             else
             {
-                var bonusTextFromApp = BONUS_TEXT;
-
-                PopUp.Notify(string.Format(bonusTextFromApp, bonusNumber), "img-note-jem-get");
+                PopUp.Notify(string.Format(BONUS_TEXT, bonusNumber), "img-note-jem-get");
 
                 SelfCommonLogic.UpdateGem(bonusNumber);
                 SelfCommonLogic.Save();
