@@ -79,9 +79,9 @@ public class ProcMatList : MonoBehaviour {
 		bool isNewbie = false;
 		RecipeData recipe = Recipe.GetById(recipeId);
 		// MatId and MatQuantity are parallel lists and must have the same length.
-		int quantity = recipe.MatId.Count;
+		int matCount = recipe.MatId.Count;
 		int newbieQuantity = 0;
-		for(int i = 0; i < quantity; i++) {
+		for(int i = 0; i < matCount; i++) {
 			string recipeMatId = recipe.MatId[i];
 			int recipeQuantity = recipe.MatQuantity[i];
 			if(m_Mats.ContainsKey(recipeMatId)) {

@@ -21,11 +21,11 @@ public class ProcPage : PageContent {
 		m_List.Clear();
 		
 		// pageParam is one page dictionary from ProcController.SetPage, or null for an empty page.
-		Dictionary<string, SelfProc> procss = (Dictionary<string, SelfProc>)pageParam;
-		if(procss != null) {
-			List<string> ids = new List<string>(procss.Keys);
+		Dictionary<string, SelfProc> procs = (Dictionary<string, SelfProc>)pageParam;
+		if(procs != null) {
+			List<string> ids = new List<string>(procs.Keys);
 			foreach(string id in ids) {
-				CreateProc(procss[id], id);
+				CreateProc(procs[id], id);
 			}
 		}
 		
