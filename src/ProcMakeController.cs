@@ -49,8 +49,7 @@ public class ProcMakeController : SSController {
 		m_InstantButton.SetActive (SelfProcLogic.IsProcessing (ProcId));
 	}
 	void SetInfo(){
-		string procId = ProcId;
-		RecipeData recipeData = Recipe.GetById (procId);
+		RecipeData recipeData = Recipe.GetById (ProcId);
 		FoodData foodData = Food.GetById (recipeData.FoodId);
 		m_FoodName.text = foodData.Name;
 		// The price depends on whether the truck is moving now.
