@@ -32,8 +32,7 @@ public class SSListData<T> : List<T> where T : ISData, new()
     protected List<object> GetListFromJsonFile(string fileName)
     {
         if (string.IsNullOrEmpty(fileName)) return null;
-        string path = fileName;
-        TextAsset asset = Resources.Load(path) as TextAsset;
+        TextAsset asset = Resources.Load(fileName) as TextAsset;
         if (asset == null) return null;
 
         return GetListFromJsonString(asset.text);
@@ -41,7 +40,6 @@ public class SSListData<T> : List<T> where T : ISData, new()
 
     protected List<object> GetListFromJsonString(string json)
     {
-        List<object> list = MiniJsonExtension.listFromJson(json);
-        return list;
+        return MiniJsonExtension.listFromJson(json);
     }
 }

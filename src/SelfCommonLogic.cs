@@ -59,9 +59,8 @@ public class SelfCommonLogic
     public static void TakeOneFromWaitingGold()
     {
         if (m_Common.WaitingGold.Count == 0) { return; }
-        var gold = m_Common.WaitingGold[0];
         // UpdateGold runs before removal; a negative entry that is refused is still removed.
-        UpdateGold(gold);
+        UpdateGold(m_Common.WaitingGold[0]);
         m_Common.WaitingGold.RemoveAt(0);
     }
 
@@ -72,8 +71,7 @@ public class SelfCommonLogic
     {
         while (m_Common.WaitingGold.Count != 0)
         {
-            var gold = m_Common.WaitingGold[0];
-            UpdateGold(gold);
+            UpdateGold(m_Common.WaitingGold[0]);
             m_Common.WaitingGold.RemoveAt(0);
         }
     }
