@@ -58,8 +58,8 @@ public class ProfileSettingController : SSController
 		// "inited_profile" is 0 before the first opening, 1 after it, and 2 after the first
 		// ranking response. On the first opening there is no cancel button and OK is centred at x
 		// 0.
-		var isFirstTime = PlayerPrefs.GetInt ("inited_profile", 0);
-		if (isFirstTime == 0) {
+		var profileState = PlayerPrefs.GetInt ("inited_profile", 0);
+		if (profileState == 0) {
 			PlayerPrefs.SetInt ("inited_profile", 1);
 
             input.value = string.Empty;
@@ -95,10 +95,10 @@ public class ProfileSettingController : SSController
 
 		    _currentName = data.result.self_order.name;
 
-		    var isFirstTime = PlayerPrefs.GetInt ("inited_profile", 0);
+		    var profileState = PlayerPrefs.GetInt ("inited_profile", 0);
 		    // The server name fills the field only from state 2 on. The first response just
 		    // advances the flag and leaves the field empty.
-		    if (isFirstTime > 1)
+		    if (profileState > 1)
             {
                 input.value = data.result.self_order.name;
             }

@@ -69,8 +69,8 @@ public class SelfMap
 
 		// Appends to the existing lists, so this is meant for a freshly constructed map; calling
 		// it twice would duplicate waiting materials and throw on repeated location keys.
-		List<object> listMat = (List<object>)dict[KEY_LIST_WAITING_MAT];
-		foreach (object item in listMat)
+		List<object> listWaitingMat = (List<object>)dict[KEY_LIST_WAITING_MAT];
+		foreach (object item in listWaitingMat)
 		{
 			SelfMat mat = new SelfMat();
 			mat.FromDict((Dictionary<string, object>)item);
@@ -110,12 +110,12 @@ public class SelfMap
 			dict[KEY_CURRENT_LOC] = null;
 		}
 
-		List<object> listMat = new List<object>();
+		List<object> listWaitingMat = new List<object>();
 		foreach (SelfMat item in ListWaitingMat)
 		{
-			listMat.Add(item.ToDict());
+			listWaitingMat.Add(item.ToDict());
 		}
-		dict[KEY_LIST_WAITING_MAT] = listMat;
+		dict[KEY_LIST_WAITING_MAT] = listWaitingMat;
 
 		Dictionary<string, object> dictLoc = new Dictionary<string, object>();
 		foreach (KeyValuePair<string, SelfLoc> pair in ListLoc)
