@@ -19,33 +19,23 @@ public class SelfBaseLogic
         if (finish < l)
         {
             //Next normal
-            var normalNextEnd = (c - l).TotalSeconds;
-            var second = Mathd.RoundToInt(normalNextEnd);
-            Next(second);
+            Next(Mathd.RoundToInt((c - l).TotalSeconds));
         }
         else if (l < start)
         {
             // Normal
-            var normalNextStart = (start - l).TotalSeconds;
-            var second1 = Mathd.RoundToInt(normalNextStart);
-            Next(second1);
+            Next(Mathd.RoundToInt((start - l).TotalSeconds));
             if (finish < c)
             {
                 // Moving
-                var moveNextMove = (finish - start).TotalSeconds;
-                var second2 = Mathd.RoundToInt(moveNextMove);
-                Next(second2, true);
+                Next(Mathd.RoundToInt((finish - start).TotalSeconds), true);
                 // Normal
-                var normalNextEnd = (c - finish).TotalSeconds;
-                var second3 = Mathd.RoundToInt(normalNextEnd);
-                Next(second3);
+                Next(Mathd.RoundToInt((c - finish).TotalSeconds));
             }
             else
             {
                 // Moving
-                var moveNextMove = (c - start).TotalSeconds;
-                var second2 = Mathd.RoundToInt(moveNextMove);
-                Next(second2, true);
+                Next(Mathd.RoundToInt((c - start).TotalSeconds), true);
             }
         }
         else
@@ -53,20 +43,14 @@ public class SelfBaseLogic
             if (finish < c)
             {
                 // Moving
-                var moveNextMove = (finish - l).TotalSeconds;
-                var second1 = Mathd.RoundToInt(moveNextMove);
-                Next(second1, true);
+                Next(Mathd.RoundToInt((finish - l).TotalSeconds), true);
                 // Normal
-                var normalNextEnd = (c - finish).TotalSeconds;
-                var second2 = Mathd.RoundToInt(normalNextEnd);
-                Next(second2);
+                Next(Mathd.RoundToInt((c - finish).TotalSeconds));
             }
             else
             {
                 // Moving
-                var moveNextMove = (c - l).TotalSeconds;
-                var second1 = Mathd.RoundToInt(moveNextMove);
-                Next(second1, true);
+                Next(Mathd.RoundToInt((c - l).TotalSeconds), true);
             }
         }
     }
