@@ -28,8 +28,7 @@ public class ProcMakeFood : MonoBehaviour {
 			m_Data.onDone -= OnDone;
 		}
 		m_Data = data ;
-		RecipeData r = Recipe.GetById (procId);
-		FoodId = r.FoodId;
+		FoodId = Recipe.GetById (procId).FoodId;
 		if (m_Data == null) {
 			SetDefaultTimeLabel();
 		} else {
