@@ -42,10 +42,10 @@ public class SelfShopLogic
 		// stay within 1..MAX_SLOT_ABLE.
 		m_WaitingCustomers = new int[MAX_SLOT_ABLE];
 		m_Shop = new SelfShop();
-		string @string = PlayerPrefs.GetString(KEY_SHOP_DATA);
-		if (!string.IsNullOrEmpty(@string))
+		string json = PlayerPrefs.GetString(KEY_SHOP_DATA);
+		if (!string.IsNullOrEmpty(json))
 		{
-			m_Shop.FromDict(MiniJsonExtension.dictionaryFromJson(@string));
+			m_Shop.FromDict(MiniJsonExtension.dictionaryFromJson(json));
 		}
 		// Runs after loading so a saved shop always has at least one slot per car level, even if
 		// the save had fewer.
@@ -87,15 +87,15 @@ public class SelfShopLogic
 		{
 			SelfMoveLogic.SetShopToNormal();
 		}
-		int num = 0;
-		int num2 = 0;
-		List<string> list = new List<string>();
+		int soldQuantity = 0;
+		int soldGold = 0;
+		List<string> emptiedSlots = new List<string>();
 		foreach (KeyValuePair<string, SelfFood> item in m_Shop.ListFood)
 		{
-			SelfFood value = item.Value;
-			if (value != null)
+			SelfFood selfFood = item.Value;
+			if (selfFood != null)
 			{
-				value.NextSeconds(count);
+				selfFood.NextSeconds(count);
 				if (count > 1)
 				{
 					// After a catch-up the per-slot customer counts no longer match the food, so
@@ -104,52 +104,52 @@ public class SelfShopLogic
 				}
 				// Number of ready foods that have no customer waiting yet; each one gets a new
 				// customer on a live tick.
-				int num3 = value.CountWaitFood() - GetWaitingCustomer(item.Key);
+				int newCustomers = selfFood.CountWaitFood() - GetWaitingCustomer(item.Key);
 				if (count == 1)
 				{
-					for (int i = 0; i < num3; i++)
+					for (int i = 0; i < newCustomers; i++)
 					{
 						AddWaitingCustomer(item.Key);
-						FoodData byId = Food.GetById(value.Id);
-						int num4 = Price(byId, isMoving);
+						FoodData foodData = Food.GetById(selfFood.Id);
+						int price = Price(foodData, isMoving);
 						if (onWaitCustomer != null)
 						{
-							onWaitCustomer(item.Key, value.Id, num4);
+							onWaitCustomer(item.Key, selfFood.Id, price);
 						}
 					}
 				}
-				else if (count > 1 && num3 > 0)
+				else if (count > 1 && newCustomers > 0)
 				{
 					// SellAll converts every food in the slot, otherwise only the ones already
 					// waiting.
-					int num5 = (!isSellAll) ? value.FoodToGold() : value.AllFoodToGold();
-					FoodData byId2 = Food.GetById(value.Id);
+					int quantity = (!isSellAll) ? selfFood.FoodToGold() : selfFood.AllFoodToGold();
+					FoodData foodData = Food.GetById(selfFood.Id);
 					// Example: 3 foods sold at a unit price of 12 add 36 gold.
-					int num6 = num5 * Price(byId2, isMoving);
-					m_Shop.WaitingGold += num6;
-					OnSoldFood(item.Key, value.Id, num5, num6);
-					num += num5;
-					num2 += num6;
-					if (value.Quantity == 0)
+					int gold = quantity * Price(foodData, isMoving);
+					m_Shop.WaitingGold += gold;
+					OnSoldFood(item.Key, selfFood.Id, quantity, gold);
+					soldQuantity += quantity;
+					soldGold += gold;
+					if (selfFood.Quantity == 0)
 					{
 						// Emptied slots are collected here and cleared after the loop, because
 						// assigning into ListFood while enumerating it would break the foreach.
-						list.Add(item.Key);
+						emptiedSlots.Add(item.Key);
 					}
 				}
 			}
 		}
-		foreach (string item2 in list)
+		foreach (string slotId in emptiedSlots)
 		{
-			m_Shop.ListFood[item2] = null;
+			m_Shop.ListFood[slotId] = null;
 		}
-		if (list.Count != 0 && IsNothingSell() && onSoldOut != null)
+		if (emptiedSlots.Count != 0 && IsNothingSell() && onSoldOut != null)
 		{
 			onSoldOut();
 		}
-		if (num > 0 && count > 1 && onSoldFoodNotify != null)
+		if (soldQuantity > 0 && count > 1 && onSoldFoodNotify != null)
 		{
-			onSoldFoodNotify(num, num2);
+			onSoldFoodNotify(soldQuantity, soldGold);
 		}
 	}
 
@@ -189,14 +189,14 @@ public class SelfShopLogic
 		{
 			return DataError.CAR_MAX_ALREADY;
 		}
-		StoreCarData dataByLevel = StoreCar.GetDataByLevel(m_Shop.CarLevel + 1);
-		if (SelfMapLogic.Map.BagLevel < dataByLevel.RequireLevelBag || SelfMapLogic.Map.TelescopeLevel < dataByLevel.RequireLevelTelescope || SelfProcLogic.Procs.ProcLevel < dataByLevel.RequireLevelProcessor)
+		StoreCarData nextCarData = StoreCar.GetDataByLevel(m_Shop.CarLevel + 1);
+		if (SelfMapLogic.Map.BagLevel < nextCarData.RequireLevelBag || SelfMapLogic.Map.TelescopeLevel < nextCarData.RequireLevelTelescope || SelfProcLogic.Procs.ProcLevel < nextCarData.RequireLevelProcessor)
 		{
 			return DataError.CAR_REQUIRE_NOT_MATCH;
 		}
 		// Gold is charged only after the level and requirement checks pass; CarLevel rises only if
 		// the charge succeeds.
-		DataError dataError = SelfCommonLogic.UpdateGold(-1 * dataByLevel.Gold);
+		DataError dataError = SelfCommonLogic.UpdateGold(-1 * nextCarData.Gold);
 		if (dataError == DataError.NO_ERROR)
 		{
 			m_Shop.CarLevel++;
@@ -241,33 +241,32 @@ public class SelfShopLogic
 	/// </summary>
 	public static int Price(FoodData foodData, bool isMoving)
 	{
-		StoreCarData dataByLevel = StoreCar.GetDataByLevel(m_Shop.CarLevel);
-		float num = 0f;
+		StoreCarData carData = StoreCar.GetDataByLevel(m_Shop.CarLevel);
+		float movePriceUp = 0f;
 		if (isMoving)
 		{
-			MoveData moveData = SelfMoveLogic.GetMoveData();
-			num = moveData.FoodPriceUp;
+			movePriceUp = SelfMoveLogic.GetMoveData().FoodPriceUp;
 		}
-		return Mathf.RoundToInt((float)foodData.PriceSell + (float)foodData.PriceSell * dataByLevel.ShopPriceUp + (float)foodData.PriceSell * num);
+		return Mathf.RoundToInt(foodData.PriceSell + foodData.PriceSell * carData.ShopPriceUp + foodData.PriceSell * movePriceUp);
 	}
 
 	public static int SellAllCost()
 	{
-		float num = 0f;
+		float gemCost = 0f;
 		foreach (KeyValuePair<string, SelfFood> item in m_Shop.ListFood)
 		{
 			if (item.Value != null)
 			{
 				// Gem cost grows with each food's longest sell time in minutes times its quantity.
-				num += (float)Food.GetById(item.Value.Id).TimeSellTo / 60f * (float)item.Value.Quantity * Instant.GEM_INSTANT_SELL_FOOD;
+				gemCost += Food.GetById(item.Value.Id).TimeSellTo / 60f * item.Value.Quantity * Instant.GEM_INSTANT_SELL_FOOD;
 			}
 		}
 		// Has a minimum of 1 gem, even when nothing is in the slots.
-		if (num < 1f)
+		if (gemCost < 1f)
 		{
-			num = 1f;
+			gemCost = 1f;
 		}
-		return Mathf.RoundToInt(num);
+		return Mathf.RoundToInt(gemCost);
 	}
 
 	public static void SellAllNow()
@@ -292,8 +291,7 @@ public class SelfShopLogic
 		{
 			return DataError.FOOD_BE_CHANGED;
 		}
-		bool flag = selfFood.FirstFoodToGold();
-		if (!flag)
+		if (!selfFood.FirstFoodToGold())
 		{
 			return DataError.NO_WAIT_FOOD;
 		}
@@ -321,7 +319,7 @@ public class SelfShopLogic
 		SelfTruckLogic.AddFoodSoldTotal(foodId, quantity);
 		Shop.TotalGold += gold;
 		SSSendScore.Instance.UpdateScore(Shop.TotalGold);
-		SelfNoteLogic.SetAchi("TotalGold", Shop.TotalGold);
+		SelfNoteLogic.SetAchi(SelfNoteLogic.ACHI_TOTAL_GOLD, Shop.TotalGold);
 		if (onSoldFood != null)
 		{
 			onSoldFood(slotId, foodId, quantity);
@@ -334,17 +332,17 @@ public class SelfShopLogic
 	/// </summary>
 	public static DataError TakeGold(int gold)
 	{
-		int num = gold;
+		int taken = gold;
 		if (m_Shop.WaitingGold < gold)
 		{
-			num = m_Shop.WaitingGold;
+			taken = m_Shop.WaitingGold;
 		}
-		if (num == 0)
+		if (taken == 0)
 		{
 			return DataError.NO_GOLD;
 		}
-		m_Shop.WaitingGold -= num;
-		SelfCommonLogic.AddToWaitingGold(num);
+		m_Shop.WaitingGold -= taken;
+		SelfCommonLogic.AddToWaitingGold(taken);
 		return DataError.NO_ERROR;
 	}
 
@@ -371,33 +369,33 @@ public class SelfShopLogic
 	{
 		// Checked before the slot is filled, so onStartSell fires only when the shop goes from
 		// empty to selling.
-		bool flag = IsNothingSell();
+		bool wasNothingSell = IsNothingSell();
 		if (m_Shop.ListFood[slotId] != null)
 		{
 			// Food already in the slot goes back to the truck first, even if the new food later
 			// turns out to be missing.
 			GetBack(slotId);
 		}
-		long num = SelfTruckLogic.FoodQuantity(foodId);
-		if (num == 0)
+		long owned = SelfTruckLogic.FoodQuantity(foodId);
+		if (owned == 0)
 		{
 			return DataError.HAS_NOT_FOOD;
 		}
 		// Moves min(owned, MaxQuantity) portions into the slot; each portion gets its own random
 		// sell time.
-		long num2 = (num < m_Shop.MaxQuantity) ? num : m_Shop.MaxQuantity;
+		long quantity = (owned < m_Shop.MaxQuantity) ? owned : m_Shop.MaxQuantity;
 		SelfFood selfFood = new SelfFood();
 		selfFood.Id = foodId;
-		FoodData byId = Food.GetById(foodId);
-		for (int i = 0; i < num2; i++)
+		FoodData foodData = Food.GetById(foodId);
+		for (int i = 0; i < quantity; i++)
 		{
-			int sellTime = GetSellTime(byId);
+			int sellTime = GetSellTime(foodData);
 			selfFood.RemainTime.Add(sellTime);
 		}
-		SelfTruckLogic.RemoveFood(foodId, (int)num2);
+		SelfTruckLogic.RemoveFood(foodId, (int)quantity);
 		m_Shop.ListFood[slotId] = selfFood;
 		ResetWaitingCustomer(slotId);
-		if (flag && onStartSell != null)
+		if (wasNothingSell && onStartSell != null)
 		{
 			onStartSell();
 		}
@@ -413,16 +411,16 @@ public class SelfShopLogic
 		}
 		// Helper and move reductions lower the time factor, which is never allowed below 0.1.
 		// Example: nekoP 0.5 and moveP 0.3 give 0.2.
-		float num = 1f - nekoP - moveP;
-		if (num < 0.1f)
+		float timeRate = 1f - nekoP - moveP;
+		if (timeRate < 0.1f)
 		{
-			num = 0.1f;
+			timeRate = 0.1f;
 		}
-		int a = Mathf.RoundToInt((float)food.TimeSellFrom * num);
+		int minTime = Mathf.RoundToInt(food.TimeSellFrom * timeRate);
 		// Random.Range with ints excludes the upper bound, so TimeSellTo + 1 makes TimeSellTo
 		// itself reachable before scaling.
-		int num2 = Mathf.RoundToInt((float)(food.TimeSellTo + 1) * num);
-		return UnityEngine.Random.Range(a, num2);
+		int maxTime = Mathf.RoundToInt((food.TimeSellTo + 1) * timeRate);
+		return UnityEngine.Random.Range(minTime, maxTime);
 	}
 
 	public static DataError GetBack(string slotId)
@@ -460,30 +458,27 @@ public class SelfShopLogic
 
 	public static CustomerData GetRandomCustomerIdByFood(string foodId)
 	{
-		List<CustomerData> dataByFoodId = Customer.GetDataByFoodId(foodId);
-		return SSMath.RandomOfList(dataByFoodId);
+		return SSMath.RandomOfList(Customer.GetDataByFoodId(foodId));
 	}
 
 	public static string GetRandomCustomerFeverByCountryId(string countryId, string moveType = "Fever")
 	{
-		if (moveType == "Fever")
+		if (moveType == MoveType.Fever)
 		{
-			CountryData dataById = Country.GetDataById(countryId);
-			return SSMath.RandomOfList(dataById.FeverCustomerId);
+			return SSMath.RandomOfList(Country.GetDataById(countryId).FeverCustomerId);
 		}
-		if (moveType == "FeverSpecial")
+		if (moveType == MoveType.FeverSpecial)
 		{
-			CountrySpecialData dataById2 = CountrySpecial.GetDataById(countryId);
-			return SSMath.RandomOfList(dataById2.FeverCustomerId);
+			return SSMath.RandomOfList(CountrySpecial.GetDataById(countryId).FeverCustomerId);
 		}
 		return null;
 	}
 
 	public static int CurrentNekoSpeed()
 	{
-		NekoShopData dataByLevel = NekoShop.GetDataByLevel(Shop.NekoLevel);
+		NekoShopData nekoData = NekoShop.GetDataByLevel(Shop.NekoLevel);
 		// Shown as a percentage. The added 0.01 is kept as written. Example: 0.25 displays as 26.
-		return Mathf.RoundToInt((dataByLevel.FoodSellTimeDown + 0.01f) * 100f);
+		return Mathf.RoundToInt((nekoData.FoodSellTimeDown + 0.01f) * 100f);
 	}
 
 	/// <summary>
@@ -491,32 +486,32 @@ public class SelfShopLogic
 	/// </summary>
 	public static int TotalRemainTime()
 	{
-		int num = 0;
+		int maxRemainTime = 0;
 		foreach (KeyValuePair<string, SelfFood> item in Shop.ListFood)
 		{
 			if (item.Value != null)
 			{
-				int num2 = item.Value.TotalRemainTime();
-				if (num2 > num)
+				int remainTime = item.Value.TotalRemainTime();
+				if (remainTime > maxRemainTime)
 				{
-					num = num2;
+					maxRemainTime = remainTime;
 				}
 			}
 		}
-		return num;
+		return maxRemainTime;
 	}
 
 	private static void GetProbability(out float nekoP, out float moveP)
 	{
-		NekoShopData dataByLevel = NekoShop.GetDataByLevel(m_Shop.NekoLevel);
-		float num = 0f;
+		NekoShopData nekoData = NekoShop.GetDataByLevel(m_Shop.NekoLevel);
+		float moveSellTimeDown = 0f;
 		MoveData moveData = SelfMoveLogic.GetMoveData();
 		if (moveData != null)
 		{
-			num = moveData.FoodSellTimeDown;
+			moveSellTimeDown = moveData.FoodSellTimeDown;
 		}
-		nekoP = dataByLevel.FoodSellTimeDown;
-		moveP = num;
+		nekoP = nekoData.FoodSellTimeDown;
+		moveP = moveSellTimeDown;
 	}
 
 	public static void ChangeAllRemainTimeNekoLevelUp()
@@ -552,6 +547,6 @@ public class SelfShopLogic
 
 	public static void Save()
 	{
-		PlayerPrefs.SetString("shop_data", Json.Serialize(m_Shop.ToDict()));
+		PlayerPrefs.SetString(KEY_SHOP_DATA, Json.Serialize(m_Shop.ToDict()));
 	}
 }
