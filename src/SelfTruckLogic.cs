@@ -24,10 +24,10 @@ public class SelfTruckLogic
 	static SelfTruckLogic()
 	{
 		m_Truck = new SelfTruck();
-		string @string = PlayerPrefs.GetString("truck_data");
-		if (!string.IsNullOrEmpty(@string))
+		string json = PlayerPrefs.GetString(KEY_TRUCK_DATA);
+		if (!string.IsNullOrEmpty(json))
 		{
-			m_Truck.FromDict(MiniJsonExtension.dictionaryFromJson(@string));
+			m_Truck.FromDict(MiniJsonExtension.dictionaryFromJson(json));
 		}
 	}
 
@@ -82,22 +82,22 @@ public class SelfTruckLogic
 
 	public static long TotalMatQuantity()
 	{
-		long num = 0L;
+		long total = 0L;
 		foreach (KeyValuePair<string, long> item in m_Truck.ListMat)
 		{
-			num += item.Value;
+			total += item.Value;
 		}
-		return num;
+		return total;
 	}
 
 	public static long TotalFoodQuantity()
 	{
-		long num = 0L;
+		long total = 0L;
 		foreach (KeyValuePair<string, long> item in m_Truck.ListFood)
 		{
-			num += item.Value;
+			total += item.Value;
 		}
-		return num;
+		return total;
 	}
 
 	public static void AddMatTotal(string matId, int quantity)
@@ -113,7 +113,7 @@ public class SelfTruckLogic
 			return;
 		}
 		NekoMapData nextLevelNekoData = SelfMapLogic.GetNextLevelNekoData();
-		bool flag = true;
+		bool isEnough = true;
 		int i = 0;
 		for (int count = nextLevelNekoData.RequireMatId.Count; i < count; i++)
 		{
@@ -121,11 +121,11 @@ public class SelfTruckLogic
 			// level-up.
 			if (m_Truck.ListMatFoundNeko.Quantity(nextLevelNekoData.RequireMatId[i]) < nextLevelNekoData.RequireMatQuantity[i])
 			{
-				flag = false;
+				isEnough = false;
 				break;
 			}
 		}
-		if (flag)
+		if (isEnough)
 		{
 			// Progress toward the next level resets after a level-up; the lifetime totals are
 			// kept.
@@ -134,7 +134,7 @@ public class SelfTruckLogic
 			// conversion compares it with the new one.
 			SelfMapLogic.ChangeAllRemainTimeNekoLevelUp();
 			SelfMapLogic.Map.NekoLevel++;
-			SelfNoteLogic.SetAchi("KuroLevel", SelfMapLogic.Map.NekoLevel);
+			SelfNoteLogic.SetAchi(SelfNoteLogic.ACHI_KURO_LEVEL, SelfMapLogic.Map.NekoLevel);
 			if (onNekoMapLevelUp != null)
 			{
 				onNekoMapLevelUp();
@@ -154,22 +154,22 @@ public class SelfTruckLogic
 			return;
 		}
 		NekoProcData nextLevelNekoData = SelfProcLogic.GetNextLevelNekoData();
-		bool flag = true;
+		bool isEnough = true;
 		int i = 0;
 		for (int count = nextLevelNekoData.RequireFoodId.Count; i < count; i++)
 		{
 			if (m_Truck.ListFoodMadeNeko.Quantity(nextLevelNekoData.RequireFoodId[i]) < nextLevelNekoData.RequireFoodQuantity[i])
 			{
-				flag = false;
+				isEnough = false;
 				break;
 			}
 		}
-		if (flag)
+		if (isEnough)
 		{
 			m_Truck.ListFoodMadeNeko.Clear();
 			SelfProcLogic.ChangeAllRemainTimeNekoLevelUp();
 			SelfProcLogic.Procs.NekoLevel++;
-			SelfNoteLogic.SetAchi("MikeLevel", SelfProcLogic.Procs.NekoLevel);
+			SelfNoteLogic.SetAchi(SelfNoteLogic.ACHI_MIKE_LEVEL, SelfProcLogic.Procs.NekoLevel);
 			if (onNekoProcLevelUp != null)
 			{
 				onNekoProcLevelUp();
@@ -186,24 +186,24 @@ public class SelfTruckLogic
 			return;
 		}
 		NekoShopData nextLevelNekoData = SelfShopLogic.GetNextLevelNekoData();
-		bool flag = true;
+		bool isEnough = true;
 		int i = 0;
 		for (int count = nextLevelNekoData.RequireFoodId.Count; i < count; i++)
 		{
 			if (m_Truck.ListFoodSoldNeko.Quantity(nextLevelNekoData.RequireFoodId[i]) < nextLevelNekoData.RequireFoodQuantity[i])
 			{
-				flag = false;
+				isEnough = false;
 				break;
 			}
 		}
-		if (flag)
+		if (isEnough)
 		{
 			// Sold counts restart for the next helper level. The shop's remaining times are
 			// rescaled before the level number rises.
 			m_Truck.ListFoodSoldNeko.Clear();
 			SelfShopLogic.ChangeAllRemainTimeNekoLevelUp();
 			SelfShopLogic.Shop.NekoLevel++;
-			SelfNoteLogic.SetAchi("MiroLevel", SelfShopLogic.Shop.NekoLevel);
+			SelfNoteLogic.SetAchi(SelfNoteLogic.ACHI_MIRO_LEVEL, SelfShopLogic.Shop.NekoLevel);
 			if (onNekoShopLevelUp != null)
 			{
 				onNekoShopLevelUp();
@@ -213,6 +213,6 @@ public class SelfTruckLogic
 
 	public static void Save()
 	{
-		PlayerPrefs.SetString("truck_data", MiniJSON.Json.Serialize(m_Truck.ToDict()));
+		PlayerPrefs.SetString(KEY_TRUCK_DATA, MiniJSON.Json.Serialize(m_Truck.ToDict()));
 	}
 }
