@@ -27,10 +27,10 @@ public class SelfProcs
 	/// </summary>
 	public void FromDict(Dictionary<string, object> dict)
 	{
-		this.ProcLevel = dict["level"].ToInt();
-		this.NekoLevel = dict["neko_level"].ToInt();
-		this.ListFood = ((Dictionary<string, object>)dict["list_food"]).ToDictInt();
-		Dictionary<string, object> dictionary = (Dictionary<string, object>)dict["list_proc"];
+		this.ProcLevel = dict[KEY_LEVEL].ToInt();
+		this.NekoLevel = dict[KEY_NEKO_LEVEL].ToInt();
+		this.ListFood = ((Dictionary<string, object>)dict[KEY_LIST_FOOD]).ToDictInt();
+		Dictionary<string, object> dictionary = (Dictionary<string, object>)dict[KEY_LIST_PROC];
 		foreach (KeyValuePair<string, object> current in dictionary)
 		{
 			SelfProc selfProc = new SelfProc();
@@ -49,19 +49,19 @@ public class SelfProcs
 		return new Dictionary<string, object>
 		{
 			{
-				"level",
+				KEY_LEVEL,
 				this.ProcLevel
 			},
 			{
-				"neko_level",
+				KEY_NEKO_LEVEL,
 				this.NekoLevel
 			},
 			{
-				"list_food",
+				KEY_LIST_FOOD,
 				this.ListFood
 			},
 			{
-				"list_proc",
+				KEY_LIST_PROC,
 				dictionary
 			}
 		};

@@ -15,8 +15,8 @@ public class SelfSetting
 
 	public void FromDict(Dictionary<string, object> dict)
 	{
-		this.IsPush = dict["setting_push"].ToBool();
-		this.GotBonuses = dict["setting_bonus"].ToListString();
+		this.IsPush = dict[KEY_SETTING_PUSH].ToBool();
+		this.GotBonuses = dict[KEY_SETTING_BONUS].ToListString();
 	}
 
 	public Dictionary<string, object> ToDict()
@@ -24,11 +24,11 @@ public class SelfSetting
 		return new Dictionary<string, object>
 		{
 			{
-				"setting_push",
+				KEY_SETTING_PUSH,
 				this.IsPush
 			},
 			{
-				"setting_bonus",
+				KEY_SETTING_BONUS,
 				this.GotBonuses
 			}
 		};

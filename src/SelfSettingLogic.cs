@@ -17,10 +17,10 @@ public class SelfSettingLogic
 
 	static SelfSettingLogic()
 	{
-		string text = PlayerPrefs.GetString("setting_data");
-		if (!string.IsNullOrEmpty(text))
+		string json = PlayerPrefs.GetString(KEY_SETTING_DATA);
+		if (!string.IsNullOrEmpty(json))
 		{
-			SelfSettingLogic.m_Setting.FromDict(MiniJsonExtension.dictionaryFromJson(text));
+			SelfSettingLogic.m_Setting.FromDict(MiniJsonExtension.dictionaryFromJson(json));
 		}
 	}
 
@@ -51,8 +51,7 @@ public class SelfSettingLogic
 		{
 			return DataError.GOT_RECOMMEND_BONUS_ALREADY;
 		}
-		RecommendData dataById = Recommend.GetDataById(id);
-		SelfCommonLogic.UpdateGem(dataById.Gem);
+		SelfCommonLogic.UpdateGem(Recommend.GetDataById(id).Gem);
 		SelfSettingLogic.m_Setting.GotBonuses.Add(id);
 		GameManager.Instance.Save();
 		return DataError.NO_ERROR;
@@ -60,6 +59,6 @@ public class SelfSettingLogic
 
 	public static void Save()
 	{
-		PlayerPrefs.SetString("setting_data", MiniJSON.Json.Serialize(SelfSettingLogic.m_Setting.ToDict()));
+		PlayerPrefs.SetString(KEY_SETTING_DATA, MiniJSON.Json.Serialize(SelfSettingLogic.m_Setting.ToDict()));
 	}
 }

@@ -52,11 +52,11 @@ public class SelfShop
 
 	public void FromDict(Dictionary<string, object> dict)
 	{
-		this.CarLevel = dict["level"].ToInt();
-		this.NekoLevel = dict["neko_level"].ToInt();
-		this.WaitingGold = dict["waiting_gold"].ToInt();
-		this.TotalGold = dict["total_gold"].ToLong();
-		Dictionary<string, object> dictionary = (Dictionary<string, object>)dict["list_food"];
+		this.CarLevel = dict[KEY_LEVEL].ToInt();
+		this.NekoLevel = dict[KEY_NEKO_LEVEL].ToInt();
+		this.WaitingGold = dict[KEY_WAITING_GOLD].ToInt();
+		this.TotalGold = dict[KEY_TOTAL_GOLD].ToLong();
+		Dictionary<string, object> dictionary = (Dictionary<string, object>)dict[KEY_LIST_FOOD];
 		foreach (KeyValuePair<string, object> current in dictionary)
 		{
 			// Null entries are kept so an empty slot keeps its key through a load and save.
@@ -87,23 +87,23 @@ public class SelfShop
 		return new Dictionary<string, object>
 		{
 			{
-				"level",
+				KEY_LEVEL,
 				this.CarLevel
 			},
 			{
-				"neko_level",
+				KEY_NEKO_LEVEL,
 				this.NekoLevel
 			},
 			{
-				"waiting_gold",
+				KEY_WAITING_GOLD,
 				this.WaitingGold
 			},
 			{
-				"total_gold",
+				KEY_TOTAL_GOLD,
 				this.TotalGold
 			},
 			{
-				"list_food",
+				KEY_LIST_FOOD,
 				dictionary
 			}
 		};
