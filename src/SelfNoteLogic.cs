@@ -96,10 +96,10 @@ public class SelfNoteLogic {
 	/// Returns early when nothing changes, so listeners fire only when the flag actually changes.
 	/// </summary>
 	public static void SetMat(bool isNew) {
-		if(m_Note.ListNew[0] == isNew) {
+		if(m_Note.ListNew[INDEX_MAT] == isNew) {
 			return;
 		}
-		m_Note.ListNew[0] = isNew;
+		m_Note.ListNew[INDEX_MAT] = isNew;
 		if(isNew) {
 			if(onGetNewMat != null) {
 				onGetNewMat();
@@ -111,10 +111,10 @@ public class SelfNoteLogic {
 	}
 	
 	public static void SetFood(bool isNew) {
-		if(m_Note.ListNew[1] == isNew) {
+		if(m_Note.ListNew[INDEX_FOOD] == isNew) {
 			return;
 		}
-		m_Note.ListNew[1] = isNew;
+		m_Note.ListNew[INDEX_FOOD] = isNew;
 		if(isNew) {
 			if(onGetNewFood != null) {
 				onGetNewFood();
@@ -126,10 +126,10 @@ public class SelfNoteLogic {
 	}
 	
 	public static void SetProc(bool isNew) {
-		if(m_Note.ListNew[2] == isNew) {
+		if(m_Note.ListNew[INDEX_PROC] == isNew) {
 			return;
 		}
-		m_Note.ListNew[2] = isNew;
+		m_Note.ListNew[INDEX_PROC] = isNew;
 		if(isNew) {
 			if(onGetNewProc != null) {
 				onGetNewProc();
@@ -141,10 +141,10 @@ public class SelfNoteLogic {
 	}
 	
 	public static void SetCar(bool isNew) {
-		if(m_Note.ListNew[3] == isNew) {
+		if(m_Note.ListNew[INDEX_CAR] == isNew) {
 			return;
 		}
-		m_Note.ListNew[3] = isNew;
+		m_Note.ListNew[INDEX_CAR] = isNew;
 		if(isNew) {
 			if(onGetNewCar != null) {
 				onGetNewCar();
@@ -156,10 +156,10 @@ public class SelfNoteLogic {
 	}
 	
 	public static void SetLog(bool isNew) {
-		if(m_Note.ListNew[4] == isNew) {
+		if(m_Note.ListNew[INDEX_LOG] == isNew) {
 			return;
 		}
-		m_Note.ListNew[4] = isNew;
+		m_Note.ListNew[INDEX_LOG] = isNew;
 		if(isNew) {
 			if(onGetNewLog != null) {
 				onGetNewLog();
@@ -171,10 +171,10 @@ public class SelfNoteLogic {
 	}
 	
 	public static void SetAchi(bool isNew) {
-		if(m_Note.ListNew[5] == isNew) {
+		if(m_Note.ListNew[INDEX_ACHI] == isNew) {
 			return;
 		}
-		m_Note.ListNew[5] = isNew;
+		m_Note.ListNew[INDEX_ACHI] = isNew;
 		if(isNew) {
 			if(onGetNewAchi != null) {
 				onGetNewAchi();
