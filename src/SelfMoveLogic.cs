@@ -33,7 +33,7 @@ public class SelfMoveLogic {
 	}
 
 	public static void SetMoving() {
-		Set("Moving");
+		Set(MoveType.Moving);
 		
 		GoogleAnalyticsBridge.SendEvent(
 			Localization.instance.Get("action"), 
@@ -44,11 +44,11 @@ public class SelfMoveLogic {
 		// Every (DEFAULT_DELAY_TO_FEVER_SPECIAL + 1)th trip is the special one. With a delay of 3
 		// and FeverCount 3, (3+1) % 4 == 0, so that trip goes special. A count of 0 never does.
 		if(Moving.FeverCount != 0 && ((Moving.FeverCount + 1) % (Default.DEFAULT_DELAY_TO_FEVER_SPECIAL + 1)) == 0) {
-			Set("FeverSpecial");
+			Set(MoveType.FeverSpecial);
 			RandomCountrySpecial();
 		}
 		else {
-			Set("Fever");
+			Set(MoveType.Fever);
 			RandomCountry();
 		}
 		
@@ -182,7 +182,7 @@ public class SelfMoveLogic {
 	}
 	
 	public static void SetMovingToNormal() {
-		Moving.Type = "Normal";
+		Moving.Type = MoveType.Normal;
 	}
 
 	public static bool IsFeverNow() {
@@ -190,15 +190,15 @@ public class SelfMoveLogic {
 	}
 
 	public static bool IsFeverNormal() {
-		return Moving.Type == "Fever";
+		return Moving.Type == MoveType.Fever;
 	}
 
 	public static bool IsFeverSpecial() {
-		return Moving.Type == "FeverSpecial";
+		return Moving.Type == MoveType.FeverSpecial;
 	}
 	
 	public static bool IsFeverType() {
-		return Moving.Type == "Fever" || Moving.Type == "FeverSpecial";
+		return Moving.Type == MoveType.Fever || Moving.Type == MoveType.FeverSpecial;
 	}
 
 	public static void Save() {

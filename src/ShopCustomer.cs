@@ -71,12 +71,12 @@ public class ShopCustomer : MonoBehaviour
 		if( SelfMoveLogic.IsMovingNow() ) {
 
             string countryId = SelfMoveLogic.Moving.CurrentCountryId;
-            if (SelfMoveLogic.Moving.Type == "Fever") {
+            if (SelfMoveLogic.Moving.Type == MoveType.Fever) {
                 // While travelling in a fever mode the customer comes from that country's fever
                 // pool.
-                id = SelfShopLogic.GetRandomCustomerFeverByCountryId(countryId, "Fever");
-            } else if (SelfMoveLogic.Moving.Type == "FeverSpecial") {
-                id = SelfShopLogic.GetRandomCustomerFeverByCountryId(countryId, "FeverSpecial");
+                id = SelfShopLogic.GetRandomCustomerFeverByCountryId(countryId, MoveType.Fever);
+            } else if (SelfMoveLogic.Moving.Type == MoveType.FeverSpecial) {
+                id = SelfShopLogic.GetRandomCustomerFeverByCountryId(countryId, MoveType.FeverSpecial);
 			} else {
 				isCustomerNormal = true;
 			}
@@ -102,7 +102,7 @@ public class ShopCustomer : MonoBehaviour
 
 		float businessManAppearRate = BUSINESS_MAN_RATE;
 		// Moving is read here even when not travelling.
-		if( SelfMoveLogic.Moving.Type == "Fever" || SelfMoveLogic.Moving.Type == "FeverSpecial" ) {
+		if( SelfMoveLogic.Moving.Type == MoveType.Fever || SelfMoveLogic.Moving.Type == MoveType.FeverSpecial ) {
 			businessManAppearRate = BUSINESS_MAN_FEVER_RATE;
 		}
 
