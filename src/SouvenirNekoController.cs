@@ -22,12 +22,12 @@ public class SouvenirNekoController : MonoBehaviour {
 	}
 
 	void SetPage(){
-		var o = CollectionNeko.GetAll ();
+		var nekos = CollectionNeko.GetAll ();
 		// Rounds up: 25 souvenirs give 24 / 12 + 1 = 3 pages. An empty list still gives one null
 		// page, since -1 / 12 truncates to 0.
-		var pages = new List<CollectionNekoData>[(o.Count - 1) / SOUVENIR_IN_PAGE + 1];
+		var pages = new List<CollectionNekoData>[(nekos.Count - 1) / SOUVENIR_IN_PAGE + 1];
 		int counter = 0;
-		foreach (var d in o) {
+		foreach (var d in nekos) {
 			int page = counter / SOUVENIR_IN_PAGE;
 			if (pages [page] == null) {
 				pages [page] = new List<CollectionNekoData> ();

@@ -40,16 +40,16 @@ public class SouvenirPage : PageContent {
 
 	Souvenir CreateSouvenir(CollectionNekoData souvenirData){
 		// prefabを使って作成
-		var o = Instantiate(m_SouvenirPrefab) as GameObject;
-		o.name = "CollectionNeko" + souvenirData.Id.ToString("D2");
+		var go = Instantiate(m_SouvenirPrefab) as GameObject;
+		go.name = "CollectionNeko" + souvenirData.Id.ToString("D2");
 
-		var sellItem = o.GetComponent<Souvenir>();
-		sellItem.Set(souvenirData);
-		o.transform.parent = m_Container;
-		o.transform.localScale = Vector3.one ;
-		o.transform.localPosition = Vector3.zero ;
+		var souvenir = go.GetComponent<Souvenir>();
+		souvenir.Set(souvenirData);
+		go.transform.parent = m_Container;
+		go.transform.localScale = Vector3.one ;
+		go.transform.localPosition = Vector3.zero ;
 		// リストに登録
-		m_List.Add(sellItem);
-		return sellItem;
+		m_List.Add(souvenir);
+		return souvenir;
 	}
 }
