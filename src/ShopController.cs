@@ -212,14 +212,14 @@ public class ShopController : SSController {
 	private void CreateOrder(string slotId)
 	{
 		// Slot ids are 1-based; slot "1" sits at x = 0, slot "3" at x = 158.
-		int value = int.Parse(slotId) - 1;
+		int slotIndex = int.Parse(slotId) - 1;
 
 		GameObject go = Instantiate(m_OrderPrefab) as GameObject;
 		Transform t = go.transform;
 		t.parent = m_OrderContainer;
 		t.localScale = Vector3.one;
 		t.localRotation = Quaternion.identity;
-		t.localPosition = new Vector3(value * ORDER_DISTANCE, 0, 0);
+		t.localPosition = new Vector3(slotIndex * ORDER_DISTANCE, 0, 0);
 
 		ShopOrder order = go.GetComponent<ShopOrder>();
 		order.Set(slotId);

@@ -252,9 +252,9 @@ public class ShopTable : MonoBehaviour
 		int[] golds = { 1000000, 500000, 100000, 50000, 10000, 5000, 1000, 500, 100, 10, 1 };
 		for (int i = 0; i < golds.Length; i++)
 		{
-			int devide = remainder / golds[i];
+			int coinCount = remainder / golds[i];
 			int mod = remainder % golds[i];
-			for (int j = 0; j < devide; j++)
+			for (int j = 0; j < coinCount; j++)
 			{
 				CreateCoin(golds[i]);
 			}
