@@ -412,9 +412,9 @@ public class SettingController : SSController
         }
 #endif
         int i = int.Parse(item.Id);
-        string recommenditem = Localization.instance.Get("ga_recommend_" + i.ToString("D2"));
+        string gaLabel = Localization.instance.Get("ga_recommend_" + i.ToString("D2"));
 
-        GoogleAnalyticsBridge.SendEvent(Localization.instance.Get("action"), recommenditem);
+        GoogleAnalyticsBridge.SendEvent(Localization.instance.Get("action"), gaLabel);
     }
     private IEnumerator WaitAndCall(Action callback, float time)
     {
@@ -422,7 +422,7 @@ public class SettingController : SSController
         if (callback != null) callback();
     }
 
-    bool CheckInstalledApp(string packetName)
+    bool CheckInstalledApp(string packageName)
     {
         using (AndroidJavaClass up = new AndroidJavaClass("com.unity3d.player.UnityPlayer"))
         {
@@ -433,7 +433,7 @@ public class SettingController : SSController
                     AndroidJavaObject intent = null;
                     try
                     {
-                        intent = pm.Call<AndroidJavaObject>("getLaunchIntentForPackage", packetName);
+                        intent = pm.Call<AndroidJavaObject>("getLaunchIntentForPackage", packageName);
                     }
                     catch(Exception e)
                     {
