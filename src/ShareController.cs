@@ -154,10 +154,9 @@ public class ShareController : MonoBehaviour {
 
 	protected virtual void OnLineClick() {
 
-		string m = MessageLine();
 		// UTF-8 URL escaping keeps spaces and non-ASCII text intact in the query part of the LINE
 		// link.
-		string message = WWW.EscapeURL(m, System.Text.Encoding.UTF8);
+		string message = WWW.EscapeURL(MessageLine(), System.Text.Encoding.UTF8);
 
 		string url = string.Format("http://line.naver.jp/R/msg/{0}/?{1}", "text", message);
 		Application.OpenURL(url);

@@ -10,7 +10,7 @@ public class ShopAutoPoint : MonoBehaviour
         // Layout is authored for a 640x960 screen.
         float DEF_WIDTH = 640.0f;
         float DEF_HEIGHT = 960.0f;
-        float base_size = ((float)DEF_WIDTH) / ((float)DEF_HEIGHT);
+        float base_size = DEF_WIDTH / DEF_HEIGHT;
         float screen_size = (float)Screen.width / (float)Screen.height;
 
         //アイフォン4より横長の場合は、アイフォン節に収める。それより横長場合は、上下バーに収める

@@ -215,8 +215,7 @@ public class SoundManager : MonoBehaviour {
 	/// </summary>
 	bool IsMute(string key) {
 		int mute = PlayerPrefs.GetInt (key, 0);
-		bool ret = (mute == 0 ? false : true);
-		return ret;
+		return (mute == 0 ? false : true);
 	}
 
 	public bool IsMuteBGM () {
