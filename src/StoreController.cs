@@ -167,18 +167,18 @@ public class StoreController : SSController {
 	{
 		AdManager.ShowIntersAd(null);
 	}
-	private void ShowAds(Transform m_IconViewAnchor, string adName)
+	private void ShowAds(Transform iconViewAnchor, string adName)
 	{
 		float scale = 1;
 		// Converts logical UI units to real pixels, corrected by the platform screen scale.
 		scale = m_RootScale.FullRealWidth() / m_RootScale.FullLogicWidth() / ScreenTools.ScreenScale();
 
-		Vector3 anchorPosition = m_IconViewAnchor.localPosition;
+		Vector3 anchorPosition = iconViewAnchor.localPosition;
 		// The +40 shifts right of the anchor, and the half-width difference recentres from full to
 		// visible width.
 		int screenPositionX = Mathf.RoundToInt((anchorPosition.x + 40) * scale + m_RootScale.FullRealWidth() / 2 - m_RootScale.VisibleRealWidth() / 2);
 		// Negated because the ad API counts Y downward while the UI local Y grows upward.
-		int screenPositionY = Mathf.RoundToInt((m_IconViewAnchor.localPosition.y) * scale) * -1;
+		int screenPositionY = Mathf.RoundToInt((iconViewAnchor.localPosition.y) * scale) * -1;
 		AdManager.AddIconAd(screenPositionX, screenPositionY, 1.18f, adName);
 		AdManager.ShowIconAd(adName);
 	}
@@ -211,10 +211,10 @@ public class StoreController : SSController {
 			m_Bag.ButtonBuy.SetActive(true);
 			// Shows the next level, so table data is looked up at current level + 1; only reached
 			// when not at max, so that row is assumed to exist.
-			int currentNum = SelfMapLogic.Map.BagLevel + 1;
-			StoreBagData data = StoreBag.GetDataByLevel (currentNum);
+			int nextLevel = SelfMapLogic.Map.BagLevel + 1;
+			StoreBagData data = StoreBag.GetDataByLevel (nextLevel);
 			m_Bag.LabelDescription.text = StoreLabelTool.Change(data.DescriptionStore, data.Level, data.BagSize, data.Gold.ToString("N0"));
-			m_Bag.Image.spriteName = Global.StoreBagSpriteNameById (currentNum.ToString());
+			m_Bag.Image.spriteName = Global.StoreBagSpriteNameById (nextLevel.ToString());
 			m_Bag.Image.MakePixelPerfect();
 		}
 	}
@@ -228,10 +228,10 @@ public class StoreController : SSController {
 			m_Telescope.Image.gameObject.SetActive(false);
 		} else {
 			m_Telescope.ButtonBuy.SetActive(true);
-			int currentNum = SelfMapLogic.Map.TelescopeLevel + 1;
-			StoreTelescopeData data = StoreTelescope.GetDataByLevel (currentNum);
+			int nextLevel = SelfMapLogic.Map.TelescopeLevel + 1;
+			StoreTelescopeData data = StoreTelescope.GetDataByLevel (nextLevel);
 			m_Telescope.LabelDescription.text = StoreLabelTool.Change(data.DescriptionStore, data.Level, data.Gold.ToString("N0"));
-			m_Telescope.Image.spriteName = Global.StoreTelescopeSpriteNameById(currentNum.ToString());
+			m_Telescope.Image.spriteName = Global.StoreTelescopeSpriteNameById(nextLevel.ToString());
 			m_Telescope.Image.MakePixelPerfect();
 		}
 	}
@@ -245,11 +245,11 @@ public class StoreController : SSController {
 			m_Proc.Image.gameObject.SetActive(false);
 		} else {
 			m_Proc.ButtonBuy.SetActive(true);
-			int currentNum = SelfProcLogic.Procs.ProcLevel + 1;
-			StoreProcData data = StoreProc.GetDataByLevel (currentNum);
+			int nextLevel = SelfProcLogic.Procs.ProcLevel + 1;
+			StoreProcData data = StoreProc.GetDataByLevel (nextLevel);
 			ProcData procData = Proc.GetById (data.NewProcId);
 			m_Proc.LabelDescription.text = StoreLabelTool.Change(data.DescriptionStore, data.Level, procData.Name, data.Gold.ToString("N0"));
-			m_Proc.Image.spriteName = Global.StoreProcSpriteNameById (currentNum.ToString());
+			m_Proc.Image.spriteName = Global.StoreProcSpriteNameById (nextLevel.ToString());
 			m_Proc.Image.MakePixelPerfect();
 			// Processor sprites are scaled down after MakePixelPerfect; the order matters, because
 			// MakePixelPerfect would reset a size set earlier.
@@ -266,11 +266,11 @@ public class StoreController : SSController {
 			m_Car.Image.gameObject.SetActive(false);
 		} else {
 			m_Car.ButtonBuy.SetActive(true);
-			int currentNum = SelfShopLogic.Shop.CarLevel + 1;
-			StoreCarData data = StoreCar.GetDataByLevel (currentNum);
+			int nextLevel = SelfShopLogic.Shop.CarLevel + 1;
+			StoreCarData data = StoreCar.GetDataByLevel (nextLevel);
 			// The price-up factor is shown as a percentage; for example ShopPriceUp 0.5 gives 150.
 			m_Car.LabelDescription.text = StoreLabelTool.Change(data.DescriptionStore, data.Level, data.ShopSlot, (data.ShopPriceUp + 1) * 100, data.ShopMax, data.Gold.ToString("N0"));
-			m_Car.Image.spriteName = Global.StoreCarSpriteNameById (currentNum.ToString());
+			m_Car.Image.spriteName = Global.StoreCarSpriteNameById (nextLevel.ToString());
 			m_Car.Image.MakePixelPerfect();
 		}
 	}
