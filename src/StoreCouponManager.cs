@@ -71,10 +71,10 @@ public class StoreCouponManager : MonoBehaviour {
 				{
 					// Only the first match is used; objects beyond it are ignored.
 					NCMBObject obj = objList[0];
-					NCMBGeoPoint loca = (NCMBGeoPoint)obj["location"];
+					NCMBGeoPoint location = (NCMBGeoPoint)obj["location"];
 					LocationData locationData = new LocationData();
 					locationData.depart_objectId = (string)obj["depart_objectId"];
-					locationData.location = loca;
+					locationData.location = location;
 					locationData.location_name = (string)obj["location_name"];	            
 					listLocation.Add(locationData);
 					coupon.locationName = locationData.location_name;
@@ -204,8 +204,7 @@ public class StoreCouponManager : MonoBehaviour {
 	{
 		WWW www = new WWW(url);
 		yield return www;
-		Texture2D texture = www.texture;
-		callback(texture);
+		callback(www.texture);
 	}
 
 }
