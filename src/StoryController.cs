@@ -57,8 +57,7 @@ public class StoryController : SSController
 			for (int i = from; i <= m_MaxIndex; i++)
 			{
 				// Texture names are one-based: slot 0 loads story id "1".
-				Texture2D t = Resources.Load(Global.StoryTextureNameById((i + 1).ToString())) as Texture2D;
-				m_Textures[i] = t;
+				m_Textures[i] = Resources.Load(Global.StoryTextureNameById((i + 1).ToString())) as Texture2D;
 			}
 		}
 		Next();
