@@ -38,8 +38,8 @@ public class TimeManager : MonoBehaviour
 
     private void GetLastTime()
     {
-        string str = PlayerPrefs.GetString(GetLastTimeKey(), TimeNow().ToString(System.Globalization.CultureInfo.InvariantCulture));
-        m_LastTime = Convert.ToDateTime(str, System.Globalization.CultureInfo.InvariantCulture);
+        string savedTime = PlayerPrefs.GetString(GetLastTimeKey(), TimeNow().ToString(System.Globalization.CultureInfo.InvariantCulture));
+        m_LastTime = Convert.ToDateTime(savedTime, System.Globalization.CultureInfo.InvariantCulture);
     }
 
     public void SaveLastTime()
@@ -69,15 +69,15 @@ public class TimeManager : MonoBehaviour
         if (seconds > int.MaxValue) seconds = int.MaxValue;
         if (seconds >= DeltaTime())
         {
-            var numsTime = (int)(seconds / DeltaTime());
+            var count = (int)(seconds / DeltaTime());
             if (seconds / DeltaTime() > int.MaxValue)
-                numsTime = int.MaxValue;
-            var deltaSeconds = numsTime * (long)DeltaTime();
+                count = int.MaxValue;
+            var deltaSeconds = count * (long)DeltaTime();
 
             DateTime lastInput = m_LastTime;
             DateTime currentInput = AddSeconds(m_LastTime, deltaSeconds);
             OnTime(lastInput, currentInput);
-            OnTime(numsTime);
+            OnTime(count);
             m_LastTime = currentInput;
         }
     }
