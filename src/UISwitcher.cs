@@ -36,10 +36,9 @@ public class UISwitcher : MonoBehaviour
         SwitchOn();
         
         BoxCollider collider = (BoxCollider)base.collider;
-        Vector3 size = collider.size;
         // A side of exactly 1 is read as an unsized collider and is replaced by a box 1.5 times
         // the sprite size. Example: a 40 by 20 sprite gives 60 by 30.
-        if (size.x == 1f || collider.size.y == 1f)
+        if (collider.size.x == 1f || collider.size.y == 1f)
         {
             collider.size = new Vector3((int)(m_Sprite.width * 1.5f), (int)(m_Sprite.height * 1.5f), 0f);
         }
