@@ -5,10 +5,10 @@ public class WaitCollectAllFood : WaitState
 {
 	protected override IEnumerator IERun()
 	{
-		GameObject bag = GameObject.Find("Container Food");
+		GameObject container = GameObject.Find("Container Food");
 		// Points the arrow at the food container; the object must exist by name, otherwise Find
 		// returns null.
-		SSTutorialManager.Instance.ShowArrow(bag.transform, new Vector3(224f, 76f, 0f));
+		SSTutorialManager.Instance.ShowArrow(container.transform, new Vector3(224f, 76f, 0f));
 		yield return 0;
 	}
 
