@@ -107,7 +107,7 @@ public class LocalizeKey {
 		COMPLETE = "complete",
 		REMAIN = "remain",
 		LOGIN_BONUS = "login_bonus_text",
-		LOGIC_SUCCESS = "login_success_text",
+		LOGIN_SUCCESS = "login_success_text",
 		BONUS_MOVIE = "bonus_movie",
 		SPECIAL_SCOPE_NOT_AVAILABLE = "special_scope_not_available",
 		COUPON_CAN_NOT_BUY = "coupon_can_not_buy";

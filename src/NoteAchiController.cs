@@ -9,14 +9,14 @@ public class NoteAchiController : MonoBehaviour
 
 	private void OnEnable()
 	{
-        SelfNoteLogic.onTakeGetFromAchi += OnTakeGemFromAchi;
+        SelfNoteLogic.onTakeGemFromAchi += OnTakeGemFromAchi;
         SelfNoteLogic.onNotEnoughAchi += OnNotEnoughAchi;
         Set();
 	}
 
     private void OnDisable()
     {
-        SelfNoteLogic.onTakeGetFromAchi -= OnTakeGemFromAchi;
+        SelfNoteLogic.onTakeGemFromAchi -= OnTakeGemFromAchi;
         SelfNoteLogic.onNotEnoughAchi -= OnNotEnoughAchi;
     }
 

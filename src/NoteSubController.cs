@@ -86,10 +86,10 @@ public class NoteSubController<T> : SSController where T: BasicData
 			index++;
 		}
 		
-		m_PageManager.SetAsync(OnProcessorLoaded, pages);
+		m_PageManager.SetAsync(OnPagesLoaded, pages);
 	}
 	
-	private void OnProcessorLoaded()
+	private void OnPagesLoaded()
 	{
 	
 	}

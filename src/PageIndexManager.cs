@@ -34,7 +34,7 @@ public class PageIndexManager : PageManager {
     // The table and aligner are re-laid only when the page count changes, since only then are dots
     // added or removed.
     if (lastIndexCount != TotalPage) {
-      RepositioinIndexs();
+      RepositionIndexes();
 
       if (this.gameObject.activeInHierarchy) {
         // A second reposition one fixed step later lets freshly instantiated dots settle before
@@ -87,13 +87,13 @@ public class PageIndexManager : PageManager {
 
   System.Collections.IEnumerator DelayReposition() {
     yield return new WaitForFixedUpdate();
-    RepositioinIndexs();
+    RepositionIndexes();
     if (indexPanel) {
       indexPanel.Refresh();
     }
   }
 
-  void RepositioinIndexs() {
+  void RepositionIndexes() {
     if (pageIndexsTable) {
       pageIndexsTable.Reposition();
     }

@@ -35,7 +35,7 @@ public class PageManager : MonoBehaviour {
   protected float lastMouseDown;
 
   protected Vector3 mLastLocalPos;
-  protected Vector3 ogiPosition;
+  protected Vector3 originPosition;
 
   protected float uiRootScale;
 
@@ -45,7 +45,7 @@ public class PageManager : MonoBehaviour {
     contentTable.sorted = true;
 
     moveTarget = contentTable.transform;
-    ogiPosition = moveTarget.localPosition;
+    originPosition = moveTarget.localPosition;
 
     pages = new List<PageContent>();
     pageParams = new List<System.Object>();
@@ -167,7 +167,7 @@ public class PageManager : MonoBehaviour {
     curPage = 0;
     // With no pages the strip stays at the parked position set by CoSetData.
     if (curPage < TotalPage) {
-      Vector3 position = ogiPosition;
+      Vector3 position = originPosition;
       // Offsetting by the page's negative x brings that page to the original origin.
       position.x = -cachePagesTrans[curPage].localPosition.x;
       moveTarget.localPosition = position;
@@ -261,7 +261,7 @@ public class PageManager : MonoBehaviour {
   /// Clamps to 0..TotalPage-1 and returns false only when there are no pages, where the clamp gives
   /// -1.
   /// </summary>
-  private bool NomalizePageIndex(int page, out int pageOut) {
+  private bool NormalizePageIndex(int page, out int pageOut) {
     pageOut = page;
 
     if (page < 0) {
@@ -280,7 +280,7 @@ public class PageManager : MonoBehaviour {
 
   private int MoveToPage(int pageIndex, bool isInstantly) {
     int outPageIndex;
-    bool isValid = NomalizePageIndex(pageIndex, out outPageIndex);
+    bool isValid = NormalizePageIndex(pageIndex, out outPageIndex);
 
     // With no pages the strip resets and page 0 is reported.
     if (!isValid) {

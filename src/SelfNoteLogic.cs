@@ -45,7 +45,7 @@ public class SelfNoteLogic {
 	public delegate void OnNotEnoughAchiDelegate();
 	public static OnNotEnoughAchiDelegate onNotEnoughAchi;
 	public delegate void OnTakeGemFromAchiDelegate(int gem);
-	public static OnTakeGemFromAchiDelegate onTakeGetFromAchi;
+	public static OnTakeGemFromAchiDelegate onTakeGemFromAchi;
 	
 	public const int INDEX_MAT = 0;
 	public const int INDEX_FOOD = 1;
@@ -264,12 +264,12 @@ public class SelfNoteLogic {
 		if(IsEnoughAchi(tag)) {
 			// Moves to the next tier before reading Gem, so Gem[i] pays for tier i. Starting from
 			// -1, the first claim pays Gem[0].
-			int index = ++Note.ListAchievement[tag];
+			++Note.ListAchievement[tag];
 			AchievementData data = Achievement.GetDataByTag(tag);
 			int gem = data.Gem[Note.ListAchievement[tag]];
 			SelfCommonLogic.UpdateGem(gem);
-			if(onTakeGetFromAchi != null) {
-				onTakeGetFromAchi(gem);
+			if(onTakeGemFromAchi != null) {
+				onTakeGemFromAchi(gem);
 			}
 			
 			GameManager.Instance.Save();

@@ -61,18 +61,18 @@ public class SpecialPhoneController : SSController
 
         // Every call starts another ringing loop. The loops run until OnDisable stops all
         // coroutines.
-        StartCoroutine(IERengReng());
+        StartCoroutine(IERingRing());
     }
     public override void OnDisable()
     {
         StopAllCoroutines();
     }
 
-    private IEnumerator IERengReng()
+    private IEnumerator IERingRing()
     {
         // The coroutine restarts itself instead of looping, so it never ends on its own.
         SoundManager.Instance.PlaySE("se-phone"); yield return new WaitForSeconds(2.0f);
-        StartCoroutine(IERengReng());
+        StartCoroutine(IERingRing());
     }
 
     #region IBUTTON

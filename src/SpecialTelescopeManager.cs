@@ -108,7 +108,7 @@ public class SpecialTelescopeManager : MonoBehaviour
 	{
 		while (true)
 		{
-			if (NeedToChangeIem())
+			if (NeedToChangeItem())
 			{
 				ChangeCurrentSpecialTele();
 			}
@@ -180,7 +180,7 @@ public class SpecialTelescopeManager : MonoBehaviour
 		return minute.ToString("D2") + ":" + second.ToString("D2");
 	}
 
-	public bool NeedToChangeIem()
+	public bool NeedToChangeItem()
 	{
         //一時間経過。
 		if (timeFromLastSpecialTeleChange >= (3600))
