@@ -496,7 +496,7 @@ public class SelfMapLogic
 		m_Map.CurrentFever = m_Map.CurrentFever + km;
 		m_Map.TotalKm = m_Map.TotalKm + km;
 
-		SelfNoteLogic.SetAchi("Distance", (int)m_Map.TotalKm);
+		SelfNoteLogic.SetAchi(SelfNoteLogic.ACHI_DISTANCE, (int)m_Map.TotalKm);
 
 		if (m_Map.CurrentFever >= Default.DEFAULT_MAX_FEVER)
 		{

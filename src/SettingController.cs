@@ -148,10 +148,6 @@ public class SettingController : SSController
     public override void OnShow()
     {
         SetRecommendList();
-
-        float scalingRate = 1f;
-
-        Vector3 pos = m_Camera.WorldToScreenPoint(m_AdAnchor.position);
     }
     public override void OnFocusBack()
     {
@@ -323,7 +319,6 @@ public class SettingController : SSController
         m_WebView.Load();
 
         int left, top, right, bottom;
-        float scaleRate = 1.0f;
         SSWebViewTools.RealMargin(m_RootScale, m_WebViewFrame, out left, out top, out right, out bottom);
 
         m_WebView.insets = new UniWebViewEdgeInsets(top, left, bottom, right);

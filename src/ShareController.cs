@@ -199,7 +199,6 @@ public class ShareController : MonoBehaviour {
 			WWW www = new WWW(pathToImage);
 			yield return www;
 			
-			Texture2D img = www.texture;
 			byte[] imgBytes = www.bytes;
 
 			Debug.Log("Byte downloaded: " + www.bytesDownloaded);

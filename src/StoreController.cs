@@ -169,9 +169,8 @@ public class StoreController : SSController {
 	}
 	private void ShowAds(Transform iconViewAnchor, string adName)
 	{
-		float scale = 1;
 		// Converts logical UI units to real pixels, corrected by the platform screen scale.
-		scale = m_RootScale.FullRealWidth() / m_RootScale.FullLogicWidth() / ScreenTools.ScreenScale();
+		float scale = m_RootScale.FullRealWidth() / m_RootScale.FullLogicWidth() / ScreenTools.ScreenScale();
 
 		Vector3 anchorPosition = iconViewAnchor.localPosition;
 		// The +40 shifts right of the anchor, and the half-width difference recentres from full to

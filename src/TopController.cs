@@ -74,7 +74,6 @@ public class TopController : SSController
 
         int left, top, right, bottom;
         SSWebViewTools.RealMargin(m_RootScale, m_WebViewFrame, out left, out top, out right, out bottom);
-        float scale = 1.0f;
 
         // UniWebView insets take top, left, bottom, right in that order, unlike the out parameters
         // above.

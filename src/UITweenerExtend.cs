@@ -247,7 +247,7 @@ public abstract class UITweenerExtend : MonoBehaviour
 			EventDelegate.Execute(onFinished);
 
 			// Deprecated legacy functionality support
-			// Notification after the finjsished tweening operation, if firection selected accordingly
+			// Notification after the finished tweening operation, if direction selected accordingly
 			if (eventReceiver != null && !string.IsNullOrEmpty(callWhenFinished))
 			{
 				eventReceiver.SendMessage(callWhenFinished, this, SendMessageOptions.DontRequireReceiver);
@@ -582,8 +582,8 @@ public abstract class UITweenerExtend : MonoBehaviour
 				val = amp * Mathf.Pow(2,-10 * (val -= 1)) * Mathf.Sin( (val * a - s) * (2 * Mathf.PI) / p) * 0.5f + 1;
 			}
 		}else if (method == Method.Punch){
-			float amplitude = 9f;
-			float frequency = 1.5f;
+			float s = 9f;
+			float amp = 1.5f;
 
 			if(val == 0){
 
@@ -597,8 +597,8 @@ public abstract class UITweenerExtend : MonoBehaviour
 			float p = 0.3f;
 			// Asin(0) is 0, so the phase offset here is always zero, and the result decays back
 			// toward 0 rather than ending at 1.
-			amplitude = p / (Mathf.PI * 2) * Mathf.Asin (0);
-			val = frequency * Mathf.Pow(2,-10 * val) * Mathf.Sin( (val * 1 - amplitude) * (2 * Mathf.PI) / p );
+			s = p / (Mathf.PI * 2) * Mathf.Asin (0);
+			val = amp * Mathf.Pow(2,-10 * val) * Mathf.Sin( (val * 1 - s) * (2 * Mathf.PI) / p );
 		}
 
 		return val;
