@@ -13,7 +13,7 @@ public class RecommendData : ISData {
     public string Url { get; protected set; }
     public string AndroidUrl { get; protected set; }
     public string UrlScheme { get; protected set; }
-    public string AndroidPacketName { get; protected set; }
+    public string AndroidPackageName { get; protected set; }
     public int Gem { get; protected set; }
 
     public void LoadFromDict(Dictionary<string, object> dict) {
@@ -24,7 +24,7 @@ public class RecommendData : ISData {
         Url = dict["url"].ToString();
         AndroidUrl = dict["android_url"].ToString();
         UrlScheme = dict["url_scheme"].ToString();
-        AndroidPacketName = dict["android_packet_name"].ToString();
+        AndroidPackageName = dict["android_packet_name"].ToString();
         Gem = dict["gem"].ToInt();
     }
 }

@@ -391,15 +391,15 @@ public class SettingController : SSController
             Application.OpenURL(data.IosUrl);
         }
 #elif UNITY_ANDROID
-        if (!string.IsNullOrEmpty(data.AndroidPacketName))
+        if (!string.IsNullOrEmpty(data.AndroidPackageName))
         {
-            bool isInstalled = CheckInstalledApp(data.AndroidPacketName);
+            bool isInstalled = CheckInstalledApp(data.AndroidPackageName);
             if (!isInstalled){
                 Application.OpenURL(data.AndroidUrl);
             }
             else
             {
-                launchApp(data.AndroidPacketName);
+                launchApp(data.AndroidPackageName);
             }
         }
         else { 
