@@ -64,13 +64,13 @@ public class ProcMakeFoodList : MonoBehaviour {
 	}
 
 	public void CreateSlot(int slotId,string procId,SelfRecipe recipe){
-		var o = Instantiate(m_FoodPrefab) as GameObject;
-		o.name = "Food " + slotId ;
-		var foodSlot = o.GetComponent<ProcMakeFood>();
+		var go = Instantiate(m_FoodPrefab) as GameObject;
+		go.name = "Food " + slotId ;
+		var foodSlot = go.GetComponent<ProcMakeFood>();
 		foodSlot.Set(procId, recipe);
-		o.transform.parent = m_Grid.transform;
-		o.transform.localScale = Vector3.one ;
-		o.transform.localPosition = Vector3.zero ;
+		go.transform.parent = m_Grid.transform;
+		go.transform.localScale = Vector3.one ;
+		go.transform.localPosition = Vector3.zero ;
 		m_List.Add(foodSlot);
 	}
 }

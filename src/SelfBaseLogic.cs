@@ -13,44 +13,42 @@ public class SelfBaseLogic
     {
         var start = SelfMoveLogic.Moving.StartTime;
         var finish = SelfMoveLogic.Moving.FinishTime;
-        var l = last;
-        var c = cur;
         // The move ended before last, so the whole span is idle.
-        if (finish < l)
+        if (finish < last)
         {
             //Next normal
-            Next(Mathd.RoundToInt((c - l).TotalSeconds));
+            Next(Mathd.RoundToInt((cur - last).TotalSeconds));
         }
-        else if (l < start)
+        else if (last < start)
         {
             // Normal
-            Next(Mathd.RoundToInt((start - l).TotalSeconds));
-            if (finish < c)
+            Next(Mathd.RoundToInt((start - last).TotalSeconds));
+            if (finish < cur)
             {
                 // Moving
                 Next(Mathd.RoundToInt((finish - start).TotalSeconds), true);
                 // Normal
-                Next(Mathd.RoundToInt((c - finish).TotalSeconds));
+                Next(Mathd.RoundToInt((cur - finish).TotalSeconds));
             }
             else
             {
                 // Moving
-                Next(Mathd.RoundToInt((c - start).TotalSeconds), true);
+                Next(Mathd.RoundToInt((cur - start).TotalSeconds), true);
             }
         }
         else
         {
-            if (finish < c)
+            if (finish < cur)
             {
                 // Moving
-                Next(Mathd.RoundToInt((finish - l).TotalSeconds), true);
+                Next(Mathd.RoundToInt((finish - last).TotalSeconds), true);
                 // Normal
-                Next(Mathd.RoundToInt((c - finish).TotalSeconds));
+                Next(Mathd.RoundToInt((cur - finish).TotalSeconds));
             }
             else
             {
                 // Moving
-                Next(Mathd.RoundToInt((c - l).TotalSeconds), true);
+                Next(Mathd.RoundToInt((cur - last).TotalSeconds), true);
             }
         }
     }
