@@ -328,7 +328,7 @@ public class ShopTable : MonoBehaviour
 		float fallX = paths[2].x < target.x ? Random.Range(paths[2].x, target.x) : Random.Range(target.x, paths[2].x);
 		float fallY = Random.Range(m_CoinPoints[3].localPosition.y, m_CoinPoints[4].localPosition.y);
 		paths[3] = new Vector3(fallX, fallY, target.z);
-		TweenPositionPath tween = TweenPositionPath.Begin(go, 0.5f, paths, this.gameObject, "OnCoinAnimEnd", UITweenerExtend.Method.EaseOutQuad, true);
+		TweenPositionPath.Begin(go, 0.5f, paths, this.gameObject, "OnCoinAnimEnd", UITweenerExtend.Method.EaseOutQuad, true);
 
 
 	}
