@@ -339,7 +339,6 @@ public class ShopController : SSController {
 	}
 
 	int sellAllCost;
-	static ConfirmController.OnOkTapDelegate oo;
 	private void OnInstantTap()
 	{
 		SoundManager.Instance.PlaySE("seBtn", 1f);

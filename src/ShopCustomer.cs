@@ -43,8 +43,6 @@ public class ShopCustomer : MonoBehaviour
 	[SerializeField]
 	BoxCollider _collider;
 
-	static ConfirmController.OnOkTapDelegate os;
-
     private void Awake()
     {
         m_CustomerAnim = GetComponentInChildren<Animator>();
