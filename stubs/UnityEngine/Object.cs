@@ -24,7 +24,7 @@ namespace UnityEngine
 		internal Object Clone() => (Object)MemberwiseClone();
 
 		public static implicit operator bool(Object o) => !ReferenceEquals(o, null) && !o.m_Destroyed;
-		public static bool operator ==(Object a, Object b) { bool x = a, y = b; return x || y ? ReferenceEquals(a, b) : true; }
+		public static bool operator ==(Object a, Object b) { bool aAlive = a, bAlive = b; return aAlive || bAlive ? ReferenceEquals(a, b) : true; }
 		public static bool operator !=(Object a, Object b) => !(a == b);
 		public override bool Equals(object o) => o is Object u ? this == u : o == null && !this;
 		public override int GetHashCode() => base.GetHashCode();
