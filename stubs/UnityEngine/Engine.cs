@@ -327,11 +327,11 @@ namespace UnityEngine
 			map[src.transform] = go.transform;
 			foreach (var c in src.m_Components.Skip(1))
 			{
-				var n = (Component)Activator.CreateInstance(c.GetType(), true);
-				n.m_GameObject = go;
-				go.m_Components.Add(n);
-				if (n is MonoBehaviour b) s_Behaviours.Add(b);
-				map[c] = n;
+				var copy = (Component)Activator.CreateInstance(c.GetType(), true);
+				copy.m_GameObject = go;
+				go.m_Components.Add(copy);
+				if (copy is MonoBehaviour b) s_Behaviours.Add(b);
+				map[c] = copy;
 			}
 			foreach (var t in src.transform.m_Children)
 			{
