@@ -124,10 +124,10 @@ namespace Prime31
 		{
 			var fields = new List<string>();
 			foreach (var pair in parameters) fields.Add(pair.Key + "=" + pair.Value);
-			bool session = isSessionValid();
-			if (!session || Dialogs.Answer("fail"))
+			bool loggedIn = isSessionValid();
+			if (!loggedIn || Dialogs.Answer("fail"))
 			{
-				var error = new P31Error { message = session ? "the connection was lost" : "no open session" };
+				var error = new P31Error { message = loggedIn ? "the connection was lost" : "no open session" };
 				Console.WriteLine("[Facebook] share failed: " + error.message);
 				if (FacebookManager.shareDialogFailedEvent != null) FacebookManager.shareDialogFailedEvent(error);
 				return;
