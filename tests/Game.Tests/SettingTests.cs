@@ -24,7 +24,6 @@ public class SettingTests
 	static ICollection Scheduled(Launch game) =>
 		((IDictionary)((object)game.Get("GameManager", "Instance")).GetType().Assembly.GetType("EtceteraAndroid").GetField("scheduledNotifications").GetValue(null)).Values;
 
-	// What the stand-ins print (opened URLs, alerts) while the commands run.
 	[Fact]
 	public void SoundSwitchesAreKeptAndThePushSwitchDecidesWhatAPauseSchedules()
 	{
